@@ -1,0 +1,15 @@
+using Acr.UserDialogs;
+
+namespace Renvevik.App.Core
+{
+    public class CustomToastConfig : ToastConfig
+    {
+        /// <summary>
+        /// useSnackbar defaults to true, so callers get a snackbar unless they pass false.
+        /// </summary>
+        public CustomToastConfig(string message, bool useSnackbar = true) : base(message)
+        {
+            UseSnackbar = useSnackbar;
+        }
+    }
+}

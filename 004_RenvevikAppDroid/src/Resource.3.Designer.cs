@@ -1,0 +1,22 @@
+#pragma warning disable 1591
+
+namespace Renvevik.App.Droid
+{
+	public partial class Resource
+	{
+		
+		public partial class Drawable
+		{
+			
+			static Drawable()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable()
+			{
+			}
+		}
+	}
+}
+#pragma warning restore 1591
