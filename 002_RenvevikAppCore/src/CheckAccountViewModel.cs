@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Models;

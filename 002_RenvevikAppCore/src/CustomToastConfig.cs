@@ -4,6 +4,8 @@ namespace Renvevik.App.Core
 {
     public class CustomToastConfig : ToastConfig
     {
+        public bool UseSnackbar { get; set; }
+
         /// <summary>
         /// useSnackbar defaults to true, so callers get a snackbar unless they pass false.
         /// </summary>

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 
 namespace Renvevik.App.Core.Tests.Mocks
 {
@@ -63,7 +64,7 @@ namespace Renvevik.App.Core.Tests.Mocks
                 ID = Guid.NewGuid().ToString(),
                 Active = true,
                 ArtistType = ArtistType.Individual,
-                Frequency = PricingPlanFrequency.Annually,
+                Frequency = PricingPlanFrequency.Annual,
                 ProductID = "co.mikeapp.Renvevik.Individual.Annual",
                 Timestamp = DateTime.Now,
                 Prices = new Dictionary<string, decimal>()
@@ -97,7 +98,7 @@ namespace Renvevik.App.Core.Tests.Mocks
                 ID = Guid.NewGuid().ToString(),
                 Active = true,
                 ArtistType = ArtistType.Band,
-                Frequency = PricingPlanFrequency.Annually,
+                Frequency = PricingPlanFrequency.Annual,
                 ProductID = "co.mikeapp.Renvevik.Band.Annual",
                 Timestamp = DateTime.Now,
                 Prices = new Dictionary<string, decimal>()

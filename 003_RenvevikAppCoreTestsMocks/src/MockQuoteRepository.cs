@@ -2,6 +2,7 @@ using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Repositories;
 using System;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 
 namespace Renvevik.App.Core.Tests.Mocks
 {

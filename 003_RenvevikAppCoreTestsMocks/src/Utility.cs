@@ -14,8 +14,8 @@ namespace Renvevik.App.Core.Tests.Mocks
         /// </summary>
         internal async static Task<Artist> GetArtist(IUserRepository userRepository, string artistID)
         {
-            // The user is fetched through the background-refresh path on every call.
-            var user = await userRepository.GetUser(Common.Enums.DataFetchType.BackgroundRefresh);
+            // The user is fetched from the cache, or the server when the cache has none, on every call.
+            var user = await userRepository.GetUser(Common.Enums.DataFetchType.ClientOrServer);
             return user.Artists.FirstOrDefault(a => a.ID == artistID);
         }
     }

@@ -6,11 +6,11 @@ namespace Renvevik.App.Core.Common
     public class Constants
     {
         // URLs
-        public static readonly string Hostname = "https://www.bandplanner.example";
+        public static readonly string Hostname = System.Environment.GetEnvironmentVariable("RENVEVIK_HOSTNAME") ?? "https://www.bandplanner.example";
         /// <summary>
         /// Every API call goes through this versioned base address.
         /// </summary>
-        public static readonly string BaseUrlAPI = "https://www.bandplanner.example/api/v1.1"; 
+        public static readonly string BaseUrlAPI = Hostname + "/api/v1.1"; 
         public static readonly string FAQUrl = "https://www.bandplanner.example/faq";
         public static readonly string TermsUrl = "https://www.bandplanner.example/terms";
         public static readonly string PrivacyPolicyUrl = "https://www.bandplanner.example/privacy";

@@ -4,7 +4,7 @@ namespace Renvevik.App.Core.Common
     /// Nested enums; many values may be stored or sent as their numbers, so reordering or inserting
     /// members can change meaning.
     /// </summary>
-    public class Enums
+    namespace Enums
     {
         public enum ArtistType
         { 
@@ -319,6 +319,15 @@ namespace Renvevik.App.Core.Common
             None,
             Increase,
             Decrease
+        }
+
+        /// <summary>
+        /// What a finance export holds: the transactions of the overview, or the budget.
+        /// </summary>
+        public enum FinanceExportType
+        {
+            Overview,
+            Budget
         }
     }
 }

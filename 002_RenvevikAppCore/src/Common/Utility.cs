@@ -8,7 +8,7 @@ using Renvevik.App.Core.ViewModels;
 using MvvmCross;
 using Plugin.Share;
 using Plugin.Share.Abstractions;
-using static Renvevik.App.Core.Common.Enums;
+using Renvevik.App.Core.Common.Enums;
 
 namespace Renvevik.App.Core.Common
 {
@@ -20,7 +20,7 @@ namespace Renvevik.App.Core.Common
         /// <summary>
         /// Display names for goal types; unlisted members fall back to the enum name.
         /// </summary>
-        public static string GetGoalTypeName(GoalType goalType)
+        public static string GetGoalTypeName(this GoalType goalType)
         {
             switch (goalType)
             {
@@ -50,7 +50,7 @@ namespace Renvevik.App.Core.Common
         /// <summary>
         /// Only multi-word income types need mapping; the rest use the member name.
         /// </summary>
-        public static string GetIncomeTypeName(Enums.IncomeType incomeType)
+        public static string GetIncomeTypeName(this Enums.IncomeType incomeType)
         {
             switch (incomeType)
             {
@@ -66,7 +66,7 @@ namespace Renvevik.App.Core.Common
                     return incomeType.ToString();
             }
         }
-        public static string GetExpenseTypeName(Enums.ExpenseType expenseType)
+        public static string GetExpenseTypeName(this Enums.ExpenseType expenseType)
         {
             switch (expenseType)
             {
@@ -121,7 +121,7 @@ namespace Renvevik.App.Core.Common
             return inputDate.AddDays(addDays);      //reutrn the last date of the week by adding the left no of days to be added to the date
         }
 
-        internal static string TimeSpanToString(TimeSpan value)
+        internal static string TimeSpanToString(this TimeSpan value)
         {
             // Hours are taken from the hours component only, so spans of a day or more lose the
             // days.
@@ -157,7 +157,7 @@ namespace Renvevik.App.Core.Common
         /// Keeps the clock time as given and attaches a fixed offset in whole hours. Example: 10:00
         /// with offset 2 gives 10:00 +02:00.
         /// </summary>
-        internal static DateTimeOffset ConvertDateTimeToOffset(DateTime date, int offset = 0)
+        internal static DateTimeOffset ConvertDateTimeToOffset(this DateTime date, int offset = 0)
         {
             return new DateTimeOffset(DateTime.SpecifyKind(date, DateTimeKind.Unspecified), TimeSpan.FromHours(offset));
         }

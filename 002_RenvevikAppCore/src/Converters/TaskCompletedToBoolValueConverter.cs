@@ -17,8 +17,8 @@ namespace Renvevik.App.Core.Converters
 
         protected override Common.Enums.TaskStatus ConvertBack(bool value, Type targetType, object parameter, CultureInfo culture)
         {
-            // False maps to NeedsAction, so other statuses are lost on a round trip.
-            return value ? Common.Enums.TaskStatus.Completed : Common.Enums.TaskStatus.NeedsAction;
+            // False maps to Pending, so other statuses are lost on a round trip.
+            return value ? Common.Enums.TaskStatus.Completed : Common.Enums.TaskStatus.Pending;
         }
     }
 }

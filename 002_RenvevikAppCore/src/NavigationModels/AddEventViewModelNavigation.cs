@@ -15,7 +15,7 @@ namespace Renvevik.App.Core.NavigationModels
         {
         }
 
-        public AddEventViewModelNavigation(string id, string clientID, string clonedFromID, string clonedFromClientID)
+        public AddEventViewModelNavigation(string id, string clientID, string clonedFromID = null, string clonedFromClientID = null)
         {
             ID = id;
             ClientID = clientID;

@@ -12,7 +12,7 @@ namespace Renvevik.App.Core.NavigationModels
         {
         }
 
-        public EventViewModelNavigation(string id, string clientID)
+        public EventViewModelNavigation(string id, string clientID = null)
         {
             ID = id;
             ClientID = clientID;

@@ -12,7 +12,7 @@ namespace Renvevik.App.Core.NavigationModels
         {
         }
 
-        public TaskViewModelNavigation(string id, string clientID)
+        public TaskViewModelNavigation(string id, string clientID = null)
         {
             ID = id;
             ClientID = clientID;

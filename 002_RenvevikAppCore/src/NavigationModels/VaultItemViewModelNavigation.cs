@@ -12,7 +12,7 @@ namespace Renvevik.App.Core.NavigationModels
         {
         }
 
-        public VaultItemViewModelNavigation(string id, string clientID)
+        public VaultItemViewModelNavigation(string id, string clientID = null)
         {
             ID = id;
             ClientID = clientID;

@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
 using System.Windows.Input;
-using Renvevik.App.Core.Common.Constants;
-using Renvevik.App.Core.Common.Settings;
 using Renvevik.App.Core.ViewModels;
 using Renvevik.App.Core.Views;
 using Xamarin.Forms;

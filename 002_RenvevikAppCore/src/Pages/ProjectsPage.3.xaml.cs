@@ -6,7 +6,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Renvevik.App.Core.Models;
-using Renvevik.App.Core.Tools;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 

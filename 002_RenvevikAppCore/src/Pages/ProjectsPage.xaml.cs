@@ -1,5 +1,4 @@
 using MvvmCross;
-using Renvevik.App.Core.Resources;
 using Renvevik.App.Core.Services;
 using Renvevik.App.Core.ViewModels;
 using Renvevik.App.Core.Views;

@@ -1,7 +1,6 @@
 using Renvevik.App.Core.ViewModels;
 using Microcharts;
 using Microcharts.Forms;
-using Renvevik.App.Core.AppProperties;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

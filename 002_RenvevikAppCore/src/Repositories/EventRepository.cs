@@ -1,6 +1,5 @@
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
-using Renvevik.App.Core.Common.Extensions;
 using Renvevik.App.Core.Models;
 using System;
 using System.Collections.Generic;
@@ -8,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 
 namespace Renvevik.App.Core.Repositories
 {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 
 namespace Renvevik.App.Core.Repositories
 {

@@ -1,7 +1,5 @@
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
-using Renvevik.App.Core.Dependencies;
-using Renvevik.App.Core.Helpers;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Services;
 using MvvmCross.IoC;

@@ -39,11 +39,11 @@ namespace Renvevik.App.Core.Repositories
         /// Swaps an external provider token for an app token and returns the account's email and
         /// full name with it.
         /// </summary>
-        Task<(string Token, string Email, string FullName)> GetApplicationTokenFromFacebookToken(string externalToken);
+        Task<(string AccessToken, string Expiry, string RefreshToken)> GetApplicationTokenFromFacebookToken(string externalToken);
         /// <summary>
         /// Apple needs the name passed in, so it is sent with the token here.
         /// </summary>
-        Task<(string Token, string Email, string FullName)> GetApplicationTokenFromAppleToken(string externalToken, string firstName, string lastName);
+        Task<(string AccessToken, string Expiry, string RefreshToken)> GetApplicationTokenFromAppleToken(string externalToken, string firstName, string lastName);
         Task<TokenResponse> RegisterExternal(string email, bool marketingOptIn);
         /// <summary>
         /// Sets the token together with the user ID it belongs to.

@@ -1,4 +1,3 @@
-using Renvevik.App.Core.Common.Cache;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,6 +1,5 @@
 using Akavache;
 using Renvevik.App.Core.Common;
-using Renvevik.App.Core.Common.Cache;
 using Renvevik.App.Core.Models;
 using Newtonsoft.Json;
 using System;

@@ -4,6 +4,7 @@ using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Models;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Linq;
 using System.Net;
 

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
-using Renvevik.App.Core.Interfaces.Repositories;
 using Renvevik.App.Core.Models;
 
 namespace Renvevik.App.Core.Repositories

@@ -14,7 +14,7 @@ namespace Renvevik.App.Core.Repositories
         public Type ItemType { get; set; }
         public object SyncObject { get; set; }
         public DateTimeOffset Timestamp { get; set; }
-        public object Args { get; set; }
+        public dynamic Args { get; set; }
 
         public SyncItem()
         {

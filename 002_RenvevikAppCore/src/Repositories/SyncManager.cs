@@ -6,6 +6,7 @@ using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Plugin.Messenger;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Net.Http;
 using System.Reactive.Linq;
 using System.Text;
@@ -426,7 +427,7 @@ namespace Renvevik.App.Core.Repositories
         /// so any of the three returned values may be null. The external token is appended without
         /// escaping.
         /// </summary>
-        public async Task<(string token, string expiry, string refreshToken)> GetApplicationTokenFromFacebookToken(string externalToken)
+        public async Task<(string AccessToken, string Expiry, string RefreshToken)> GetApplicationTokenFromFacebookToken(string externalToken)
         {
             try
             {
@@ -463,7 +464,7 @@ namespace Renvevik.App.Core.Repositories
         /// The token, first name and last name are appended to the query string without escaping,
         /// so spaces or '&amp;' in a name change the request.
         /// </summary>
-        public async Task<(string token, string expiry, string refreshToken)> GetApplicationTokenFromAppleToken(string externalToken, string firstName,
+        public async Task<(string AccessToken, string Expiry, string RefreshToken)> GetApplicationTokenFromAppleToken(string externalToken, string firstName,
             string lastName)
         {
             try

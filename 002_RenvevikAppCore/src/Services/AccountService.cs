@@ -2,21 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using Renvevik.App.Core;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Exceptions;
-using Renvevik.App.Core.Common.Settings;
-using Renvevik.App.Core.Common.Validation;
-using Renvevik.App.Core.Mappers;
-using Renvevik.App.Core.Messengers;
 using Renvevik.App.Core.Models;
-using Renvevik.App.Core.Models.Web;
 using Renvevik.App.Core.Repositories;
 using Renvevik.App.Core.ViewModels;
 using Acr.UserDialogs;
 using MvvmCross;
 using MvvmCross.Navigation;
-using static Renvevik.App.Core.Common.Enums;
+using Renvevik.App.Core.Common.Enums;
 using Acr.UserDialogs.Infrastructure;
 
 namespace Renvevik.App.Core.Services
@@ -138,7 +134,7 @@ namespace Renvevik.App.Core.Services
             }
         }
 
-        public async Task<(string AccessToken, string RefreshToken, string ExpiresIn)> GetApplicationTokenFromFacebookToken(string externalToken)
+        public async Task<(string AccessToken, string Expiry, string RefreshToken)> GetApplicationTokenFromFacebookToken(string externalToken)
         {
             return await _UserRepository.GetApplicationTokenFromFacebookToken(externalToken);
         }
@@ -372,7 +368,7 @@ namespace Renvevik.App.Core.Services
             return await _UserRepository.ResetPassword(email, code, password);
         }
 
-        public async Task<(string AccessToken, string RefreshToken, string ExpiresIn)> GetApplicationTokenFromAppleToken(string externalToken, string firstName, string lastName)
+        public async Task<(string AccessToken, string Expiry, string RefreshToken)> GetApplicationTokenFromAppleToken(string externalToken, string firstName, string lastName)
         {
             return await _UserRepository.GetApplicationTokenFromAppleToken(externalToken, firstName, lastName);
         }

@@ -1,16 +1,13 @@
 using System;
 using MvvmCross.Plugin.Messenger;
 using Renvevik.App.Core;
-using Renvevik.App.Core.Common.Logging;
-using Renvevik.App.Core.Messengers;
 using Renvevik.App.Core.Models;
-using Renvevik.App.Core.Navigation;
 using Renvevik.App.Core.NavigationModels;
 using Renvevik.App.Core.Repositories;
 using Renvevik.App.Core.ViewModels;
 using MvvmCross.Navigation;
 using static MvvmCross.ViewModels.MvxNotifyPropertyChanged;
-using static Renvevik.App.Core.Common.Enums;
+using Renvevik.App.Core.Common.Enums;
 
 namespace Renvevik.App.Core.Services
 {
@@ -38,7 +35,7 @@ namespace Renvevik.App.Core.Services
         {
             // General failures, no network and subscription required share the plain alert screen.
             if (obj.Type == Common.Enums.RequestErrorType.Other ||
-                obj.Type == Common.Enums.RequestErrorType.NoNetwork ||
+                obj.Type == Common.Enums.RequestErrorType.Offline ||
                 obj.Type == Common.Enums.RequestErrorType.SubscriptionRequired)
             {
                 await _NavigationService.Navigate<AlertViewModel, AlertViewModelNavigation>(new AlertViewModelNavigation(obj.Title, obj.Message));

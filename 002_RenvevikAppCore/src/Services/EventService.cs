@@ -1,10 +1,10 @@
 using MvvmCross.Plugin.Messenger;
-using Renvevik.App.Core.Common.Utils.Extensions;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Repositories;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 
 namespace Renvevik.App.Core.Services
 {

@@ -39,8 +39,8 @@ namespace Renvevik.App.Core.Services
         /// Unlike IUserRepository.Register, there is no source argument here.
         /// </summary>
         Task<bool> Register(string email, string password, string firstName, string lastName, bool marketingOptIn);
-        Task<(string Token, string Email, string FullName)> GetApplicationTokenFromFacebookToken(string externalToken);
-        Task<(string Token, string Email, string FullName)> GetApplicationTokenFromAppleToken(string externalToken, string firstName, string lastName);
+        Task<(string AccessToken, string Expiry, string RefreshToken)> GetApplicationTokenFromFacebookToken(string externalToken);
+        Task<(string AccessToken, string Expiry, string RefreshToken)> GetApplicationTokenFromAppleToken(string externalToken, string firstName, string lastName);
         Task<TokenResponse> RegisterExternal(string email, bool marketingOptIn);
         /// <summary>
         /// One overload saves from a token response and the other from an Account; externalLogin

@@ -13,7 +13,6 @@ using Renvevik.App.Core.Repositories;
 using System.Diagnostics;
 using Renvevik.App.Core.Common;
 using Plugin.Connectivity.Abstractions;
-using Renvevik.App.Core.Common.Responses;
 using MvvmCross.Plugin.Messenger;
 using Renvevik.App.Core.NavigationModels;
 using MvvmCross.Navigation;
@@ -171,7 +170,7 @@ namespace Renvevik.App.Core.Services
 				
 				foreach (Artist artist in user.Artists)
 				{
-					foreach (Models.Task task in artist.Tasks.Where((f) => f.DueDate.Date >= DateTime.Today && f.Status == TaskStatus.NotCompleted && f.Mine))
+					foreach (Models.Task task in artist.Tasks.Where((f) => f.DueDate.Date >= DateTime.Today && f.Status == TaskStatus.Pending && f.Mine))
 					{
 						DateTimeOffset date = task.DueDate.Date;
 						if (date > DateTime.Today || notificationTime > DateTime.Now.TimeOfDay)
@@ -451,7 +450,7 @@ namespace Renvevik.App.Core.Services
 					updated = true;
 				}
 			}
-			else if (existingItem.Version < item.Version && (updateAction == UpdateAction.Update || (updateAction == UpdateAction.None && item is EventAttendance)))
+			else if (existingItem.Version < item.Version && (updateAction == UpdateAction.Update || (updateAction == UpdateAction.Create && item is EventAttendance)))
 			{
 				int index = items.IndexOf(existingItem);
 				items[index] = item;
@@ -516,7 +515,7 @@ namespace Renvevik.App.Core.Services
 
 					if (notification.Type == typeof(Models.Task))
 					{
-						if (notification.UpdateAction == UpdateAction.None || notification.UpdateAction == UpdateAction.Update)
+						if (notification.UpdateAction == UpdateAction.Create || notification.UpdateAction == UpdateAction.Update)
 						{
 							Models.Task task = GetObject<Models.Task>(notification.Data);
 
@@ -529,7 +528,7 @@ namespace Renvevik.App.Core.Services
 					}
 					else if (notification.Type == typeof(Event))
 					{
-						if (notification.UpdateAction == UpdateAction.None || notification.UpdateAction == UpdateAction.Update)
+						if (notification.UpdateAction == UpdateAction.Create || notification.UpdateAction == UpdateAction.Update)
 						{
 							Event eventObj = GetObject<Event>(notification.Data);
 
@@ -576,7 +575,7 @@ namespace Renvevik.App.Core.Services
 					}
 					else if (notification.Type == typeof(Resource))
 					{
-						if (notification.UpdateAction == UpdateAction.None || notification.UpdateAction == UpdateAction.Update)
+						if (notification.UpdateAction == UpdateAction.Create || notification.UpdateAction == UpdateAction.Update)
 						{
 							Resource resource = GetObject<Resource>(notification.Data);
 							

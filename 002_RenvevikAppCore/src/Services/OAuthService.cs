@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using Acr.UserDialogs;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Common;

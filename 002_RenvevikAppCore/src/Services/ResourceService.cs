@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using MvvmCross.Plugin.Messenger;
 using Renvevik.App.Core.Common;
+using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Common.Exceptions;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Repositories;
@@ -84,7 +85,7 @@ namespace Renvevik.App.Core.Services
         /// </summary>
         public bool CanAccessResource(Resource resource, string userID)
         {
-            return resource.Visibility == ResourceVisibility.All || resource.CreatedBy == userID;
+            return resource.Visibility == ResourceVisibility.Public || resource.CreatedBy == userID;
         }
 
         #region IResourceService Methods

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using Acr.UserDialogs;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
@@ -53,7 +54,7 @@ namespace Renvevik.App.Core.Services
                 if (!Initialised)
                 {
                     // Reads the user from the client, so this works offline.
-                    User user = await _AccountService.GetUser(Enums.DataFetchType.Client).ConfigureAwait(false);
+                    User user = await _AccountService.GetUser(Common.Enums.DataFetchType.Client).ConfigureAwait(false);
 
                     if (user != null)
                     {
@@ -96,7 +97,7 @@ namespace Renvevik.App.Core.Services
 
             try
             {
-                User user = await _AccountService.GetUser(Enums.DataFetchType.Server);
+                User user = await _AccountService.GetUser(Common.Enums.DataFetchType.Server);
 
                 if (user != null)
                 {

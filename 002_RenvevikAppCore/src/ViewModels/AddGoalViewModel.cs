@@ -14,8 +14,9 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Threading;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Windows.Input;
-using static Renvevik.App.Core.Common.Enums;
+using Renvevik.App.Core.Common.Enums;
 
 namespace Renvevik.App.Core.ViewModels
 {

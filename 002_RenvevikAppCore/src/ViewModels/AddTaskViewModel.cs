@@ -5,12 +5,9 @@ using MvvmCross.ViewModels;
 using MvvmValidation;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
-using Renvevik.App.Core.Interface;
-using Renvevik.App.Core.Messages;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.NavigationModels;
 using Renvevik.App.Core.Services;
-using Renvevik.App.Core.ViewModelResults;
 using Plugin.Share;
 using Plugin.Share.Abstractions;
 using Plugin.StoreReview;
@@ -270,7 +267,7 @@ namespace Renvevik.App.Core.ViewModels
                         {
                             try
                             {
-                                Toast("Congratulations on creating your 1st task, you are well on your way to world domination!", thisDuration: 3);
+                                Toast("Congratulations on creating your 1st task, you are well on your way to world domination!", durationSecs: 3);
                             }
                             catch (Exception) { }
                         });
@@ -281,7 +278,7 @@ namespace Renvevik.App.Core.ViewModels
 				catch (Exception e)
 				{
 					LogException(e);
-					Toast("Sorry, something went wrong. Could you please try again?", thisDuration: 3);
+					Toast("Sorry, something went wrong. Could you please try again?", durationSecs: 3);
 				}
 			}
 		}
@@ -334,7 +331,7 @@ namespace Renvevik.App.Core.ViewModels
 				{
                     LogException(e);
 
-                    Toast("Sorry, something went wrong. Could you please try again?", thisDuration: 3);
+                    Toast("Sorry, something went wrong. Could you please try again?", durationSecs: 3);
 				}
 			}
 		}
@@ -437,7 +434,7 @@ namespace Renvevik.App.Core.ViewModels
 
                     AnalyticsManager.TrackEvent("Add Task Launched - cloning");
 
-                    Toast("This task has been cloned from your existing task", thisDuration: 3);
+                    Toast("This task has been cloned from your existing task", durationSecs: 3);
 				}
 				else
 				{

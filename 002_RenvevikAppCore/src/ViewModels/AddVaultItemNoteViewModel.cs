@@ -82,7 +82,7 @@ namespace Renvevik.App.Core.ViewModels
 				// toast.
 				if (!restClient.IsConnected)
 				{
-					Toast("Sorry, something went wrong, it looks like you might be offline.", infoColour: true);
+					Toast("Sorry, something went wrong, it looks like you might be offline.");
 				}
 				else
 				{
@@ -91,7 +91,7 @@ namespace Renvevik.App.Core.ViewModels
 						&& text != null
 						&& !text.Contains("216"))
 					{
-						Toast("Sorry, something went wrong!", infoColour: true);
+						Toast("Sorry, something went wrong!");
 					}
 				}
 			};
@@ -125,9 +125,9 @@ namespace Renvevik.App.Core.ViewModels
 			{
 				CreatedBy = user.ID,
 				Name = Name,
-				Visibility = Private ? Enums.ResourceVisibility.Private : default(Enums.ResourceVisibility),
+				Visibility = Private ? Common.Enums.ResourceVisibility.Private : default(Common.Enums.ResourceVisibility),
 				Tags = new System.Collections.Generic.List<string>(Tags),
-				Type = Enums.ResourceType.Text,
+				Type = Common.Enums.ResourceType.Text,
 				Text = Text,
 				CreatedDate = DateTimeOffset.UtcNow
 			};

@@ -1,8 +1,10 @@
 using System;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Windows.Input;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
+using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Models;
 using MvvmValidation;

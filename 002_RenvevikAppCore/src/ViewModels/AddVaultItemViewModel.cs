@@ -4,11 +4,11 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Exceptions;
-using Renvevik.App.Core.Common.Helpers;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.NavigationModels;
 using MvvmCross;
@@ -135,7 +135,7 @@ namespace Renvevik.App.Core.ViewModels
 				// that load extra fields.
 				_Resource = UserProfile.Instance.User.CurrentArtist.Resources.FirstOrDefault(r => r.Equals(ID, ClientID));
 				Name = _Resource.Name;
-				Private = _Resource.Visibility == Enums.ResourceVisibility.Private;
+				Private = _Resource.Visibility == Common.Enums.ResourceVisibility.Private;
 				Tags = new ObservableCollection<string>(_Resource.Tags);
 				AnalyticsManager.TrackEvent("Edit Vault Item Launched");
 			}
@@ -202,7 +202,7 @@ namespace Renvevik.App.Core.ViewModels
 					Resource resource;
 					// Text notes skip the dialog, while uploads show one. The using block closes
 					// the dialog when the call ends, whether it succeeds or throws.
-					if (resourceRequest.Type == Enums.ResourceType.Text)
+					if (resourceRequest.Type == Common.Enums.ResourceType.Text)
 					{
 						// ConfigureAwait(false) means the code after this await may run off the UI
 						// thread.
@@ -343,6 +343,22 @@ namespace Renvevik.App.Core.ViewModels
 							"You can't set this item to private as it was created by another user"));
 				}
 			}
+		}
+	}
+
+	/// <summary>
+	/// The add screens whose navigation carries more than the ID (audio, photo, file).
+	/// </summary>
+	public abstract class AddVaultItemViewModel<TNav> : AddVaultItemViewModel, IMvxViewModel<TNav> where TNav : AddVaultItemViewModelNavigation
+	{
+		public AddVaultItemViewModel(IMvxMessenger messenger, IResourceService resourceService)
+			: base(messenger, resourceService)
+		{
+		}
+
+		public virtual void Prepare(TNav parameter)
+		{
+			base.Prepare(parameter);
 		}
 	}
 }

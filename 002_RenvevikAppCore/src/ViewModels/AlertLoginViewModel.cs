@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using MvvmCross.Commands;
 using Renvevik.App.Core.Common.Enums;
-using Renvevik.App.Core.Extensions;
 using Renvevik.App.Core.NavigationModels;
 using System.Windows.Input;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Text;
 using System.Linq;
 using System.Diagnostics;

@@ -5,6 +5,7 @@ using MvvmCross.Commands;
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Windows.Input;
 
 namespace Renvevik.App.Core.ViewModels

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Windows.Input;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmValidation;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
-using Renvevik.App.Core.Common.Extensions;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Services;
 

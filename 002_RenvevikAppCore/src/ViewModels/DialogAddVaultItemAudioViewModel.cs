@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Renvevik.App.Core.Common.Extensions;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Commands;

@@ -6,6 +6,7 @@ using Renvevik.App.Core.Services;
 using System.Windows.Input;
 using MvvmCross.Commands;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using Renvevik.App.Core.Common.Exceptions;
 using Renvevik.App.Core.Models;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using MvvmCross.ViewModels;
 using Renvevik.App.Core.Common.Exceptions;
 using Renvevik.App.Core.NavigationModels;

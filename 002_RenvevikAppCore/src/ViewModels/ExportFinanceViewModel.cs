@@ -1,11 +1,11 @@
 using System;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Common.Exceptions;
-using Renvevik.App.Core.Common.Settings;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.NavigationModels;
 using Renvevik.App.Core.Repositories;

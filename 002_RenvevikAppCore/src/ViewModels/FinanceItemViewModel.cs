@@ -11,6 +11,7 @@ using MvvmCross;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Linq;
 using System.Collections.Generic;
 

@@ -119,7 +119,7 @@ namespace Renvevik.App.Core.ViewModels
                             AnalyticsManager.TrackEvent("Reset Password");
                         }
 
-                        Toast("Your password has been reset!", duration: 1.5);
+                        Toast("Your password has been reset!", durationSecs: 1.5);
                         // The close runs two seconds later so that the 1.5 second toast can finish
                         // before the page closes.
                         var task = new Task(async () =>

@@ -16,6 +16,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Windows.Input;
 using Xamarin.Essentials;
 
@@ -248,7 +249,7 @@ namespace Renvevik.App.Core.ViewModels
                     // When undone, the list is rebuilt from the profile, which still holds the
                     // goal because the service was never called.
                     PopulateGoals();
-                    Toast("Phew...the goal has been resurrected!", duration: 3);
+                    Toast("Phew...the goal has been resurrected!", durationSecs: 3);
                 }
             }, cancellationToken);
 
@@ -266,7 +267,7 @@ namespace Renvevik.App.Core.ViewModels
                 {
                     tokenSource.Cancel();
                 }
-            }, duration: 3);
+            }, durationSecs: 3);
 
             NoGoals = Goals.Count == 0;
         }

@@ -8,6 +8,7 @@ using Renvevik.App.Core.Services;
 using HttpRequestException = System.Net.Http.HttpRequestException;
 using Acr.UserDialogs;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using Renvevik.App.Core.Models;
 
 namespace Renvevik.App.Core.ViewModels

@@ -1,5 +1,6 @@
 using System.Net;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using MvvmCross;

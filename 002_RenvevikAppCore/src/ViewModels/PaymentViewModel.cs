@@ -1,11 +1,11 @@
 using System;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Windows.Input;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Exceptions;
-using Renvevik.App.Core.Common.Settings;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Services;
 using MvvmCross;

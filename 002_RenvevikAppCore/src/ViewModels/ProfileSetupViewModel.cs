@@ -11,6 +11,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using Renvevik.App.Core.Common.Exceptions;
 using System.Drawing;
 using Renvevik.App.Core.Common.Enums;

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Renvevik.App.Core.Common.Enums;
-using Renvevik.App.Core.Common.Extensions;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.NavigationModels;
 using Renvevik.App.Core.Services;

@@ -9,6 +9,7 @@ using MvvmCross.Navigation.EventArguments;
 using Acr.UserDialogs;
 using MvvmCross.Plugin.Messenger;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Services;

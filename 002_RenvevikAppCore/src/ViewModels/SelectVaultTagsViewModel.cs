@@ -5,6 +5,7 @@ using MvvmCross.Commands;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Linq;
 using Renvevik.App.Core.Services;
 using Renvevik.App.Core.Models;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Input;
 using Renvevik.App.Core.Common;
-using Renvevik.App.Core.Common.Settings;
+using static Renvevik.App.Core.Common.Settings;
 using Renvevik.App.Core.Services;
 using MvvmCross;
 using MvvmCross.Commands;

@@ -3,13 +3,13 @@ using System.Windows.Input;
 using Renvevik.App.Core.Services;
 using MvvmCross.Commands;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using MvvmValidation;
 using System.Net;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Common.Exceptions;
 
-using Renvevik.App.Core.Common.Settings;
 using Renvevik.App.Core.Models;
 
 namespace Renvevik.App.Core.ViewModels

@@ -4,6 +4,7 @@ using MvvmCross.ViewModels;
 using System;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Windows.Input;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;

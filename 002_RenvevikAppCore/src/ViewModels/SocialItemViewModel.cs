@@ -3,6 +3,7 @@ using System.Net;
 using System.Linq;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using Plugin.FacebookClient;
 using Newtonsoft.Json;
 using Acr.UserDialogs;

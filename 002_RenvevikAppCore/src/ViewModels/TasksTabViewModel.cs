@@ -225,7 +225,7 @@ namespace Renvevik.App.Core.ViewModels
                     // the list is enough to restore it.
                     PopulateTasks();
                     Toast(text: "Phew...the task has been resurrected!",
-                          duration: 3);
+                          durationSecs: 3);
                 }
             }, cancellationToken);
 

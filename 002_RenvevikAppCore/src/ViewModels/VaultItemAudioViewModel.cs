@@ -1,10 +1,10 @@
 using System;
 using System.Net;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using System.Windows.Input;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Exceptions;
-using Renvevik.App.Core.Mappers;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.NavigationModels;
 using Renvevik.App.Core.Services;

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Common.Exceptions;
-using Renvevik.App.Core.Mappers;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.NavigationModels;
 using Renvevik.App.Core.Services;

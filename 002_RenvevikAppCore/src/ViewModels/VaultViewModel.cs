@@ -3,15 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using Renvevik.App.Core.Models;
-using ItemSelection;
-using Renvevik.App.Core.Messages;
+using static Renvevik.App.Core.ViewModels.ItemSelection;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
 using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Services;
 using MvvmCross.ViewModels;
 using Renvevik.App.Core.NavigationModels;
-using Renvevik.App.Core.Validation;
 using Plugin.Media;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
@@ -434,9 +432,7 @@ namespace Renvevik.App.Core.ViewModels
         /// <summary>
         /// Indicates whether the "No Matching Items" text should be shown
         /// </summary>
-        [DependsOn(nameof(HaveItems))]
-        [DependsOn(nameof(DefaultTypeSelected))]
-        [DependsOn(nameof(TagsSelected))]
+        [DependsOn(nameof(HaveItems), nameof(DefaultTypeSelected), nameof(TagsSelected))]
         public bool ShowEmptyText => !HaveItems && (!DefaultTypeSelected || TagsSelected);
 
         /// <summary>

@@ -2,7 +2,6 @@ using System.Reactive.Linq;
 using System;
 using Akavache;
 using Renvevik.App.Core.Repositories;
-using Xamarin.CommunityToolkit.Helpers;
 
 namespace Renvevik.App.Core.Tests.Mocks.Repositories
 {

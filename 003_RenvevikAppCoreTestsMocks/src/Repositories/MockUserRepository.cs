@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Repositories;
-using Xamarin.CommunityToolkit.Helpers;
 
 namespace Renvevik.App.Core.Tests.Mocks.Repositories
 {
@@ -267,7 +267,7 @@ namespace Renvevik.App.Core.Tests.Mocks.Repositories
 
             // Only user1 belongs to this solo act, and its member entry carries no names. user1
             // therefore has two artists, with the solo act first.
-            var artist = new Artist("Solo Artist", "GBP", ArtistType.Solo);
+            var artist = new Artist("Solo Artist", "GBP", ArtistType.Individual);
             artist.ID = Guid.NewGuid().ToString();
             artist.Members.Add(new Member()
             {
@@ -302,7 +302,7 @@ namespace Renvevik.App.Core.Tests.Mocks.Repositories
                 Type = EventType.Meeting,
                 Description = "Test event description",
                 Location = "Test location",
-                Status = EventStatus.Scheduled
+                Status = EventStatus.Confirmed
             };
 
             // Drawing from every enum value means any status added to EventAttendanceStatus also
@@ -333,7 +333,7 @@ namespace Renvevik.App.Core.Tests.Mocks.Repositories
                 Type = EventType.Meeting,
                 Description = "Test event description",
                 Location = "Test location",
-                Status = EventStatus.Scheduled
+                Status = EventStatus.Confirmed
             };
 
             foreach (var user in _Users)
@@ -356,7 +356,7 @@ namespace Renvevik.App.Core.Tests.Mocks.Repositories
                 Type = EventType.Meeting,
                 Description = "Test event description",
                 Location = "Test location",
-                Status = EventStatus.Scheduled
+                Status = EventStatus.Confirmed
             };
 
             foreach (var user in _Users)
@@ -379,7 +379,7 @@ namespace Renvevik.App.Core.Tests.Mocks.Repositories
                 Type = EventType.Meeting,
                 Description = "Test event description",
                 Location = "Test location",
-                Status = EventStatus.Scheduled
+                Status = EventStatus.Confirmed
             };
 
             var event5 = new Event
@@ -391,7 +391,7 @@ namespace Renvevik.App.Core.Tests.Mocks.Repositories
                 Type = EventType.Meeting,
                 Description = "Test event description",
                 Location = "Test location",
-                Status = EventStatus.Scheduled
+                Status = EventStatus.Confirmed
             };
 
             // Covers partial attendance: only test, test2 and test3 get a random status, and the
@@ -417,7 +417,7 @@ namespace Renvevik.App.Core.Tests.Mocks.Repositories
                 Type = EventType.Meeting,
                 Description = "Test event description",
                 Location = "Test location",
-                Status = EventStatus.Scheduled
+                Status = EventStatus.Confirmed
             };
 
             // Same as event5 but for the first four users.
@@ -461,12 +461,12 @@ namespace Renvevik.App.Core.Tests.Mocks.Repositories
             throw new NotImplementedException();
         }
 
-        Task<(string UserId, string ApplicationAccessToken, string ApplicationRefershToken)> IUserRepository.GetApplicationTokenFromFacebookToken(string externalToken)
+        Task<(string AccessToken, string Expiry, string RefreshToken)> IUserRepository.GetApplicationTokenFromFacebookToken(string externalToken)
         {
             throw new NotImplementedException();
         }
 
-        public Task<(string UserId, string ApplicationAccessToken, string ApplicationRefershToken)> GetApplicationTokenFromAppleToken(string externalToken, string firstName, string lastName)
+        public Task<(string AccessToken, string Expiry, string RefreshToken)> GetApplicationTokenFromAppleToken(string externalToken, string firstName, string lastName)
         {
             throw new NotImplementedException();
         }
