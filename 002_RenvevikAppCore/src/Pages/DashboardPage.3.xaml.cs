@@ -6,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Renvevik.App.Core.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage
     {
-        public DashboardPage()
-        {
-            InitializeComponent();
-        }
-
         private sealed partial class TaskItemTemplate
         {
             internal object LoadDataTemplate()

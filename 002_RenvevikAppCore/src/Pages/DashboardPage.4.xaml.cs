@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Renvevik.App.Core.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage
     {
         /// <summary>

@@ -8,18 +8,12 @@ using Xamarin.Forms.Xaml;
 
 namespace Renvevik.App.Core.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DashboardPage : ContentPage
 	{
 		private List<(EventViewModel, bool)> evets = null;
 		private Dictionary<int, List<EventViewModel>> evetsByDay = null;
 		private Dictionary<int, List<(EventViewModel, bool)>> evetsByMonth = null;
 		private Dictionary<int, List<EventViewModel>> evetsByYear = null;
-
-		public DashboardPage()
-		{
-			InitializeComponent();
-		}
 
 		/// <summary>
 		/// Builds the row shown for one event. The factory runs once per cell, so every row gets

@@ -9,6 +9,10 @@ namespace Renvevik.App.Core.Pages
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DashboardPage : ContentPage
 	{
+		MenuButton MenuButton;
+		ImageButtonRelativeSize EditProfileButton, NewButton;
+		LottieAnimationView animationView;
+
 		public DashboardPage()
 		{
 			InitializeComponent();

@@ -15,6 +15,9 @@ namespace Renvevik.App.Core.Pages
 {
     public partial class ProjectsPage : ContentPage
     {
+        private Views.MenuButton MenuButton;
+        private ImageButtonRelativeSize AddButton;
+
         private static readonly Color PageBackground = Color.FromHex("#32313F");
         private static readonly Color SectionBackground = Color.FromHex("#2C2C39");
         private static readonly Color SectionLine = Color.FromHex("#464553");
@@ -181,7 +184,7 @@ namespace Renvevik.App.Core.Pages
             noTasksView.SetBinding(EmptyView.MessageProperty, nameof(ProjectsViewModel.NoTasksMessage));
             noTasksView.SetValue(EmptyView.ButtonTextProperty, "CREATE TASK");
             noTasksView.SetBinding(EmptyView.ButtonCommandProperty, nameof(ProjectsViewModel.AddTaskCommand));
-            noTasksView.SetBinding(VisualElement.IsVisibleProperty, nameof(ProjectsViewModel.NoTasks));
+            noTasksView.SetBinding(Xamarin.Forms.VisualElement.IsVisibleProperty, nameof(ProjectsViewModel.NoTasks));
             content.Children.Add(noTasksView);
 
             var includeCompletedLayout = new StackLayout
@@ -295,15 +298,9 @@ namespace Renvevik.App.Core.Pages
                 Spacing = 0
             };
             projectsList.SetBinding(BindableLayout.ItemsSourceProperty, nameof(ProjectsViewModel.DisplayProjects));
-            projectsList.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(ProjectsViewModel.NoProjects), converter: FindResource<IValueConverter>("InverseBoolConverter")));
+            projectsList.SetBinding(Xamarin.Forms.VisualElement.IsVisibleProperty, new Binding(nameof(ProjectsViewModel.NoProjects), converter: FindResource<IValueConverter>("InverseBoolConverter")));
 
-            var projectTemplate = new DataTemplate();
-            var projectTemplateLoader = new ProjectItemTemplate
-            {
-                parentValues = new object[] { projectTemplate, projectsList, content, refreshView, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)projectTemplate).LoadTemplate = projectTemplateLoader.LoadDataTemplate;
+            var projectTemplate = new DataTemplate(LoadDataTemplate);
             BindableLayout.SetItemTemplate(projectsList, projectTemplate);
             content.Children.Add(projectsList);
 
@@ -311,10 +308,10 @@ namespace Renvevik.App.Core.Pages
             noProjectsView.SetBinding(EmptyView.MessageProperty, nameof(ProjectsViewModel.NoProjectsMessage));
             noProjectsView.SetValue(EmptyView.ButtonTextProperty, "CREATE PROJECT");
             noProjectsView.SetBinding(EmptyView.ButtonCommandProperty, nameof(ProjectsViewModel.ShowAddProjectCommand));
-            noProjectsView.SetBinding(VisualElement.IsVisibleProperty, nameof(ProjectsViewModel.NoProjects));
+            noProjectsView.SetBinding(Xamarin.Forms.VisualElement.IsVisibleProperty, nameof(ProjectsViewModel.NoProjects));
             content.Children.Add(noProjectsView);
 
-            var scrollView = new ScrollView
+            var scrollView = new Xamarin.Forms.ScrollView
             {
                 Content = content
             };
@@ -340,8 +337,8 @@ namespace Renvevik.App.Core.Pages
         {
             // A missing key, a missing application or a value of another type yields default(T),
             // so a missing colour becomes transparent and a missing font family null.
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out object value) && value is T typed)
-                return typed;
+            if (Xamarin.Forms.Application.Current != null && Xamarin.Forms.Application.Current.Resources.TryGetValue(key, out object value) && (value is T || value is OnPlatform<T>))
+                return value is OnPlatform<T> onPlatform ? onPlatform : (T)value;
             return default(T);
         }
     }

@@ -12,8 +12,8 @@ namespace Renvevik.App.Core.Pages {
 		object LoadDataTemplate() {
 			var grid = new Grid
 			{
-				Margin = new Thickness(0, 0, 0, Device.OnIdiom(phone: 10, tablet: 20)),
-				Padding = Device.OnIdiom(phone: 5, tablet: 10),
+				Margin = new Thickness(0, 0, 0, Device.Idiom == TargetIdiom.Tablet ? 20 : 10),
+				Padding = Device.Idiom == TargetIdiom.Tablet ? 10 : 5,
 				BackgroundColor = Color.FromHex("#25252F"),
 				RowDefinitions =
 				{
@@ -32,13 +32,13 @@ namespace Renvevik.App.Core.Pages {
 			var nameLabel = new Label
 			{
 				TextColor = Color.White,
-				Padding = Device.OnIdiom(phone: new Thickness(0, 5), tablet: new Thickness(0, 10)),
+				Padding = Device.Idiom == TargetIdiom.Tablet ? new Thickness(0, 10) : new Thickness(0, 5),
 				VerticalOptions = LayoutOptions.Center,
 				HorizontalTextAlignment = TextAlignment.Center,
 				HorizontalOptions = LayoutOptions.Center,
-				FontSize = Device.OnIdiom(phone: 26, tablet: 50),
+				FontSize = Device.Idiom == TargetIdiom.Tablet ? 50 : 26,
 				FontFamily = (OnPlatform<string>)Application.Current.Resources["Knockout"],
-				Margin = Device.OnIdiom(phone: new Thickness(40, 10, 40, 0), tablet: new Thickness(80, 20, 80, 0)),
+				Margin = Device.Idiom == TargetIdiom.Tablet ? new Thickness(80, 20, 80, 0) : new Thickness(40, 10, 40, 0),
 				LineBreakMode = LineBreakMode.WordWrap,
 			};
 			nameLabel.SetBinding(Label.TextProperty, "Name");
@@ -55,7 +55,7 @@ namespace Renvevik.App.Core.Pages {
 
 			var completedLabel = new Label
 			{
-				FontSize = Device.OnIdiom(phone: 16, tablet: 30),
+				FontSize = Device.Idiom == TargetIdiom.Tablet ? 30 : 16,
 				TextColor = Color.White,
 
 				VerticalOptions = LayoutOptions.Center,
@@ -67,8 +67,8 @@ namespace Renvevik.App.Core.Pages {
 			var completedImage = new Image
 			{
 				Source = "icon_schedule_checkmark.png",
-				HeightRequest = Device.OnIdiom(20,40),
-				WidthRequest = Device.OnIdiom(phone: 20, tablet: 40),
+				HeightRequest = Device.Idiom == TargetIdiom.Tablet ? 40 : 20,
+				WidthRequest = Device.Idiom == TargetIdiom.Tablet ? 40 : 20,
 				VerticalOptions = LayoutOptions.Center
 			};
 
@@ -81,14 +81,14 @@ namespace Renvevik.App.Core.Pages {
 			{
 				Text = "VIEW PROJECT",
 				TextColor = Color.White,
-				FontSize = Device.OnIdiom(13,24),
+				FontSize = Device.Idiom == TargetIdiom.Tablet ? 24 : 13,
 				BackgroundColor = (Color)Application.Current.Resources["CustomOrange"],
-				WidthRequest = Device.OnIdiom(phone: 300, tablet: 600),
-				HeightRequest = Device.OnIdiom(phone: 50, tablet: 90),
-				Margin = Device.OnIdiom(phone: new Thickness(20, 20, 20, 15), tablet: new Thickness(40, 40, 40, 30)),
+				WidthRequest = Device.Idiom == TargetIdiom.Tablet ? 600 : 300,
+				HeightRequest = Device.Idiom == TargetIdiom.Tablet ? 90 : 50,
+				Margin = Device.Idiom == TargetIdiom.Tablet ? new Thickness(40, 40, 40, 30) : new Thickness(20, 20, 20, 15),
 				HorizontalOptions = LayoutOptions.Center,
 				FontFamily = (OnPlatform<string>)Application.Current.Resources["SourceSansProBold"],
-				CornerRadius = Device.OnIdiom(phone: 25, tablet: 45)
+				CornerRadius = Device.Idiom == TargetIdiom.Tablet ? 45 : 25
 			};
 			Grid.SetRow(viewProjectButton, 2);
 			// The card's BindingContext is the project item, so commands are looked up on the
@@ -103,9 +103,9 @@ namespace Renvevik.App.Core.Pages {
 			{
 				VerticalOptions = LayoutOptions.Start,
 				Orientation = StackOrientation.Vertical,
-				Margin = Device.OnIdiom(phone: new Thickness(0, 10, 10, 0), tablet: new Thickness(0, 20, 20, 0)),
+				Margin = Device.Idiom == TargetIdiom.Tablet ? new Thickness(0, 20, 20, 0) : new Thickness(0, 10, 10, 0),
 				HorizontalOptions = LayoutOptions.End,
-				Spacing = Device.OnIdiom(phone: 30, tablet: 60),
+				Spacing = Device.Idiom == TargetIdiom.Tablet ? 60 : 30,
 			};
 			// Spanning all three rows lets the icons overlay the name, completion line and button
 			// at the top right instead of taking a row of their own.
@@ -116,8 +116,8 @@ namespace Renvevik.App.Core.Pages {
 				StyleId = "EditButton",
 				Source = "icon_goals_edit.png",
 				BackgroundColor = Color.Transparent,
-				HeightRequest = Device.OnIdiom(phone: 20, tablet: 40),
-				WidthRequest = Device.OnIdiom(phone: 20, tablet: 40),
+				HeightRequest = Device.Idiom == TargetIdiom.Tablet ? 40 : 20,
+				WidthRequest = Device.Idiom == TargetIdiom.Tablet ? 40 : 20,
 				HorizontalOptions = LayoutOptions.Center,
 				Margin = new Thickness(0),
 			};
@@ -130,8 +130,8 @@ namespace Renvevik.App.Core.Pages {
 				StyleId = "DeleteButton",
 				Source = "icon_goals_delete.png",
 				BackgroundColor = Color.Transparent,
-				HeightRequest = Device.OnIdiom(phone: 20, tablet: 40),
-				WidthRequest = Device.OnIdiom(phone: 20, tablet: 40),
+				HeightRequest = Device.Idiom == TargetIdiom.Tablet ? 40 : 20,
+				WidthRequest = Device.Idiom == TargetIdiom.Tablet ? 40 : 20,
 				HorizontalOptions = LayoutOptions.Center,
 				Margin = new Thickness(0),
 			};

@@ -144,9 +144,7 @@ namespace Renvevik.App.Core.Pages
             };
             insightsView.SetBinding(ItemsView.ItemsSourceProperty, "SocialInsightItems");
 
-            var itemTemplateLoader = new SocialInsightItemTemplate { root = this };
-            var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
-            itemTemplateLoader.parentValues = new object[] { itemTemplate, insightsView, layout, this };
+            var itemTemplate = new DataTemplate(CreateInsightItemView);
             insightsView.ItemTemplate = itemTemplate;
 
             var postsLayout = new StackLayout
@@ -157,9 +155,7 @@ namespace Renvevik.App.Core.Pages
             postsLayout.SetBinding(BindableLayout.ItemsSourceProperty,
                 new Binding("Posts", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(SocialInsightsViewModel))));
 
-            var postTemplateLoader = new SocialInsightPostTemplate { root = this };
-            var postTemplate = new DataTemplate(postTemplateLoader.LoadDataTemplate);
-            postTemplateLoader.parentValues = new object[] { postTemplate, postsLayout, insightsView, layout, this };
+            var postTemplate = new DataTemplate(LoadSocialGroupTemplate);
             BindableLayout.SetItemTemplate(postsLayout, postTemplate);
 
             insightsView.Footer = postsLayout;
@@ -180,7 +176,8 @@ namespace Renvevik.App.Core.Pages
         {
             // A missing key throws KeyNotFoundException, and a resource of another type throws
             // InvalidCastException.
-            return (T)Xamarin.Forms.Application.Current.Resources[key];
+            var value = Xamarin.Forms.Application.Current.Resources[key];
+            return value is OnPlatform<T> onPlatform ? onPlatform : (T)value;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Renvevik.App.Core.Pages
                 },
                 RowSpacing = 0
             };
-            SetOnIdiom(grid, Layout.PaddingProperty, new Thickness(8), new Thickness(16));
+            SetOnIdiom(grid, Xamarin.Forms.Layout.PaddingProperty, new Thickness(8), new Thickness(16));
             SetOnIdiom(grid, View.MarginProperty, new Thickness(0, 0, 0, 10), new Thickness(0, 0, 0, 20));
             // Rows are title, value/change, legend and chart; only the chart row has a fixed
             // height, e.g. 200 on phones, 350 on tablets, while the first three rows size to
@@ -191,7 +191,7 @@ namespace Renvevik.App.Core.Pages
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return value;
             if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
+                return value is OnPlatform<string> font ? (string)font : value;
             return null;
         }
     }

@@ -6,15 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Renvevik.App.Core.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SocialInsightsPage : ContentPage
     {
-        public SocialInsightsPage()
-        {
-            this.InitializeComponent();
-            this.BindingContext = ViewModel = new SocialInsightsViewModel(this);
-        }
-
         private static DataTemplate CreateInsightItemTemplate()
         {
             // The factory runs once per displayed item, so every item gets its own views and none

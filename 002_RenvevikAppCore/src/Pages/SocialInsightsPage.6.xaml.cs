@@ -1,26 +1,11 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Renvevik.App.Core.ViewModels;
 
 namespace Renvevik.App.Core.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SocialInsightsPage : ContentPage
     {
-        /// <summary>
-        /// Looks up a resource on this page first, then falls back to the application-wide
-        /// dictionary, so a page-level entry with the same key wins. The fallback indexer throws
-        /// KeyNotFoundException when neither dictionary holds the key.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-
-            return Application.Current.Resources[key];
-        }
-
         /// <summary>
         /// Builds the visual tree for one social group. It binds to Title, StartDateText,
         /// ReachTitle, NoPosts, Items, NoPostsMessage, AddPostMessage and AddPostCommand on the
@@ -31,7 +16,7 @@ namespace Renvevik.App.Core.Pages
             var socialContentLayout = new StackLayout()
             {
                 BackgroundColor = Color.FromRgb(39, 39, 51),
-                Padding = Device.OnIdiom(new Thickness(5), new Thickness(10)),
+                Padding = Device.Idiom == TargetIdiom.Tablet ? new Thickness(10) : new Thickness(5),
                 VerticalOptions = LayoutOptions.StartAndExpand
             };
 
@@ -47,7 +32,7 @@ namespace Renvevik.App.Core.Pages
             var titleLabel = new Label()
             {
                 TextColor = (Color)FindStaticResource("GrayText"),
-                FontSize = Device.OnIdiom(13d, 24d),
+                FontSize = Device.Idiom == TargetIdiom.Tablet ? 24d : 13d,
                 TextTransform = TextTransform.Uppercase
             };
 
@@ -65,7 +50,7 @@ namespace Renvevik.App.Core.Pages
             var socialContentDateLabel = new Label()
             {
                 TextColor = (Color)FindStaticResource("CustomOrange"),
-                FontSize = Device.OnIdiom(13d, 24d),
+                FontSize = Device.Idiom == TargetIdiom.Tablet ? 24d : 13d,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 FontFamily = (string)FindStaticResource("Knockout")
             };
@@ -87,30 +72,30 @@ namespace Renvevik.App.Core.Pages
 
             var socialTableLayout = new Grid()
             {
-                Padding = Device.OnIdiom(new Thickness(0, 5, 0, 3), new Thickness(0, 10, 0, 6)),
+                Padding = Device.Idiom == TargetIdiom.Tablet ? new Thickness(0, 10, 0, 6) : new Thickness(0, 5, 0, 3),
                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
                 RowSpacing = 0
             };
 
-            // Device.OnIdiom takes the phone layout first and the tablet layout second. The header
+            // The phone layout comes first and the tablet layout second. The header
             // labels and the post rows both rely on this four-column split of post, date, reach
             // and engagement, so changing a width here shifts the headers out of line with the
             // post values below them.
-            socialTableLayout.ColumnDefinitions = Device.OnIdiom(
+            socialTableLayout.ColumnDefinitions = Device.Idiom != TargetIdiom.Tablet ?
                 new ColumnDefinitionCollection 
                 { 
                     new ColumnDefinition { Width = GridLength.Star },
                     new ColumnDefinition { Width = new GridLength(60, GridUnitType.Absolute) },
                     new ColumnDefinition { Width = new GridLength(37, GridUnitType.Absolute) },
                     new ColumnDefinition { Width = new GridLength(55, GridUnitType.Absolute) }
-                },
+                } :
                 new ColumnDefinitionCollection 
                 { 
                     new ColumnDefinition { Width = GridLength.Star },
                     new ColumnDefinition { Width = new GridLength(120, GridUnitType.Absolute) },
                     new ColumnDefinition { Width = new GridLength(74, GridUnitType.Absolute) },
                     new ColumnDefinition { Width = new GridLength(110, GridUnitType.Absolute) }
-                });
+                };
 
             // The header row and the post list are shown only when NoPosts is false, and the empty
             // view only when it is true. All three bind to the same property, so exactly one of
@@ -130,7 +115,7 @@ namespace Renvevik.App.Core.Pages
             };
 
             Grid.SetColumn(socialPostTitleLabel, 0);
-            socialPostTitleLabel.FontSize = Device.OnIdiom(14d, 26d);
+            socialPostTitleLabel.FontSize = Device.Idiom == TargetIdiom.Tablet ? 26d : 14d;
 
             socialTableLayout.Children.Add(socialPostTitleLabel);
 
@@ -141,7 +126,7 @@ namespace Renvevik.App.Core.Pages
             };
 
             socialPostDateLabel.FontFamily = (string)FindStaticResource("Knockout");
-            socialPostDateLabel.FontSize = Device.OnIdiom(14d, 26d);
+            socialPostDateLabel.FontSize = Device.Idiom == TargetIdiom.Tablet ? 26d : 14d;
             Grid.SetColumn(socialPostDateLabel, 1);
             // Parsing "Center" through the converter gives TextAlignment.Center, the same value
             // assigning it directly would give.
@@ -164,7 +149,7 @@ namespace Renvevik.App.Core.Pages
             );
 
             socialPostReachLabel.FontFamily = (string)FindStaticResource("Knockout");
-            socialPostReachLabel.FontSize = Device.OnIdiom(14d, 26d);
+            socialPostReachLabel.FontSize = Device.Idiom == TargetIdiom.Tablet ? 26d : 14d;
             Grid.SetColumn(socialPostReachLabel, 2);
             socialPostReachLabel.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center");
 
@@ -177,7 +162,7 @@ namespace Renvevik.App.Core.Pages
             };
 
             socialPostEngLabel.FontFamily = (string)FindStaticResource("Knockout");
-            socialPostEngLabel.FontSize = Device.OnIdiom(14d, 26d);
+            socialPostEngLabel.FontSize = Device.Idiom == TargetIdiom.Tablet ? 26d : 14d;
             Grid.SetColumn(socialPostEngLabel, 3);
             socialPostEngLabel.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center");
 
@@ -199,8 +184,8 @@ namespace Renvevik.App.Core.Pages
             );
 
             // A converter resource named InverseBoolConverter must exist in the page or
-            // application resources. Without it, FindStaticResource throws while the template is
-            // being built.
+            // application resources. Without it, FindStaticResource returns null and the list is
+            // shown while NoPosts is true.
             postList.SetBinding(
                 VisualElement.IsVisibleProperty,
                 new Binding(
@@ -209,11 +194,9 @@ namespace Renvevik.App.Core.Pages
                 )
             );
 
-            // Each post row is built by LoadSocialPostTemplate, which runs once per item in Items
-            // and binds against that post rather than against the group.
-            var postItemTemplate = new DataTemplate(
-                LoadSocialPostTemplate
-            );
+            // Each post row is built by CreateSocialPostTemplate's factory, which runs once per item
+            // in Items and binds against that post rather than against the group.
+            var postItemTemplate = CreateSocialPostTemplate();
 
             BindableLayout.SetItemTemplate(
                 postList,
@@ -257,6 +240,102 @@ namespace Renvevik.App.Core.Pages
             );
 
             return socialContentLayout;
+        }
+
+        /// <summary>
+        /// Builds one row per post with four columns: description, date, views and engagement. On
+        /// tablets the fixed column widths are doubled (60→120, 37→74, 55→110), and padding and
+        /// font sizes grow too.
+        /// </summary>
+        static DataTemplate CreateSocialPostTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var grid = new Grid
+                {
+                    Padding = new OnIdiom<Thickness> { Phone = new Thickness(0, 8), Tablet = new Thickness(0, 16) },
+                    RowDefinitions = new RowDefinitionCollection
+                    {
+                        new RowDefinition { Height = GridLength.Auto }
+                    },
+                    ColumnDefinitions = new OnIdiom<ColumnDefinitionCollection>
+                    {
+                        Phone = new ColumnDefinitionCollection
+                        {
+                            new ColumnDefinition { Width = GridLength.Star },
+                            new ColumnDefinition { Width = 60 },
+                            new ColumnDefinition { Width = 37 },
+                            new ColumnDefinition { Width = 55 }
+                        },
+                        Tablet = new ColumnDefinitionCollection
+                        {
+                            new ColumnDefinition { Width = GridLength.Star },
+                            new ColumnDefinition { Width = 120 },
+                            new ColumnDefinition { Width = 74 },
+                            new ColumnDefinition { Width = 110 }
+                        }
+                    },
+                    RowSpacing = 0
+                };
+
+                var grayText = (Color)Application.Current.Resources["GrayText"];
+                // The "Knockout" resource is used as a font family name for the numeric columns.
+                var knockout = (string)(OnPlatform<string>)Application.Current.Resources["Knockout"];
+
+                var descriptionLabel = new Label
+                {
+                    TextColor = grayText,
+                    LineBreakMode = LineBreakMode.TailTruncation,
+                    FontSize = new OnIdiom<double> { Phone = 11, Tablet = 20 },
+                    HorizontalOptions = LayoutOptions.Start,
+                    HorizontalTextAlignment = TextAlignment.Start
+                };
+                descriptionLabel.SetBinding(Label.TextProperty, nameof(SocialPost.Description));
+                var viewPostTap = new TapGestureRecognizer();
+                // Only the description label is tappable. The tap runs the bound post's own
+                // ViewPostCommand.
+                viewPostTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(SocialPost.ViewPostCommand));
+                descriptionLabel.GestureRecognizers.Add(viewPostTap);
+                Grid.SetColumn(descriptionLabel, 0);
+                grid.Children.Add(descriptionLabel);
+
+                var dateLabel = new Label
+                {
+                    TextColor = grayText,
+                    FontSize = new OnIdiom<double> { Phone = 11, Tablet = 20 },
+                    HorizontalTextAlignment = TextAlignment.Center
+                };
+                // "{0:d}" gives the short date pattern of the current culture.
+                dateLabel.SetBinding(Label.TextProperty, new Binding(nameof(SocialPost.CreatedDate), stringFormat: "{0:d}"));
+                Grid.SetColumn(dateLabel, 1);
+                grid.Children.Add(dateLabel);
+
+                var viewsLabel = new Label
+                {
+                    TextColor = Color.FromHex("#2E7692"),
+                    FontSize = new OnIdiom<double> { Phone = 12, Tablet = 22 },
+                    FontFamily = knockout,
+                    HorizontalTextAlignment = TextAlignment.Center
+                };
+                // "{0:n0}" adds group separators and no decimals, so 12345 becomes "12,345" in
+                // en-US.
+                viewsLabel.SetBinding(Label.TextProperty, new Binding(nameof(SocialPost.Views), stringFormat: "{0:n0}"));
+                Grid.SetColumn(viewsLabel, 2);
+                grid.Children.Add(viewsLabel);
+
+                var engagementLabel = new Label
+                {
+                    TextColor = Color.FromHex("#C64897"),
+                    FontSize = new OnIdiom<double> { Phone = 12, Tablet = 22 },
+                    FontFamily = knockout,
+                    HorizontalTextAlignment = TextAlignment.Center
+                };
+                engagementLabel.SetBinding(Label.TextProperty, new Binding(nameof(SocialPost.Engagement), stringFormat: "{0:n0}"));
+                Grid.SetColumn(engagementLabel, 3);
+                grid.Children.Add(engagementLabel);
+
+                return grid;
+            });
         }
     }
 }

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using Renvevik.App.Core.ViewModels;
 
 namespace Renvevik.App.Core.Pages {
-	[XamlCompilation (XamlCompilationOptions.Compile)]
 	public partial class SocialInsightsPage : ContentPage {
 
 		DataTemplate CreatePostGroupTemplate ()

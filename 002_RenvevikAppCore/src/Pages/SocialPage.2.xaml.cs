@@ -73,7 +73,7 @@ namespace Renvevik.App.Core.Pages
                 TextColor = (Color)Application.Current.Resources["CustomOrange"],
                 HorizontalOptions = LayoutOptions.Center,
                 FontSize = new OnIdiom<double> { Phone = 30, Tablet = 65 },
-                FontFamily = (string)Application.Current.Resources["Knockout"]
+                FontFamily = (OnPlatform<string>)Application.Current.Resources["Knockout"]
             };
             artistLabel.SetBinding(Label.TextProperty, nameof(SocialViewModel.ArtistName));
             Grid.SetColumn(artistLabel, 0);
@@ -91,7 +91,7 @@ namespace Renvevik.App.Core.Pages
                     HorizontalItemSpacing = new OnIdiom<double> { Phone = 10, Tablet = 20 },
                     VerticalItemSpacing = new OnIdiom<double> { Phone = 10, Tablet = 20 }
                 },
-                ItemTemplate = new DataTemplate(LoadItemTemplate)
+                ItemTemplate = new DataTemplate(new SocialItemTemplate().LoadDataTemplate)
             };
             itemsView.SetBinding(ItemsView.ItemsSourceProperty, nameof(SocialViewModel.Items));
             root.Children.Add(itemsView);

@@ -1,3 +1,4 @@
+using MvvmCross;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Services;
 using Renvevik.App.Core.ViewModels;
@@ -10,14 +11,13 @@ using Xamarin.Forms.Xaml;
 
 namespace Renvevik.App.Core.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SocialPage : ContentPage
     {
         /// <summary>
-        /// The popup service is resolved from the service locator on every access, not cached, so
+        /// The popup service is resolved from the IoC container on every access, not cached, so
         /// each popup uses whatever IPopupService is registered at that moment.
         /// </summary>
-        public IPopupService _popupService => ServiceLocator.Resolve<IPopupService>();
+        public IPopupService _popupService => Mvx.IoCProvider.Resolve<IPopupService>();
 
         /// <summary>
         /// Popups build views, so creation and display are marshalled to the main thread; this lets

@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Renvevik.App.Core.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SocialPage : ContentPage
 	{
-		public SocialPage()
-		{
-			InitializeComponent();
-		}
-
 		private sealed partial class SocialItemTemplate
 		{
 			/// <summary>
@@ -209,7 +203,8 @@ namespace Renvevik.App.Core.Pages
 			/// </summary>
 			private static T Resource<T>(string key)
 			{
-				return (T)Application.Current.Resources[key];
+				var value = Application.Current.Resources[key];
+				return value is OnPlatform<T> onPlatform ? onPlatform : (T)value;
 			}
 		}
 	}

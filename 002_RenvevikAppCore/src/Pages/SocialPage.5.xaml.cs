@@ -9,7 +9,6 @@ using Renvevik.App.Core.Common.Enums;
 
 namespace Renvevik.App.Core.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SocialPage : ContentPage
     {
         /// <summary>

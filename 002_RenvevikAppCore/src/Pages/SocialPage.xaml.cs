@@ -6,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Renvevik.App.Core.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SocialPage : ContentPage
     {
-        public SocialPage()
-        {
-            InitializeComponent();
-        }
-
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
@@ -27,19 +21,19 @@ namespace Renvevik.App.Core.Pages
                 // Each action replaces any earlier one, so rebinding never stacks handlers.
                 vm.ShowConnectPopupAction = async (inputParams) =>
                 {
-                    return await popupService.ShowConnectSocial(inputParams);
+                    return await SocialConnect(inputParams);
                 };
                 vm.ConfirmDisconnectAction = async () =>
                 {
-                    return await popupService.ShowConfirmDisconnect();
+                    return await ConfirmDisconnectSocialAccount();
                 };
                 vm.ConfirmAction = async (inputParams) =>
                 {
-                    return await popupService.Confirm(inputParams.Title, inputParams.Message, inputParams.YesTitle, inputParams.NoTitle);
+                    return await ConfirmPopup(inputParams);
                 };
                 vm.SelectAccountAction = async (inputParams) =>
                 {
-                    return await popupService.ShowSelectAccount(inputParams);
+                    return await SelectAccount(inputParams);
                 };
 
                 // Runs on every binding-context change, so a page rebound to a SocialViewModel
