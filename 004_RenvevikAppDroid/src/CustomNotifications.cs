@@ -6,7 +6,7 @@ using Renvevik.App.Core.Services;
 
 using MvvmCross;
 using Plugin.Notifications;
-using Plugin.Notifications.Services;
+using static Plugin.Notifications.Services;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

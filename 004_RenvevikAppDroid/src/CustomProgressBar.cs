@@ -9,7 +9,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Ex = Java.Lang.Exception;
-using Renvevik.App.Droid.Renderers;
 
 namespace Renvevik.App.Droid 
 {

@@ -6,6 +6,7 @@ using Android.Views;
 using Android.Widget;
 
 using AndroidHUD;
+using MaskType = AndroidHUD.MaskType;
 
 using Acr.UserDialogs;
 using Acr.UserDialogs.Builders;

@@ -7,6 +7,12 @@ namespace Renvevik.App.Droid {
 		
 		public partial class Id {
 			
+			// aapt resource value: 2131230720
+			public const int layoutFormsFragment = 2131230720;
+			
+			// aapt resource value: 2131230721
+			public const int messageText = 2131230721;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1041,6 +1047,9 @@ namespace Renvevik.App.Droid {
 			
 			// aapt resource value: 2131427614
 			public const int VaultView = 2131427614;
+			
+			// aapt resource value: 2131427615
+			public const int FormsLayout = 2131427615;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

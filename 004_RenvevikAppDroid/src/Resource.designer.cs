@@ -20,6 +20,20 @@ namespace Renvevik.App.Droid
 			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 		}
 
+		public partial class Color
+		{
+			
+			// aapt resource value: 2131034112
+			public const int theme_colour_light_blue_regular_text = 2131034112;
+		}
+
+		public partial class String
+		{
+			
+			// aapt resource value: 2131689472
+			public const int InventoryCostPresenter_AllFreight = 2131689472;
+		}
+
 	}
 }
 #pragma warning restore 1591

@@ -16,7 +16,6 @@ using MvvmCross.Platforms.Android;
 using MvvmCross.Platforms.Android.Views;
 using Renvevik.App.Droid.Views;
 using MvvmCross.Core.Parse.StringDictionary;
-using Renvevik.App.Droid.Services;
 using Plugin.Notifications;
 using MvvmCross.Platforms.Android.Presenters;
 using Acr.UserDialogs;
@@ -59,6 +58,8 @@ namespace Renvevik.App.Droid
             Mvx.IoCProvider.RegisterSingleton<IConnectivity>(CrossConnectivity.Current);
             Mvx.IoCProvider.RegisterSingleton<IAppCenterManager>(new AppCenterManager());
             Mvx.IoCProvider.RegisterSingleton<IAnalyticsManager>(new AnalyticsManager());
+            // Initialised here, at the app's start, before anything can log in, register or log out.
+            Mvx.IoCProvider.Resolve<IAnalyticsManager>().Initialise(Application.Context);
 
             // The lambda resolves the top activity each time a dialog is shown, so dialogs attach
             // to whichever activity is current rather than the one alive at setup.

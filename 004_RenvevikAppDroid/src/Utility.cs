@@ -38,7 +38,7 @@ namespace Renvevik.App.Droid
             return (int)Math.Round(number, 0, MidpointRounding.AwayFromZero);
         }
 
-		public static void AddDismissKeyboardEvent (ViewGroup view, Activity activity)
+		public static void AddDismissKeyboardEvent (this ViewGroup view, Activity activity)
 		{
 			// Tapping the view hides the soft keyboard, but only while it is accepting text and a
 			// view has focus, since the window token comes from that view.

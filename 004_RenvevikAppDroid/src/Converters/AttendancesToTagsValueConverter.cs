@@ -39,7 +39,7 @@ namespace Renvevik.App.Droid.Converters
 			if (me == null) {
 				me = new EventAttendance {
 					UserID = UserProfile.Instance.User.ID,
-					Status = EventAttendanceStatus.Awaiting
+					Status = EventAttendanceStatus.Pending
 				};
 				attendances.Add (me);
 			}
@@ -48,20 +48,20 @@ namespace Renvevik.App.Droid.Converters
 			// entry last.
 			attendances
 				.OrderBy (a => a.UserID == UserProfile.Instance.User.ID) // Me first
-				.ThenBy (a => a.Status == EventAttendanceStatus.Going)   // Going second
+				.ThenBy (a => a.Status == EventAttendanceStatus.Attending)   // Going second
 				;
 
 			foreach (var attendance in attendances) {
 				String tagName = null;
 				// Solo artists show their status as text; other artist types show the member name,
 				// with status carried by the icon and text style.
-				if (UserProfile.Instance.User.CurrentArtist.ArtistType == ArtistType.Solo)
+				if (UserProfile.Instance.User.CurrentArtist.ArtistType == ArtistType.Individual)
 				{
-					if (attendance.Status == EventAttendanceStatus.Going)
+					if (attendance.Status == EventAttendanceStatus.Attending)
 					{
 						tagName = "Going";
 					}
-					else if (attendance.Status == EventAttendanceStatus.NotGoing)
+					else if (attendance.Status == EventAttendanceStatus.NotAttending)
 					{
 						tagName = "Not Going";
 					}
@@ -152,11 +152,11 @@ namespace Renvevik.App.Droid.Converters
 			textContentPaint = new Paint ();
 			// Going tags get white bold text; every other status gets gray regular text, and the
 			// icon is tinted the same.
-			textContentPaint.Color = new Color (status == EventAttendanceStatus.Going ? Color.White : Color.Gray);
+			textContentPaint.Color = new Color (status == EventAttendanceStatus.Attending ? Color.White : Color.Gray);
 			textContentPaint.TextSize = textSize;
 			textContentPaint.SetTypeface (Android.Graphics.Typeface.CreateFromAsset (androidGlobals.ApplicationContext.Assets, "Fonts/SourceSansPro-Regular.otf"));
 			textContentPaint.AntiAlias = true;
-			textContentPaint.FakeBoldText = (status == EventAttendanceStatus.Going);
+			textContentPaint.FakeBoldText = (status == EventAttendanceStatus.Attending);
 			textContentPaint.SetStyle (Paint.Style.Fill);
 			textContentPaint.TextAlign = Paint.Align.Left;
 		
@@ -187,9 +187,9 @@ namespace Renvevik.App.Droid.Converters
 			// The icon bitmap is decoded from resources on every draw.
 			var context = Mvx.IoCProvider.Resolve<IMvxAndroidGlobals> ();
 			int drawableId = 0;
-			if (status == EventAttendanceStatus.Going) {
+			if (status == EventAttendanceStatus.Attending) {
 				drawableId = Resource.Drawable.ic_check_circle_FILL0_wght200_GRAD0_opsz24; 
-			} else if (status == EventAttendanceStatus.NotGoing) {
+			} else if (status == EventAttendanceStatus.NotAttending) {
 				drawableId = Resource.Drawable.ic_cancel_FILL0_wght200_GRAD0_opsz24;
             }
 			else {

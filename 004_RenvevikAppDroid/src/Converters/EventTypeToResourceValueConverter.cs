@@ -13,12 +13,8 @@ namespace Renvevik.App.Droid.Converters
         protected override int Convert(EventType value, Type targetType, object parameter, CultureInfo culture)
         {
             switch (value) {
-                case EventType.BirthdayParty:
-                    return Resource.Drawable.ic_birthday_FILL0_wght200_GRAD0_opsz24;
-                case EventType.Fundraiser:
-                    return Resource.Drawable.ic_request_quote_FILL0_wght200_GRAD0_opsz24;
-                case EventType.SchoolEvent:
-                    return Resource.Drawable.ic_school_FILL0_wght200_GRAD0_opsz24;
+                // BirthdayParty, Fundraiser and SchoolEvent (birthday, quote, school icons) have no
+                // counterpart in the core's EventType (Gig, Rehearsal, Meeting, Other).
                 default:
                     return Resource.Drawable.ic_person_celebrate_FILL0_wght200_GRAD0_opsz24;
             }

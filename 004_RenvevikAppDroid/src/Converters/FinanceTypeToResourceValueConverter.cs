@@ -13,63 +13,39 @@ namespace Renvevik.App.Droid.Converters
     {
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Income and expense share some icons, such as Fundraiser and AccountingCosts, and
-            // both Merchandise values.
+            // Income and expense share the storefront icon (MerchSales and Merch).
             if(value is IncomeType i) {
 				switch (i) {
-                    case IncomeType.Bookings:
+                    case IncomeType.GigIncome:
                         return Resource.Drawable.ic_docs_FILL0_wght200_GRAD0_opsz24;
-                    case IncomeType.DeviceSales:
-                        return Resource.Drawable.ic_debit_card_FILL0_wght200_GRAD0_opsz24;
-                    case IncomeType.DVDSales:
-                        return Resource.Drawable.ic_dvd_FILL0_wght200_GRAD0_opsz24;
-                    case IncomeType.Fundraiser:
+                    case IncomeType.Crowdfunding:
                         return Resource.Drawable.ic_request_quote_FILL0_wght200_GRAD0_opsz24;
-                    case IncomeType.Grant:
-                        return Resource.Drawable.ic_money_bag_FILL0_wght200_GRAD0_opsz24;
-                    case IncomeType.Merchandise:
+                    case IncomeType.MerchSales:
                         return Resource.Drawable.ic_storefront_FILL0_wght200_GRAD0_opsz24;
-                    case IncomeType.MusicDownloads:
+                    case IncomeType.MusicSales:
                         return Resource.Drawable.ic_library_music_FILL0_wght200_GRAD0_opsz24;
-                    case IncomeType.Sponsorship:
-                        return Resource.Drawable.ic_sponsorship_FILL0_wght200_GRAD0_opsz24;
+                    // DeviceSales, DVDSales, Grant and Sponsorship have no counterpart in the
+                    // core's IncomeType.
                     default:
                         return Resource.Drawable.ic_money_bill_wave_FILL0_wght200_GRAD0_opsz24;
                 }
             } else if(value is ExpenseType e) {
                 switch (e) {
-                    case ExpenseType.AccountingCosts:
-                        return Resource.Drawable.ic_request_quote_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.EventCosts:
-                        return Resource.Drawable.ic_event_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.Group:
-                        return Resource.Drawable.ic_groups_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.InstrumentsEquipment:
+                    case ExpenseType.Equipment:
                         return Resource.Drawable.ic_instrument_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.Insurance:
-                        return Resource.Drawable.ic_insurance_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.Membership:
-                        return Resource.Drawable.ic_assignment_ind_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.Merchandise:
+                    case ExpenseType.Merch:
                         return Resource.Drawable.ic_storefront_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.MiscCosts:
+                    case ExpenseType.Other:
                         return Resource.Drawable.ic_wallet_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.PromoCosts:
+                    case ExpenseType.Promotion:
                         return Resource.Drawable.ic_campaign_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.Rehearsal:
-                        return Resource.Drawable.ic_rehearsal_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.ReservationAgreement:
-                        return Resource.Drawable.ic_reservation_agreement_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.StudioRentals:
+                    case ExpenseType.StudioTime:
                         return Resource.Drawable.ic_studio_rentals_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.TourManager:
-                        return Resource.Drawable.ic_handshake_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.TourmanagerSecurity:
-                        return Resource.Drawable.ic_guard_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.TravelAccommodation:
+                    case ExpenseType.Accommodation:
                         return Resource.Drawable.ic_hotel_FILL0_wght200_GRAD0_opsz24;
-                    case ExpenseType.WebsiteCosts:
-                        return Resource.Drawable.ic_website_FILL0_wght200_GRAD0_opsz24;
+                    // AccountingCosts, EventCosts, Group, Insurance, Membership, Rehearsal,
+                    // ReservationAgreement, TourManager, TourmanagerSecurity and WebsiteCosts have
+                    // no counterpart in the core's ExpenseType.
                     default:
                         return Resource.Drawable.ic_money_bill_wave_FILL0_wght200_GRAD0_opsz24;
                 }

@@ -6,31 +6,29 @@ using MvvmCross.Converters;
 namespace Renvevik.App.Droid.Converters
 {
     /// <summary>
-    /// Maps a goal type to its icon; unknown types share the Financial money icon.
+    /// Maps a goal type to its icon; unknown types share the Profit money icon.
     /// </summary>
     public class GoalTypeToResourceValueConverter : MvxValueConverter<GoalType, int>
     {
         protected override int Convert(GoalType value, Type targetType, object parameter, CultureInfo culture)
         {
             switch (value) {
-                case GoalType.FanCount:
+                // The core's social audience goals stand where FanCount stood.
+                case GoalType.TwitterFollowers:
+                case GoalType.FacebookLikes:
+                case GoalType.InstagramFollowers:
+                case GoalType.YouTubeViews:
+                case GoalType.SoundCloudPlays:
+                case GoalType.LoudUpConnections:
                     return Resource.Drawable.ic_fanbase;
-                case GoalType.Financial:
+                case GoalType.Profit:
                     return Resource.Drawable.ic_money;
-                case GoalType.MailingGoal:
+                case GoalType.MailingList:
                     return Resource.Drawable.ic_mail;
-				case GoalType.Mentorship:
-					return Resource.Drawable.ic_mentorship;
-                case GoalType.Other:
-                    return Resource.Drawable.ic_other;
-                case GoalType.Recording:
-                    return Resource.Drawable.ic_studio;
-                case GoalType.Show:
+                case GoalType.Gigs:
                     return Resource.Drawable.ic_event;
-                case GoalType.Song:
-                    return Resource.Drawable.ic_sheets;
-				case GoalType.Swag:
-					return Resource.Drawable.ic_swag;
+                // Mentorship, Other, Recording, Song and Swag have no counterpart in the core's
+                // GoalType.
                 default:
                     return Resource.Drawable.ic_money;
             }

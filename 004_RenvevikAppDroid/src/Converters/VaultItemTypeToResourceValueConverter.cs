@@ -15,12 +15,11 @@ namespace Renvevik.App.Droid.Converters
             switch (value) {
                 case VaultItemViewModel.enmType.Audio:
                     return Resource.Drawable.ic_vinyl;
-                case VaultItemViewModel.enmType.Document:
+                case VaultItemViewModel.enmType.File:
                     return Resource.Drawable.ic_file;
-                case VaultItemViewModel.enmType.Photo:
+                case VaultItemViewModel.enmType.Image:
                     return Resource.Drawable.ic_image;
-                case VaultItemViewModel.enmType.Video:
-                    return Resource.Drawable.ic_video;
+                // Video (ic_video) has no counterpart in the core's enmType; Text gets the default.
                 default:
                     return Resource.Drawable.ic_person_celebrate_FILL0_wght200_GRAD0_opsz24;
             }

@@ -12,10 +12,12 @@ using System.Linq;
 using Android.Widget;
 using Xamarin.Forms;
 
+[assembly: ExportRenderer(typeof(CustomEntry), typeof(Renvevik.App.Droid.CustomRenderers.CustomEntryRenderer))]
+
 namespace Renvevik.App.Droid.CustomRenderers
 {
     /// <summary>
-    /// Renders CustomEntry so that masked, currency and numeric entries cannot be typed into; a tap
+    /// Renders CustomEntry so that time, date and list entries cannot be typed into; a tap
     /// opens a choice instead.
     /// </summary>
     public class CustomEntryRenderer : EntryRenderer
@@ -37,7 +39,7 @@ namespace Renvevik.App.Droid.CustomRenderers
         {
             var formsEditText = base.CreateNativeControl();
 
-            if (this.Entry.EntryType == CustomEntry.enmEntryType.Masked || this.Entry.EntryType == CustomEntry.enmEntryType.Currency)
+            if (this.Entry.EntryType == CustomEntry.enmEntryType.Time || this.Entry.EntryType == CustomEntry.enmEntryType.Date)
             {
                 Drawable icon = null;
 
@@ -47,7 +49,7 @@ namespace Renvevik.App.Droid.CustomRenderers
 
                 if (this.Entry.IsEnabled && !this.Entry.IsReadOnly)
                 {
-                    if (this.Entry.EntryType == CustomEntry.enmEntryType.Masked)
+                    if (this.Entry.EntryType == CustomEntry.enmEntryType.Time)
                     {
                         formsEditText.InputType = InputTypes.ClassDatetime;
                         icon = ContextCompat.GetDrawable(Context, Resource.Drawable.ic_call);
@@ -70,9 +72,9 @@ namespace Renvevik.App.Droid.CustomRenderers
                 }
             }
             else
-                if (this.Entry.EntryType == CustomEntry.enmEntryType.Numeric)
+                if (this.Entry.EntryType == CustomEntry.enmEntryType.List)
             {
-                // Numeric entries are chosen from a wheel, not typed, so focus is blocked here
+                // List entries are chosen from a wheel, not typed, so focus is blocked here
                 // too.
                 formsEditText.Focusable = false;
 

@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Color = Android.Graphics.Color;
 
+[assembly: ExportRenderer(typeof(Frame), typeof(CustomFrameRenderer))]
+
 namespace Renvevik.App.Droid.CustomRenderers
 {
     /// <summary>

@@ -5,6 +5,8 @@ using Renvevik.App.Core.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(ImageButtonRelativeSize), typeof(Renvevik.App.Droid.CustomRenderers.ImageButtonRelativeSizeRenderer))]
+
 namespace Renvevik.App.Droid.CustomRenderers
 {
     /// <summary>

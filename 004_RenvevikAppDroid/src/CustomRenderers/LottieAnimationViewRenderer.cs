@@ -4,6 +4,8 @@ using Renvevik.App.Core.Views;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppCompat;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(LottieAnimationView), typeof(Renvevik.App.Droid.CustomRenderers.LottieAnimationViewRenderer))]
+
 namespace Renvevik.App.Droid.CustomRenderers
 {
     /// <summary>

@@ -12,6 +12,8 @@ using Android.OS;
 using Plugin.CurrentActivity;
 using View = Android.Views.View;
 
+[assembly: ExportRenderer(typeof(TasksView), typeof(Renvevik.App.Droid.CustomRenderers.TasksViewRenderer))]
+
 namespace Renvevik.App.Droid.CustomRenderers
 {
     /// <summary>

@@ -1,6 +1,9 @@
 using AndroidX.Core.Content;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ResolutionGroupName(Renvevik.App.Core.Effects.BaseEffect.EffectNamespace)]
+[assembly: Xamarin.Forms.ExportEffect(typeof(Renvevik.App.Droid.Effects.EmptyViewBackgroundEffect), "EmptyViewBackgroundEffect")]
+
 namespace Renvevik.App.Droid.Effects
 {
     /// <summary>

@@ -14,7 +14,6 @@ using Android.Widget;
 using Android.Text.Style;
 using Renvevik.App.Core.ViewModels;
 using Renvevik.App.Core.Common.Enums;
-using Renvevik.App.Droid.ViewHolders;
 using MvvmCross.DroidX.RecyclerView;
 using Renvevik.App.Core.Common;
 using System.Timers;

@@ -14,7 +14,6 @@ using MvvmCross.Commands;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Views.ViewPager;
 using Renvevik.App.Core.ViewModels;
-using Renvevik.App.Core.ViewModels.ViewModelResults;
 
 using Android.Webkit;
 using Android.Content.PM;
@@ -23,7 +22,6 @@ using Android.Views.InputMethods;
 using Google.Android.Material.AppBar;
 using Renvevik.App.Core.Models;
 using AndroidX.RecyclerView.Widget;
-using Renvevik.App.Droid.Controls;
 using Android.Widget;
 using Renvevik.App.Core.Common;
 using MvvmCross.DroidX;
@@ -137,11 +135,11 @@ namespace Renvevik.App.Droid.Views
         {
             if (item.ItemId == Resource.Id.menu_add)
             {
-                ViewModel.AddCommand.Execute();
+                ViewModel.AddCommand.Execute(null);
             }
             else if (item.ItemId == Resource.Id.menu_edit_profile)
             {
-                ViewModel.EditProfileCommand.Execute();
+                ViewModel.EditProfileCommand.Execute(null);
             }
             return base.OnOptionsItemSelected(item);
         }

@@ -34,7 +34,7 @@ namespace Renvevik.App.Droid.Views
         btnCSV.Click += (sender, e) => { ExportFinanceViewModel.SetFormatCommand.Execute(ExportFormat.CSV); };
 
         var btnExcel = FindViewById<StyledButton>(Resource.Id.btnExcel);
-        btnExcel.Click += (sender, e) => { ExportFinanceViewModel.SetFormatCommand.Execute(ExportFormat.EXCEL); };
+        btnExcel.Click += (sender, e) => { ExportFinanceViewModel.SetFormatCommand.Execute(ExportFormat.Excel); };
 
         var btnPDF = FindViewById<StyledButton>(Resource.Id.btnPDF);
         btnPDF.Click += (sender, e) => { ExportFinanceViewModel.SetFormatCommand.Execute(ExportFormat.PDF); };

@@ -36,7 +36,7 @@ namespace Renvevik.App.Droid.Views
                 ShowAddBudgetDialog(vm);
             });
 
-            MvxSwipeRefreshLayout swipeRefreshLayout = view.FindViewById<MvxSwipeRefreshLayout>(Core.Resource.Id.swiperefreshlayout);
+            MvxSwipeRefreshLayout swipeRefreshLayout = view.FindViewById<MvxSwipeRefreshLayout>(Resource.Id.swiperefreshlayout);
             swipeRefreshLayout.SetColorSchemeResources(Android.Resource.Color.HoloBlueLight, Android.Resource.Color.HoloRedLight);
 
             return view;

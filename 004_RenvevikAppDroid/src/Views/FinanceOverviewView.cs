@@ -59,7 +59,7 @@ namespace Renvevik.App.Droid.Views
                 ViewModel.ChartFontSize = 8;
             }
 
-            MvxSwipeRefreshLayout swipeRefreshLayout = view.FindViewById<MvxSwipeRefreshLayout>(Core.Resource.Id.swiperefreshlayout);
+            MvxSwipeRefreshLayout swipeRefreshLayout = view.FindViewById<MvxSwipeRefreshLayout>(Resource.Id.swiperefreshlayout);
             swipeRefreshLayout.SetColorSchemeResources(Android.Resource.Color.HoloBlueLight, Android.Resource.Color.HoloRedLight);
 
             // A PlotModel still attached to a PlotView from an earlier view cannot be shown in a
@@ -143,7 +143,7 @@ namespace Renvevik.App.Droid.Views
                 ViewModel.ViewItemCommand.Execute(itemViewModel);
 
             else if (title == "Edit")
-                itemViewModel.EditCommand.Execute();
+                itemViewModel.EditCommand.Execute(null);
 
             else if (title == "Delete")
                 itemViewModel.DeleteCommand.Execute(itemViewModel);

@@ -11,7 +11,6 @@ using MvvmCross.Platforms.Android.Views.ViewPager;
 using MvvmCross.ViewModels;
 using Renvevik.App.Core.ViewModels;
 using Renvevik.App.Droid.Fragments;
-using Renvevik.App.Droid.Views.ViewPagers;
 
 using AndroidX.AppCompat.Widget;
 using TypefaceStyle = Android.Graphics.TypefaceStyle;

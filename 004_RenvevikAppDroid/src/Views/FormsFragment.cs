@@ -38,14 +38,14 @@ namespace Renvevik.App.Droid.Views
             if (_ViewModel is DashboardViewModel model)
             {
                 if (item.ItemId == Resource.Id.dashboard_add)
-                    model.AddCommand.Execute();
+                    model.AddCommand.Execute(null);
                 else if (item.ItemId == Resource.Id.dashbord_profile)
-                    model.EditProfileCommand.Execute();
+                    model.EditProfileCommand.Execute(null);
             }
             else if (_ViewModel is ProjectsViewModel projectsModel)
             {
                 if (item.ItemId == Resource.Id.add_project_button)
-                    projectsModel.ShowAddProjectCommand.Execute();
+                    projectsModel.ShowAddProjectCommand.Execute(null);
             }
 
             return base.OnOptionsItemSelected(item);

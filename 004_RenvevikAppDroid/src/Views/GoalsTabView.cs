@@ -32,7 +32,7 @@ namespace Renvevik.App.Droid.Views
 
             var view = base.OnCreateView(inflater, container, savedInstanceState);
 
-            MvxSwipeRefreshLayout swipeRefreshLayout = view.FindViewById<MvxSwipeRefreshLayout>(Core.Resource.Id.swiperefreshlayout);
+            MvxSwipeRefreshLayout swipeRefreshLayout = view.FindViewById<MvxSwipeRefreshLayout>(Resource.Id.swiperefreshlayout);
             swipeRefreshLayout.SetColorSchemeResources(Android.Resource.Color.HoloBlueLight, Android.Resource.Color.HoloRedLight);
 
             MvxRecyclerView recyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.lview);

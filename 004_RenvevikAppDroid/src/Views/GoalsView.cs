@@ -54,11 +54,11 @@ namespace Renvevik.App.Droid.Views
             {
                 new MvxViewPagerFragmentInfo("ACTIVE", "ACTIVE", typeof(GoalsTabView), new MvxViewModelRequest<GoalsTabViewModel>(new MvxBundle(new Dictionary<string, string>
                 {
-                    { "Status", Core.Common.Enums.GoalStatus.ACTIVE.ToString() }
+                    { "Status", Core.Common.Enums.GoalStatus.Active.ToString() }
                 }), null)),
                    new MvxViewPagerFragmentInfo("COMPLETED", "COMPLETED", typeof(GoalsTabView), new MvxViewModelRequest<GoalsTabViewModel>(new MvxBundle(new Dictionary<string, string>
                 {
-                    { "Status", Core.Common.Enums.GoalStatus.COMPLETED.ToString() }
+                    { "Status", Core.Common.Enums.GoalStatus.Completed.ToString() }
                 }), null)),
             };
 
@@ -130,7 +130,7 @@ namespace Renvevik.App.Droid.Views
         {
             if (item.ItemId == Resource.Id.menu_add)
             {
-                ViewModel.AddCommand.Execute();
+                ViewModel.AddCommand.Execute(null);
             }
             return base.OnOptionsItemSelected(item);
         }

@@ -18,7 +18,6 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.Platforms.Android.Views;
 using MvvmCross.Platforms.Android.Views.ViewPager;
 using MvvmCross.ViewModels;
-using Renvevik.App.Core.Constaints;
 using Renvevik.App.Core.Pages;
 using Renvevik.App.Core.ViewModels;
 using Newtonsoft.Json;

@@ -13,7 +13,6 @@ using MvvmCross.Platforms.Android.Views;
 using MvvmCross.Platforms.Android.Views.ViewPager;
 using Renvevik.App.Core.ViewModels;
 using Renvevik.App.Droid.Fragments;
-using Renvevik.App.Droid.Views.ViewPagers;
 
 
 namespace Renvevik.App.Droid.Views

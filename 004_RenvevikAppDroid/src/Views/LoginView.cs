@@ -8,7 +8,6 @@ using Android.Widget;
 using MvvmCross;
 using AndroidX.PercentLayout.Widget;
 using Renvevik.App.Core.ViewModels;
-using Renvevik.App.Droid.Common;
 using Plugin.FacebookClient;
 
 namespace Renvevik.App.Droid.Views

@@ -7,7 +7,6 @@ using MvvmCross.Platforms.Android.Views;
 using MvvmCross.ViewModels;
 using AndroidX.PercentLayout.Widget;
 using Renvevik.App.Core.ViewModels;
-using Renvevik.App.Droid.Common;
 using Renvevik.App.Droid.Fragments;
 
 namespace Renvevik.App.Droid.Views

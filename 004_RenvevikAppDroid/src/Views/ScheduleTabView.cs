@@ -128,23 +128,23 @@ namespace Renvevik.App.Droid.Views
             // info.position indexes the adapter's items, and these include the header rows.
             EventViewModel currentItem = ((ObservableCollection<EventViewModel>)RecyclerViewEvents.Adapter.ItemsSource)[info.position];
 
-            if (currentItem.ItemType == EventViewModel.enmEventItemType.EVENT)
+            if (currentItem.ItemType == EventViewModel.enmEventItemType.Data)
             {
                 menu.SetHeaderTitle("Event Options");
                 menu.Add(0, vValue.Id, 1, "View");
                 menu.Add(0, vValue.Id, 2, "Clone");
 
-                if (currentItem.DateStatus == EventDateStatus.FUTURE)
+                if (currentItem.DateStatus == EventDateStatus.Upcoming)
                 {
                     menu.Add(0, vValue.Id, 3, "Edit");
                     menu.Add(0, vValue.Id, 4, "Delete");
 
-                    if (currentItem.Status == EventStatus.TENTATIVE)
+                    if (currentItem.Status == EventStatus.Tentative)
                     {
                         menu.Add(0, vValue.Id, 5, "Mark as confirmed");
                         menu.Add(0, vValue.Id, 6, "Mark as cancelled");
                     }
-                    else if (currentItem.Status == EventStatus.CONFIRMED)
+                    else if (currentItem.Status == EventStatus.Confirmed)
                     {
                         menu.Add(0, vValue.Id, 5, "Mark as tentative");
                         menu.Add(0, vValue.Id, 6, "Mark as cancelled");
@@ -198,15 +198,15 @@ namespace Renvevik.App.Droid.Views
             {
                 // Setting Status is expected to make the view model call
                 // StatusUpdateCompleteAction, which runs the strike-through animation.
-                currentItem.Status = EventStatus.CONFIRMED;
+                currentItem.Status = EventStatus.Confirmed;
             }
             else if (title == "Mark as tentative")
             {
-                currentItem.Status = EventStatus.TENTATIVE;
+                currentItem.Status = EventStatus.Tentative;
             }
             else if (title == "Mark as cancelled")
             {
-                currentItem.Status = EventStatus.CANCELLED;
+                currentItem.Status = EventStatus.Cancelled;
             }
 
             return true;
@@ -233,13 +233,13 @@ namespace Renvevik.App.Droid.Views
             if (viewHolder.DataContext != null)
             {
                 EventViewModel viewModel = (EventViewModel)viewHolder.DataContext;
-                if (viewModel.ItemType == EventViewModel.enmEventItemType.EVENT)
+                if (viewModel.ItemType == EventViewModel.enmEventItemType.Data)
                 {
                     StyledTextView textView = viewHolder.ItemView.FindViewById<StyledTextView>(Resource.Id.textViewEvent);
 
                     // When a row is attached, it shows the cancelled state at once with no
                     // animation. The animation is used only when the status changes later.
-                    if (viewModel.Status == EventStatus.CANCELLED)
+                    if (viewModel.Status == EventStatus.Cancelled)
                     {
                         SpannableString spannableString = new SpannableString(textView.Text);
                         spannableString.SetSpan(new Android.Text.Style.StrikethroughSpan(), 0, textView.Text.Length, SpanTypes.ExclusiveExclusive);
@@ -252,7 +252,7 @@ namespace Renvevik.App.Droid.Views
                     }
 
                     viewModel.StatusUpdateCompleteAction = () => {
-                        if (viewModel.Status == EventStatus.CANCELLED)
+                        if (viewModel.Status == EventStatus.Cancelled)
                         {
                             AnimateStrikeThrough(textView, viewModel);
                         }
@@ -444,15 +444,15 @@ namespace Renvevik.App.Droid.Views
                 if (holder != null)
                 {
                     EventViewModel eventViewModel = (EventViewModel)holder.DataContext;
-                    if (eventViewModel != null && eventViewModel.ItemType == EventViewModel.enmEventItemType.EVENT)
+                    if (eventViewModel != null && eventViewModel.ItemType == EventViewModel.enmEventItemType.Data)
                     {
                         // A CONFIRMED event can only be swiped left, which cancels it. A CANCELLED
                         // event can only be swiped right, which confirms it. TENTATIVE events
                         // allow both directions.
                         return eventViewModel.Status switch
                         {
-                            EventStatus.CONFIRMED => ItemTouchHelper.Left,
-                            EventStatus.CANCELLED => ItemTouchHelper.Right,
+                            EventStatus.Confirmed => ItemTouchHelper.Left,
+                            EventStatus.Cancelled => ItemTouchHelper.Right,
                             _ => base.GetSwipeDirs(recyclerView, viewHolder),
                         };
                     }
@@ -474,12 +474,12 @@ namespace Renvevik.App.Droid.Views
                 {
                     // NotifyItemChanged rebinds the row so that it slides back into place and does
                     // not stay swiped off screen.
-                    eventViewModel.Status = EventStatus.CANCELLED;
+                    eventViewModel.Status = EventStatus.Cancelled;
                     ((MvxRecyclerAdapter)((MvxRecyclerView)viewHolder.ItemView.Parent).Adapter).NotifyItemChanged(position);
                 }
                 else
                 {
-                    eventViewModel.Status = EventStatus.CONFIRMED;
+                    eventViewModel.Status = EventStatus.Confirmed;
                     ((MvxRecyclerAdapter)((MvxRecyclerView)viewHolder.ItemView.Parent).Adapter).NotifyItemChanged(position);
                 }
             }

@@ -22,7 +22,7 @@ namespace Renvevik.App.Droid.Views
         protected override int SelectItemViewType(EventViewModel forItemObject)
         {
             // Every item that is not a HEADER is treated as an event row.
-            if (forItemObject.ItemType == EventViewModel.enmEventItemType.HEADER)
+            if (forItemObject.ItemType == EventViewModel.enmEventItemType.Header)
             {
                 return Resource.Layout.item_schedule_head;
             }

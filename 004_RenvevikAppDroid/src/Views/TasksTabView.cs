@@ -32,8 +32,6 @@ using AndroidX.AppCompat.Widget;
 using AndroidX.Core.Content;
 using AndroidX.Fragment.App;
 using AndroidX.ViewPager.Widget;
-using Renvevik.App.Core.Common.Extensions;
-using Renvevik.App.Core.Helpers;
 using MvvmCross.Platforms.Android.Views.Base;
 using Xamarin.Essentials;
 using AlertDialog = Android.App.AlertDialog;
@@ -95,7 +93,7 @@ namespace Renvevik.App.Droid.Views
             menu.Add(0, vValue.Id, 2, "Clone");
             menu.Add(0, vValue.Id, 4, "Delete");
 
-            if (item.Status == Core.Common.Enums.TaskStatus.PENDING)
+            if (item.Status == Core.Common.Enums.TaskStatus.Pending)
             {
                 menu.Add(0, vValue.Id, 3, "Edit");
                 menu.Add(0, vValue.Id, 5, "Mark as completed");
@@ -145,13 +143,13 @@ namespace Renvevik.App.Droid.Views
             }
             else if(name == "Mark as completed")
             {
-                task.Status = Core.Common.Enums.TaskStatus.COMPLETED;
+                task.Status = Core.Common.Enums.TaskStatus.Completed;
 
                 task.StatusUpdatedCommand?.Execute(task);
             }
             else if(name == "Mark as pending")
             {
-                task.Status = Core.Common.Enums.TaskStatus.PENDING;
+                task.Status = Core.Common.Enums.TaskStatus.Pending;
                 
                 task.StatusUpdatedCommand?.Execute(task);
             }
@@ -180,7 +178,7 @@ namespace Renvevik.App.Droid.Views
                 TaskViewModel viewModel = (TaskViewModel)viewHolder.DataContext;
                 StyledTextView textView = viewHolder.ItemView.FindViewById<StyledTextView>(Resource.Id.Textview_Title);
 
-                if (viewModel.Status == Core.Common.Enums.TaskStatus.COMPLETED)
+                if (viewModel.Status == Core.Common.Enums.TaskStatus.Completed)
                 {
                     SpannableString spanString = new SpannableString(textView.Text);
                     spanString.SetSpan(new StrikethroughSpan(), 0, textView.Text.Length, SpanTypes.ExclusiveExclusive);
@@ -197,7 +195,7 @@ namespace Renvevik.App.Droid.Views
                 // currently showing this task.
                 viewModel.StatusUpdateCompleteAction = new Action(() => 
                 {
-                    if(viewModel.Status == Core.Common.Enums.TaskStatus.PENDING)
+                    if(viewModel.Status == Core.Common.Enums.TaskStatus.Pending)
                     {
                         AnimateStrikeThroughRemove(textView, viewModel);
                     }
@@ -329,7 +327,7 @@ namespace Renvevik.App.Droid.Views
             public override int GetSwipeDirs(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder)
             {
                 TaskViewModel viewModel = (TaskViewModel)((MvxRecyclerViewHolder)viewHolder).DataContext;
-                if (viewModel.Status == Core.Common.Enums.TaskStatus.COMPLETED)
+                if (viewModel.Status == Core.Common.Enums.TaskStatus.Completed)
                 {
                     // Completed tasks may only be swiped left, which deletes them; 4 is the value
                     // of ItemTouchHelper.Left. Pending tasks keep both directions from the
@@ -355,7 +353,7 @@ namespace Renvevik.App.Droid.Views
                 {
                     // The status is set before the command runs, so the command sees the new
                     // value.
-                    viewModel.Status = Core.Common.Enums.TaskStatus.COMPLETED;
+                    viewModel.Status = Core.Common.Enums.TaskStatus.Completed;
                     viewModel.StatusUpdatedCommand?.Execute(viewModel);
                     ((MvxRecyclerAdapter)((MvxRecyclerView)viewHolder.ItemView.Parent).Adapter).NotifyItemChanged(position);
                 }

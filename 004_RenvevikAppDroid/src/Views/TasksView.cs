@@ -31,8 +31,6 @@ using AndroidX.AppCompat.Widget;
 using AndroidX.Core.Content;
 using AndroidX.Fragment.App;
 using AndroidX.ViewPager.Widget;
-using Renvevik.App.Core.Common.Extensions;
-using Renvevik.App.Core.Helpers;
 using MvvmCross.Platforms.Android.Views.Base;
 using Xamarin.Essentials;
 using AlertDialog = Android.App.AlertDialog;
@@ -78,7 +76,7 @@ namespace Renvevik.App.Droid.Views
                 typeof(TasksTabView),
                 new MvxViewModelRequest<TasksTabViewModel>(new MvxBundle(new Dictionary<string, string>()
                 {                    
-                    {"Status", Core.Common.Enums.TaskStatus.PENDING.ToString() },
+                    {"Status", Core.Common.Enums.TaskStatus.Pending.ToString() },
                     {"ProjectID", ViewModel?.ProjectID ?? ViewModel?.ProjectClientID ?? projectID }
                 }), null)),
                 new MvxViewPagerFragmentInfo("COMPLETED", 
@@ -86,7 +84,7 @@ namespace Renvevik.App.Droid.Views
                 typeof(TasksTabView),
                 new MvxViewModelRequest<TasksTabViewModel>(new MvxBundle(new Dictionary<string, string>()
                 {                    
-                    {"Status", Core.Common.Enums.TaskStatus.COMPLETED.ToString()},
+                    {"Status", Core.Common.Enums.TaskStatus.Completed.ToString()},
                     {"ProjectID", ViewModel?.ProjectID ?? ViewModel?.ProjectClientID ?? projectID }
                 }), null))
             };

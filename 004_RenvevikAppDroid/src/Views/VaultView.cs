@@ -25,7 +25,6 @@ using MvvmCross.Platforms.Android.Views.ViewPager;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Renvevik.App.Core.ViewModels;
-using Renvevik.App.Core.ViewModels.ViewModelResults;
 using Google.Android.Material.Tabs;
 using Renvevik.App.Droid.Fragments;
 using AndroidX.Core.Content;
@@ -211,7 +210,7 @@ namespace Renvevik.App.Droid.Views
         {
             if (item.ItemId == Resource.Id.menu_tag)
             {
-                ViewModel.ShowFilterCommand?.Execute();
+                ViewModel.ShowFilterCommand?.Execute(null);
             }
             return base.OnOptionsItemSelected(item);
         }

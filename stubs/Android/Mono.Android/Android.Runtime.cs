@@ -249,4 +249,22 @@ namespace Android.Runtime
         {
         }
     }
+
+    /// <summary>Called by the resource designer's static constructors; the ids are the designer's constants.</summary>
+    public static class ResourceIdManager
+    {
+        public static void UpdateIdValues()
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Assembly)]
+    public sealed class ResourceDesignerAttribute : Attribute
+    {
+        public ResourceDesignerAttribute(string fullName)
+        {
+        }
+
+        public bool IsApplication { get; set; }
+    }
 }

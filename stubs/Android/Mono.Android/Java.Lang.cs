@@ -4,8 +4,12 @@ using Android.Runtime;
 
 namespace Java.Lang
 {
-    public class Object : IJavaObject
+    public class Object : IJavaObject, IDisposable
     {
+        public Object()
+        {
+        }
+
         public Object(IntPtr handle, JniHandleOwnership transfer)
         {
         }
@@ -23,6 +27,15 @@ namespace Java.Lang
         }
 
         protected void SetHandle(IntPtr value, JniHandleOwnership transfer)
+        {
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+        }
+
+        protected virtual void Dispose(bool disposing)
         {
         }
 

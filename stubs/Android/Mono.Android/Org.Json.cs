@@ -1,4 +1,4 @@
-// Stands in for Mono.Android (Android is not on this machine): org.json's JSONObject, as a bare peer type.
+// Stands in for Mono.Android (Android is not on this machine): org.json's JSONObject, holding the map it is built from.
 using System;
 using Android.Runtime;
 
@@ -9,5 +9,12 @@ namespace Org.Json
         protected JSONObject(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
+
+        public JSONObject(System.Collections.IDictionary copyFrom)
+        {
+            Map = copyFrom;
+        }
+
+        public System.Collections.IDictionary Map { get; }
     }
 }

@@ -5,6 +5,8 @@ using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Platform.Android;
 using Android.Widget;
 
+[assembly: ExportEffect(typeof(Renvevik.App.Core.Droid.Effects.ZeroPaddingEffect), "ZeroPaddingEffect")]
+
 namespace Renvevik.App.Core.Droid.Effects
 {
     /// <summary>

@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using AndroidX.Fragment.App;
+using MvvmCross;
+using MvvmCross.Platforms.Android.Views;
+using MvvmCross.ViewModels;
+using Renvevik.App.Droid;
+using Xamarin.Forms.Platform.Android;
+
+namespace Renvevik.Start
+{
+    /// <summary>A view the host shows: its name and its view model.</summary>
+    public record Screen(string ViewName, IMvxViewModel ViewModel);
+
+    /// <summary>
+    /// Plays Android's part and no more: creates the app's MainApplication, launches its launcher
+    /// activity, creates each activity an intent asks for and runs its lifecycle, keeps the back
+    /// stack, and tells (Shown) which view and view model are in front, calling ViewAppeared.
+    /// </summary>
+    public class Host
+    {
+        private readonly Instrumentation _Instrumentation = new Instrumentation();
+        private readonly List<Activity> _Stack = new List<Activity>();
+        private readonly HashSet<Activity> _Started = new HashSet<Activity>();
+
+        public Host()
+        {
+            Instance = this;
+        }
+
+        internal static Host Instance { get; private set; }
+
+        public event Action<Screen> Shown;
+
+        public Screen Current { get; private set; }
+
+        /// <summary>Starts the app; completes when the app start (CustomAppStart) has run.</summary>
+        public Task Start()
+        {
+            Instrumentation.ActivityStarted = intent => Launch(intent);
+            Instrumentation.ActivityFinished = Finished;
+            var app = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+            _Instrumentation.CallApplicationOnCreate(app);
+            var splash = Launch(app.PackageManager.GetLaunchIntentForPackage(app.PackageName)) as MvxSplashScreenActivity;
+            return splash?.StartTask ?? Task.CompletedTask;
+        }
+
+        private Activity Launch(Intent intent)
+        {
+            var type = intent.ComponentType ?? (intent.ClassName == "HomeView" ? typeof(PendingHomeView) : typeof(PendingView));
+            var activity = (Activity)Activator.CreateInstance(type);
+            activity.Intent = intent;
+            lock (_Stack)
+            {
+                if ((intent.Flags & (ActivityFlags.ClearTop | ActivityFlags.ClearTask)) != 0)
+                {
+                    _Stack.ToList().ForEach(Remove);
+                }
+                var previous = _Stack.LastOrDefault();
+                if (previous?.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
+                {
+                    Remove(previous);
+                }
+                else if (previous != null)
+                {
+                    Stop(previous);
+                }
+                _Stack.Add(activity);
+            }
+            _Instrumentation.CallActivityOnCreate(activity, null);
+            Resume(activity);
+            return activity;
+        }
+
+        private void Finished(Activity activity)
+        {
+            Activity top;
+            lock (_Stack)
+            {
+                if (!_Stack.Contains(activity))
+                {
+                    return;
+                }
+                Remove(activity);
+                top = _Stack.LastOrDefault();
+            }
+            if (top == null)
+            {
+                ShowScreen(new Screen("(none: the app has closed)", null));
+            }
+            else
+            {
+                Resume(top);
+            }
+        }
+
+        private void Remove(Activity activity)
+        {
+            _Stack.Remove(activity);
+            Stop(activity);
+            _Instrumentation.CallActivityOnDestroy(activity);
+        }
+
+        private void Stop(Activity activity)
+        {
+            if (_Started.Remove(activity))
+            {
+                _Instrumentation.CallActivityOnStop(activity);
+            }
+        }
+
+        /// <summary>Brings the activity to the front when it is still on top, and shows its view model (or its Forms page's).</summary>
+        private void Resume(Activity activity)
+        {
+            lock (_Stack)
+            {
+                if (_Stack.LastOrDefault() != activity)
+                {
+                    return;
+                }
+                _Started.Add(activity);
+            }
+            _Instrumentation.CallActivityOnStart(activity);
+            _Instrumentation.CallActivityOnResume(activity);
+            var page = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.OfType<PageFragment>().LastOrDefault()?.Page;
+            if (page != null)
+            {
+                ShowScreen(new Screen(page.GetType().Name, page.BindingContext as IMvxViewModel));
+            }
+            else if (activity is PendingView pending)
+            {
+                ShowScreen(new Screen(activity.Intent.ClassName, pending.ViewModel));
+            }
+            else if (activity is MvxActivity mvx && !(activity is MvxSplashScreenActivity))
+            {
+                ShowScreen(new Screen(activity.GetType().Name, mvx.ViewModel));
+            }
+        }
+
+        internal void ShowScreen(Screen screen)
+        {
+            Current = screen;
+            screen.ViewModel?.ViewAppeared();
+            Shown?.Invoke(screen);
+        }
+
+        /// <summary>Stands for a view of 004 that is not in the build yet: it holds the view model its intent asks for.</summary>
+        public class PendingView : MvxActivity
+        {
+        }
+
+        /// <summary>Stands for HomeView, which hosts the tab view models (IFragmentHost): a tab is shown in place, its Forms page built as HomeView's pager would.</summary>
+        public class PendingHomeView : PendingView, IFragmentHost
+        {
+            public bool Show(MvxViewModelRequest request)
+            {
+                var forms = Mvx.IoCProvider.Resolve<IFormsViewPresenter>();
+                if (forms.IsFormsView(request.ViewModelType))
+                {
+                    var (fragment, viewModel) = forms.GetFormsFragment(request);
+                    Instance.ShowScreen(new Screen(((PageFragment)fragment).Page.GetType().Name, viewModel));
+                }
+                else
+                {
+                    var viewModel = Mvx.IoCProvider.Resolve<IMvxViewModelLoader>().LoadViewModel(request, null);
+                    Instance.ShowScreen(new Screen(request.ViewModelType.Name.Replace("ViewModel", "View"), viewModel));
+                }
+                return true;
+            }
+        }
+    }
+}

@@ -1,0 +1,239 @@
+// Stands in for Mono.Android (Android is not on this machine): Android.App's application, activity and the Instrumentation through which the host (start/, tests) plays Android: it creates activities, runs their lifecycle, and receives started intents and finished activities.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+
+namespace Android.App
+{
+    public class Application : ContextWrapper
+    {
+        private readonly List<IActivityLifecycleCallbacks> _Callbacks = new List<IActivityLifecycleCallbacks>();
+
+        public Application()
+        {
+            Context = this;
+        }
+
+        public Application(IntPtr javaReference, JniHandleOwnership transfer) : this()
+        {
+        }
+
+        /// <summary>The application object; set when it is created.</summary>
+        public static Context Context { get; private set; }
+
+        public virtual void OnCreate()
+        {
+        }
+
+        public virtual void OnTerminate()
+        {
+        }
+
+        public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => _Callbacks.Add(callback);
+
+        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => _Callbacks.Remove(callback);
+
+        internal static void Dispatch(Action<IActivityLifecycleCallbacks> call)
+        {
+            if (Context is Application app)
+            {
+                Array.ForEach(app._Callbacks.ToArray(), call);
+            }
+        }
+
+        public interface IActivityLifecycleCallbacks
+        {
+            void OnActivityCreated(Activity activity, Bundle savedInstanceState);
+            void OnActivityDestroyed(Activity activity);
+            void OnActivityPaused(Activity activity);
+            void OnActivityResumed(Activity activity);
+            void OnActivitySaveInstanceState(Activity activity, Bundle outState);
+            void OnActivityStarted(Activity activity);
+            void OnActivityStopped(Activity activity);
+        }
+    }
+
+    public class Activity : ContextWrapper
+    {
+        public Intent Intent { get; set; }
+        public bool IsFinishing { get; private set; }
+        public LayoutInflater LayoutInflater => new LayoutInflater(this);
+        public View CurrentFocus => null;
+
+        protected internal virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        public void SetContentView(int layoutResID)
+        {
+        }
+
+        public void RunOnUiThread(Action action)
+        {
+            action();
+        }
+
+        public virtual void StartActivityForResult(Intent intent, int requestCode)
+        {
+            StartActivity(intent);
+        }
+
+        public virtual void Finish()
+        {
+            IsFinishing = true;
+            Instrumentation.ActivityFinished?.Invoke(this);
+        }
+    }
+
+    public class Service : ContextWrapper
+    {
+    }
+
+    public class Dialog : Java.Lang.Object
+    {
+    }
+
+    /// <summary>
+    /// The host's side: ActivityStarted receives each intent an activity or the app starts, ActivityFinished
+    /// each activity that finishes; the Call* methods run an activity's lifecycle and tell the
+    /// application's lifecycle callbacks.
+    /// </summary>
+    public class Instrumentation : Java.Lang.Object
+    {
+        public static Action<Intent> ActivityStarted { get; set; }
+        public static Action<Activity> ActivityFinished { get; set; }
+
+        public void CallApplicationOnCreate(Application app) => app.OnCreate();
+
+        public void CallActivityOnCreate(Activity activity, Bundle icicle)
+        {
+            Application.Dispatch(c => c.OnActivityCreated(activity, icicle));
+            activity.OnCreate(icicle);
+        }
+
+        public void CallActivityOnStart(Activity activity) => Application.Dispatch(c => c.OnActivityStarted(activity));
+
+        public void CallActivityOnResume(Activity activity) => Application.Dispatch(c => c.OnActivityResumed(activity));
+
+        public void CallActivityOnStop(Activity activity) => Application.Dispatch(c => c.OnActivityStopped(activity));
+
+        public void CallActivityOnDestroy(Activity activity) => Application.Dispatch(c => c.OnActivityDestroyed(activity));
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ApplicationAttribute : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ActivityAttribute : Attribute
+    {
+        public string Label { get; set; }
+        public bool MainLauncher { get; set; }
+        public bool NoHistory { get; set; }
+        public string Theme { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ServiceAttribute : Attribute
+    {
+        public bool Exported { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class MetaDataAttribute : Attribute
+    {
+        public MetaDataAttribute(string name)
+        {
+        }
+
+        public string Value { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class IntentFilterAttribute : Attribute
+    {
+        public IntentFilterAttribute(string[] actions)
+        {
+        }
+    }
+
+    public enum Result
+    {
+        Canceled = 0,
+        Ok = -1,
+    }
+
+    [Flags]
+    public enum NotificationDefaults
+    {
+        All = -1,
+    }
+
+    public enum NotificationImportance
+    {
+        Default = 3,
+    }
+
+    public enum PendingIntentFlags
+    {
+        OneShot = 0x40000000,
+    }
+
+    public enum AlarmType
+    {
+        RtcWakeup = 0,
+    }
+
+    public class Notification : Java.Lang.Object
+    {
+        public NotificationDefaults Defaults { get; set; }
+    }
+
+    public class NotificationChannel : Java.Lang.Object
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance)
+        {
+            Id = id;
+        }
+
+        public string Id { get; }
+        public string Description { get; set; }
+    }
+
+    /// <summary>Keeps the channels created; notifications are posted nowhere.</summary>
+    public class NotificationManager : Java.Lang.Object
+    {
+        private static readonly Dictionary<string, NotificationChannel> _Channels = new Dictionary<string, NotificationChannel>();
+
+        public static NotificationManager FromContext(Context context) => new NotificationManager();
+
+        public NotificationChannel GetNotificationChannel(string channelId) => _Channels.TryGetValue(channelId, out var channel) ? channel : null;
+
+        public void CreateNotificationChannel(NotificationChannel channel) => _Channels[channel.Id] = channel;
+    }
+
+    public class PendingIntent : Java.Lang.Object
+    {
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent();
+    }
+
+    /// <summary>Sets no alarm.</summary>
+    public class AlarmManager : Java.Lang.Object
+    {
+        public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation)
+        {
+        }
+
+        public void SetExact(AlarmType type, long triggerAtMillis, PendingIntent operation)
+        {
+        }
+
+        public void SetExactAndAllowWhileIdle(AlarmType type, long triggerAtMillis, PendingIntent operation)
+        {
+        }
+    }
+}

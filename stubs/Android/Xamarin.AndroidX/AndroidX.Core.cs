@@ -1,0 +1,65 @@
+// Stands in for Xamarin.AndroidX.Core (Android is not on this machine): notification builders and context helpers; nothing is posted.
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+
+namespace AndroidX.Core.App
+{
+    public static class NotificationCompat
+    {
+        public const int VisibilityPrivate = 0;
+        public const int VisibilityPublic = 1;
+
+        public class Builder : Java.Lang.Object
+        {
+            public Builder(Context context)
+            {
+            }
+
+            public Builder(Context context, string channelId)
+            {
+            }
+
+            public Builder SetContentTitle(string title) => this;
+            public Builder SetContentText(string text) => this;
+            public Builder SetSmallIcon(int icon) => this;
+            public Builder SetLargeIcon(Bitmap icon) => this;
+            public Builder SetAutoCancel(bool autoCancel) => this;
+            public Builder SetSound(Android.Net.Uri sound) => this;
+            public Builder SetVisibility(int visibility) => this;
+            public Builder SetContentIntent(PendingIntent intent) => this;
+            public Builder SetVibrate(long[] pattern) => this;
+            public Notification Build() => new Notification();
+        }
+    }
+
+    public class NotificationManagerCompat : Java.Lang.Object
+    {
+        public static NotificationManagerCompat From(Context context) => new NotificationManagerCompat();
+
+        public void Notify(int id, Notification notification)
+        {
+        }
+    }
+
+    public class TaskStackBuilder : Java.Lang.Object
+    {
+        public static TaskStackBuilder Create(Context context) => new TaskStackBuilder();
+
+        public TaskStackBuilder AddNextIntent(Intent nextIntent) => this;
+
+        public PendingIntent GetPendingIntent(int requestCode, int flags) => new PendingIntent();
+    }
+
+    public class ActivityCompat : Java.Lang.Object
+    {
+    }
+}
+
+namespace AndroidX.Core.Content
+{
+    public static class ContextCompat
+    {
+        public static int GetColor(Context context, int id) => 0;
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using MvvmCross;
+using MvvmCross.IoC;
+using Renvevik.Api;
+using Renvevik.App.Core.Common;
+using Renvevik.Start;
+using Xunit;
+
+// The app keeps process-wide state (the IoC container, Xamarin.Forms, caches), so test classes take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Renvevik.Tests
+{
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppFixture>
+    {
+    }
+
+    /// <summary>
+    /// The backend stand-in in-process on a free loopback port, and the app started on a fresh
+    /// data folder the way start/ starts it (MainApplication, SplashScreen); every view the host
+    /// shows is kept in Shown and queued for Next.
+    /// </summary>
+    public class AppFixture : IAsyncLifetime
+    {
+        private readonly BlockingCollection<Screen> _Next = new BlockingCollection<Screen>();
+
+        public WebApplication Api { get; private set; }
+        public Host Host { get; } = new Host();
+        public List<Screen> Shown { get; } = new List<Screen>();
+        public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), "renvevik-" + Guid.NewGuid().ToString("N"));
+
+        public async Task InitializeAsync()
+        {
+            Api = ApiServer.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            await Api.StartAsync();
+            var address = Api.Urls.First();
+            Environment.SetEnvironmentVariable("RENVEVIK_HOSTNAME", address);
+            Environment.SetEnvironmentVariable("APP_DATA_DIR", DataFolder);
+            if (Constants.Hostname != address)
+            {
+                throw new InvalidOperationException("Constants was read before the fixture set RENVEVIK_HOSTNAME");
+            }
+            Mvx.IoCProvider = new MvxIoCContainer();
+            Host.Shown += screen =>
+            {
+                lock (Shown)
+                {
+                    Shown.Add(screen);
+                }
+                _Next.Add(screen);
+            };
+            await Host.Start();
+        }
+
+        /// <summary>The next view model of type T the app shows (views shown before it are passed over).</summary>
+        public T Next<T>(int timeoutSeconds = 10)
+        {
+            var until = DateTime.UtcNow.AddSeconds(timeoutSeconds);
+            while (_Next.TryTake(out var screen, until - DateTime.UtcNow > TimeSpan.Zero ? until - DateTime.UtcNow : TimeSpan.Zero))
+            {
+                if (screen.ViewModel is T viewModel)
+                {
+                    return viewModel;
+                }
+            }
+            throw new TimeoutException($"{typeof(T).Name} was not shown; shown: " + string.Join(", ", Shown.Select(s => s.ViewName)));
+        }
+
+        public async Task DisposeAsync()
+        {
+            await Api.StopAsync();
+            await Api.DisposeAsync();
+            try
+            {
+                Directory.Delete(DataFolder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
