@@ -4,12 +4,15 @@ namespace Renvevik.App.Droid
 {
 	
 	
-[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.1.111")]
 	public partial class Resource
 	{
 		
 		public partial class Attribute
 		{
+			
+			// aapt resource value: 0x7f030000
+			public const int typeface = 2130903040;
+			
 			static Attribute()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

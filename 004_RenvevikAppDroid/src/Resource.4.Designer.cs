@@ -13,6 +13,300 @@ namespace Renvevik.App.Droid {
 			// aapt resource value: 2131230721
 			public const int messageText = 2131230721;
 			
+			// aapt resource value: 2131230722
+			public const int EventItemLayout = 2131230722;
+			
+			// aapt resource value: 2131230723
+			public const int EventsLayout = 2131230723;
+			
+			// aapt resource value: 2131230724
+			public const int EventsPaddingView = 2131230724;
+			
+			// aapt resource value: 2131230725
+			public const int RecyclerViewEvents = 2131230725;
+			
+			// aapt resource value: 2131230726
+			public const int RecyclerViewItems = 2131230726;
+			
+			// aapt resource value: 2131230727
+			public const int RecyclerViewTimeline = 2131230727;
+			
+			// aapt resource value: 2131230728
+			public const int RecyclerViewTypes = 2131230728;
+			
+			// aapt resource value: 2131230729
+			public const int RecyclerView_Tasks = 2131230729;
+			
+			// aapt resource value: 2131230730
+			public const int TaskAdd = 2131230730;
+			
+			// aapt resource value: 2131230731
+			public const int TaskFilter = 2131230731;
+			
+			// aapt resource value: 2131230732
+			public const int Textview_Title = 2131230732;
+			
+			// aapt resource value: 2131230733
+			public const int action_add = 2131230733;
+			
+			// aapt resource value: 2131230734
+			public const int action_export = 2131230734;
+			
+			// aapt resource value: 2131230735
+			public const int action_filter = 2131230735;
+			
+			// aapt resource value: 2131230736
+			public const int addEventType = 2131230736;
+			
+			// aapt resource value: 2131230737
+			public const int add_project_button = 2131230737;
+			
+			// aapt resource value: 2131230738
+			public const int address = 2131230738;
+			
+			// aapt resource value: 2131230739
+			public const int btnAppleLogin = 2131230739;
+			
+			// aapt resource value: 2131230740
+			public const int btnAppleSignup = 2131230740;
+			
+			// aapt resource value: 2131230741
+			public const int btnCSV = 2131230741;
+			
+			// aapt resource value: 2131230742
+			public const int btnCodeName1 = 2131230742;
+			
+			// aapt resource value: 2131230743
+			public const int btnCodeName2 = 2131230743;
+			
+			// aapt resource value: 2131230744
+			public const int btnExcel = 2131230744;
+			
+			// aapt resource value: 2131230745
+			public const int btnFacebookLogin = 2131230745;
+			
+			// aapt resource value: 2131230746
+			public const int btnFacebookSignup = 2131230746;
+			
+			// aapt resource value: 2131230747
+			public const int btnGoing = 2131230747;
+			
+			// aapt resource value: 2131230748
+			public const int btnNotGoing = 2131230748;
+			
+			// aapt resource value: 2131230749
+			public const int btnPDF = 2131230749;
+			
+			// aapt resource value: 2131230750
+			public const int btnTwitterLogin = 2131230750;
+			
+			// aapt resource value: 2131230751
+			public const int btnTwitterSignup = 2131230751;
+			
+			// aapt resource value: 2131230752
+			public const int btnType = 2131230752;
+			
+			// aapt resource value: 2131230753
+			public const int completeNoteLayout = 2131230753;
+			
+			// aapt resource value: 2131230754
+			public const int container = 2131230754;
+			
+			// aapt resource value: 2131230755
+			public const int content_frame = 2131230755;
+			
+			// aapt resource value: 2131230756
+			public const int dashboard_add = 2131230756;
+			
+			// aapt resource value: 2131230757
+			public const int dashbord_profile = 2131230757;
+			
+			// aapt resource value: 2131230758
+			public const int drawer_layout = 2131230758;
+			
+			// aapt resource value: 2131230759
+			public const int editTextEmail = 2131230759;
+			
+			// aapt resource value: 2131230760
+			public const int editTextPassword = 2131230760;
+			
+			// aapt resource value: 2131230761
+			public const int externalLoginMainLayout = 2131230761;
+			
+			// aapt resource value: 2131230762
+			public const int goalPieChart = 2131230762;
+			
+			// aapt resource value: 2131230763
+			public const int iconImageView = 2131230763;
+			
+			// aapt resource value: 2131230764
+			public const int image = 2131230764;
+			
+			// aapt resource value: 2131230765
+			public const int imageViewAttending = 2131230765;
+			
+			// aapt resource value: 2131230766
+			public const int imageViewNoAttending = 2131230766;
+			
+			// aapt resource value: 2131230767
+			public const int layout = 2131230767;
+			
+			// aapt resource value: 2131230768
+			public const int layout_dots = 2131230768;
+			
+			// aapt resource value: 2131230769
+			public const int location = 2131230769;
+			
+			// aapt resource value: 2131230770
+			public const int logo = 2131230770;
+			
+			// aapt resource value: 2131230771
+			public const int lview = 2131230771;
+			
+			// aapt resource value: 2131230772
+			public const int mainLayout = 2131230772;
+			
+			// aapt resource value: 2131230773
+			public const int mainToolbar = 2131230773;
+			
+			// aapt resource value: 2131230774
+			public const int main_content = 2131230774;
+			
+			// aapt resource value: 2131230775
+			public const int map = 2131230775;
+			
+			// aapt resource value: 2131230776
+			public const int menu_add = 2131230776;
+			
+			// aapt resource value: 2131230777
+			public const int menu_edit_profile = 2131230777;
+			
+			// aapt resource value: 2131230778
+			public const int menu_list = 2131230778;
+			
+			// aapt resource value: 2131230779
+			public const int menu_tag = 2131230779;
+			
+			// aapt resource value: 2131230780
+			public const int menu_text = 2131230780;
+			
+			// aapt resource value: 2131230781
+			public const int pager = 2131230781;
+			
+			// aapt resource value: 2131230782
+			public const int pieChartArrow = 2131230782;
+			
+			// aapt resource value: 2131230783
+			public const int pieChartImg = 2131230783;
+			
+			// aapt resource value: 2131230784
+			public const int progress = 2131230784;
+			
+			// aapt resource value: 2131230785
+			public const int progressBar = 2131230785;
+			
+			// aapt resource value: 2131230786
+			public const int recyclerView = 2131230786;
+			
+			// aapt resource value: 2131230787
+			public const int recyclerViewNotes = 2131230787;
+			
+			// aapt resource value: 2131230788
+			public const int recyclerViewTypes = 2131230788;
+			
+			// aapt resource value: 2131230789
+			public const int refreshLayout = 2131230789;
+			
+			// aapt resource value: 2131230790
+			public const int selectableLayout = 2131230790;
+			
+			// aapt resource value: 2131230791
+			public const int spacerView = 2131230791;
+			
+			// aapt resource value: 2131230792
+			public const int spinner = 2131230792;
+			
+			// aapt resource value: 2131230793
+			public const int swipeRefresh = 2131230793;
+			
+			// aapt resource value: 2131230794
+			public const int swipe_refresh_layout = 2131230794;
+			
+			// aapt resource value: 2131230795
+			public const int swiperefreshlayout = 2131230795;
+			
+			// aapt resource value: 2131230796
+			public const int tabIcon = 2131230796;
+			
+			// aapt resource value: 2131230797
+			public const int tabLayout = 2131230797;
+			
+			// aapt resource value: 2131230798
+			public const int tabs = 2131230798;
+			
+			// aapt resource value: 2131230799
+			public const int textTab = 2131230799;
+			
+			// aapt resource value: 2131230800
+			public const int textView = 2131230800;
+			
+			// aapt resource value: 2131230801
+			public const int textViewEvent = 2131230801;
+			
+			// aapt resource value: 2131230802
+			public const int textView_tab_header = 2131230802;
+			
+			// aapt resource value: 2131230803
+			public const int textview_header = 2131230803;
+			
+			// aapt resource value: 2131230804
+			public const int titleTextView = 2131230804;
+			
+			// aapt resource value: 2131230805
+			public const int titleTv = 2131230805;
+			
+			// aapt resource value: 2131230806
+			public const int truckType = 2131230806;
+			
+			// aapt resource value: 2131230807
+			public const int txtHeader = 2131230807;
+			
+			// aapt resource value: 2131230808
+			public const int txtInvitationCode1 = 2131230808;
+			
+			// aapt resource value: 2131230809
+			public const int txtInvitationCode2 = 2131230809;
+			
+			// aapt resource value: 2131230810
+			public const int txtInvitationCode3 = 2131230810;
+			
+			// aapt resource value: 2131230811
+			public const int txtInvitationCode4 = 2131230811;
+			
+			// aapt resource value: 2131230812
+			public const int txtInvitationCode5 = 2131230812;
+			
+			// aapt resource value: 2131230813
+			public const int txtInvitationCode6 = 2131230813;
+			
+			// aapt resource value: 2131230814
+			public const int txtTab = 2131230814;
+			
+			// aapt resource value: 2131230815
+			public const int txtToDo = 2131230815;
+			
+			// aapt resource value: 2131230816
+			public const int txtType = 2131230816;
+			
+			// aapt resource value: 2131230817
+			public const int viewPager = 2131230817;
+			
+			// aapt resource value: 2131230818
+			public const int viewpager = 2131230818;
+			
+			// aapt resource value: 2131230819
+			public const int webView = 2131230819;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1051,6 +1345,144 @@ namespace Renvevik.App.Droid {
 			// aapt resource value: 2131427615
 			public const int FormsLayout = 2131427615;
 			
+			// aapt resource value: 2131427616
+			public const int PageSignup = 2131427616;
+			
+			// aapt resource value: 2131427617
+			public const int dashboard_view = 2131427617;
+			
+			// aapt resource value: 2131427618
+			public const int finance_budget_view = 2131427618;
+			
+			// aapt resource value: 2131427619
+			public const int finance_item_view = 2131427619;
+			
+			// aapt resource value: 2131427620
+			public const int finance_overview = 2131427620;
+			
+			// aapt resource value: 2131427621
+			public const int fragment_dialog_addbudget = 2131427621;
+			
+			// aapt resource value: 2131427622
+			public const int fragment_dialog_addvaultitemaudio = 2131427622;
+			
+			// aapt resource value: 2131427623
+			public const int fragment_dialog_invitationcode = 2131427623;
+			
+			// aapt resource value: 2131427624
+			public const int fragment_dialog_pricing = 2131427624;
+			
+			// aapt resource value: 2131427625
+			public const int fragment_dialog_selectitem = 2131427625;
+			
+			// aapt resource value: 2131427626
+			public const int fragment_finance = 2131427626;
+			
+			// aapt resource value: 2131427627
+			public const int fragment_recyclerview = 2131427627;
+			
+			// aapt resource value: 2131427628
+			public const int fragment_schedule = 2131427628;
+			
+			// aapt resource value: 2131427629
+			public const int fragment_tab_schedule = 2131427629;
+			
+			// aapt resource value: 2131427630
+			public const int goal_tab_view = 2131427630;
+			
+			// aapt resource value: 2131427631
+			public const int goals_view = 2131427631;
+			
+			// aapt resource value: 2131427632
+			public const int inspiration_view = 2131427632;
+			
+			// aapt resource value: 2131427633
+			public const int intro_view = 2131427633;
+			
+			// aapt resource value: 2131427634
+			public const int item_schedule_event = 2131427634;
+			
+			// aapt resource value: 2131427635
+			public const int item_schedule_head = 2131427635;
+			
+			// aapt resource value: 2131427636
+			public const int login_view = 2131427636;
+			
+			// aapt resource value: 2131427637
+			public const int page_home = 2131427637;
+			
+			// aapt resource value: 2131427638
+			public const int profilesetup_view = 2131427638;
+			
+			// aapt resource value: 2131427639
+			public const int tab_icon = 2131427639;
+			
+			// aapt resource value: 2131427640
+			public const int tab_title = 2131427640;
+			
+			// aapt resource value: 2131427641
+			public const int tasktableview_item = 2131427641;
+			
+			// aapt resource value: 2131427642
+			public const int vault_view = 2131427642;
+			
+			// aapt resource value: 2131427643
+			public const int view_action_bar_title = 2131427643;
+			
+			// aapt resource value: 2131427644
+			public const int view_additem_audio = 2131427644;
+			
+			// aapt resource value: 2131427645
+			public const int view_additem_file = 2131427645;
+			
+			// aapt resource value: 2131427646
+			public const int view_additem_note = 2131427646;
+			
+			// aapt resource value: 2131427647
+			public const int view_additem_photo = 2131427647;
+			
+			// aapt resource value: 2131427648
+			public const int view_alert_logout_notifications = 2131427648;
+			
+			// aapt resource value: 2131427649
+			public const int view_base = 2131427649;
+			
+			// aapt resource value: 2131427650
+			public const int view_display_pdf = 2131427650;
+			
+			// aapt resource value: 2131427651
+			public const int view_export_finance = 2131427651;
+			
+			// aapt resource value: 2131427652
+			public const int view_forgotpassword = 2131427652;
+			
+			// aapt resource value: 2131427653
+			public const int view_members = 2131427653;
+			
+			// aapt resource value: 2131427654
+			public const int view_payment = 2131427654;
+			
+			// aapt resource value: 2131427655
+			public const int view_select_vault_tags = 2131427655;
+			
+			// aapt resource value: 2131427656
+			public const int view_settings = 2131427656;
+			
+			// aapt resource value: 2131427657
+			public const int view_vault_item_audio = 2131427657;
+			
+			// aapt resource value: 2131427658
+			public const int view_vault_item_file = 2131427658;
+			
+			// aapt resource value: 2131427659
+			public const int view_vault_item_link = 2131427659;
+			
+			// aapt resource value: 2131427660
+			public const int view_vault_item_note = 2131427660;
+			
+			// aapt resource value: 2131427661
+			public const int view_vault_item_photo = 2131427661;
+			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1081,6 +1513,27 @@ namespace Renvevik.App.Droid {
 			
 			// aapt resource value: 2131492870
 			public const int vault_action_menu = 2131492870;
+			
+			// aapt resource value: 2131492871
+			public const int menu_dashboard = 2131492871;
+			
+			// aapt resource value: 2131492872
+			public const int menu_finances = 2131492872;
+			
+			// aapt resource value: 2131492873
+			public const int menu_goals = 2131492873;
+			
+			// aapt resource value: 2131492874
+			public const int menu_projects = 2131492874;
+			
+			// aapt resource value: 2131492875
+			public const int menu_schedule = 2131492875;
+			
+			// aapt resource value: 2131492876
+			public const int menu_tasks = 2131492876;
+			
+			// aapt resource value: 2131492877
+			public const int menu_vault = 2131492877;
 			
 			static Menu() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -6,7 +6,6 @@ namespace Renvevik.App.Droid {
     /// <summary>
     ///  Auto-generated class containing definitions for Android resources
     /// </summary>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.1.111")]
     [System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public partial class Resource {
         
@@ -14,6 +13,13 @@ namespace Renvevik.App.Droid {
         ///  Resource types
         /// </summary>
         public partial class Styleable {
+            
+            // aapt resource value: { 0x7f030000 }
+            public static int[] CustomFonts = new int[] {
+                    2130903040};
+            
+            // aapt resource value: 0
+            public const int CustomFonts_typeface = 0;
             
             private Styleable() {
             }

@@ -25,6 +25,18 @@ namespace Renvevik.App.Droid
 			
 			// aapt resource value: 2131034112
 			public const int theme_colour_light_blue_regular_text = 2131034112;
+			
+			// aapt resource value: 2131034113
+			public const int bottomBarItemColour = 2131034113;
+			
+			// aapt resource value: 2131034114
+			public const int footer_pink = 2131034114;
+			
+			// aapt resource value: 2131034115
+			public const int light_blue = 2131034115;
+			
+			// aapt resource value: 2131034116
+			public const int secondaryColor = 2131034116;
 		}
 
 		public partial class String
@@ -32,6 +44,12 @@ namespace Renvevik.App.Droid
 			
 			// aapt resource value: 2131689472
 			public const int InventoryCostPresenter_AllFreight = 2131689472;
+			
+			// aapt resource value: 2131689473
+			public const int Hello = 2131689473;
+			
+			// aapt resource value: 2131689474
+			public const int close = 2131689474;
 		}
 
 	}

@@ -4,11 +4,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Microsoft.AspNetCore.Builder;
 using MvvmCross;
+using MvvmCross.Commands;
 using MvvmCross.IoC;
 using Renvevik.Api;
 using Renvevik.App.Core.Common;
+using Renvevik.App.Core.ViewModels;
 using Renvevik.Start;
 using Xunit;
 
@@ -71,6 +74,31 @@ namespace Renvevik.Tests
                 }
             }
             throw new TimeoutException($"{typeof(T).Name} was not shown; shown: " + string.Join(", ", Shown.Select(s => s.ViewName)));
+        }
+
+        private Task _SignedIn;
+
+        /// <summary>Signs up one user for the tests that need one, once.</summary>
+        public Task SignedIn() => _SignedIn ??= SignUp("eve@example.com");
+
+        /// <summary>Signs up a new user on the intro screen as a user would (sign up, profile, past payment), ending on Home.</summary>
+        public async Task SignUp(string email)
+        {
+            await Tap(((IntroViewModel)Host.Current.ViewModel).SignupCommand);
+            var signup = Next<SignupViewModel>();
+            (signup.Email, signup.Password, signup.FirstName, signup.LastName) = (email, "Secret123!", "Eve", "Ray");
+            await Tap(signup.SignupCommand);
+            var profile = Next<ProfileSetupViewModel>();
+            profile.DefaultCurrency = profile.Currencies.First();
+            await Tap(profile.SubmitCommand);
+            await Tap(Next<PaymentViewModel>().CloseCommand);
+            Next<HomeViewModel>();
+        }
+
+        /// <summary>Taps a command; completes when its work is done.</summary>
+        public static Task Tap(ICommand command, object argument = null)
+        {
+            return (command as IMvxAsyncCommand)?.ExecuteAsync(argument) ?? Task.Run(() => command.Execute(argument));
         }
 
         public async Task DisposeAsync()

@@ -1,58 +1,48 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross;
-using MvvmCross.IoC;
-using MvvmCross.Navigation;
-using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
-using Renvevik.App.Core;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Pages;
-using Renvevik.App.Core.Services;
 using Renvevik.App.Core.ViewModels;
 using Renvevik.App.Core.Views;
+using Renvevik.App.Droid;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 using Task = System.Threading.Tasks.Task;
 
 namespace Renvevik.Tests
 {
     /// <summary>
-    /// Builds every Forms page with its view model, and every popup, after initialising Xamarin.Forms
-    /// as the Android host does (platform services, then the FormsApp as Application.Current).
+    /// Builds every Forms page as the Android host does (GetFormsFragment, with the app's view
+    /// model), and every popup, and finds the elements their code names.
     /// </summary>
+    [Collection("App")]
     public class PagesTests
     {
-        [Fact]
-        public void EveryPageAndPopupBuildsWithTheElementsItsCodeNames()
+        private readonly AppFixture _App;
+
+        public PagesTests(AppFixture app)
         {
-            Device.PlatformServices = new PlainPlatformServices();
-            Device.SetIdiom(TargetIdiom.Phone);
-            DependencyService.Register<ISystemResourcesProvider, PlainPlatformServices>();
-            Application.Current = new FormsApp();
+            _App = app;
+        }
 
-            Mvx.IoCProvider = new MvxIoCContainer();
-            Mvx.IoCProvider.RegisterSingleton<IMvxMessenger>(new MvxMessengerHub());
-            foreach (var service in new[] { typeof(ICustomUserDialogs), typeof(IAppCenterManager), typeof(IAnalyticsManager), typeof(IMvxNavigationService),
-                typeof(IArtistService), typeof(ICurrencyService), typeof(IAppMessageService), typeof(IProjectService), typeof(ITaskService),
-                typeof(IGoalService), typeof(IAccountService), typeof(IPopupService) })
-            {
-                Mvx.IoCProvider.RegisterSingleton(service, () => DefaultsProxy.For(service));
-            }
-            UserProfile.Instance.User = new User { Artists = new List<Artist> { new Artist { ID = "a1", Social = new SocialProfiles() } } };
+        [Fact]
+        public async Task EveryPageAndPopupBuildsWithTheElementsItsCodeNames()
+        {
+            await _App.SignedIn();
+            var forms = Mvx.IoCProvider.Resolve<IFormsViewPresenter>();
 
-            Page<DashboardPage, DashboardViewModel>("MenuButton", "EditProfileButton", "NewButton", "animationView");
-            Page<ProjectsPage, ProjectsViewModel>("MenuButton", "AddButton");
-            Page<SocialPage, SocialViewModel>("MenuButton");
-            Page<SocialInsightsPage, SocialInsightsViewModel>("MenuButton");
-            Page<AddGoalPage, AddGoalViewModel>("BackButton", "AddButton", "Url");
-            Page<DeleteAccountPage, DeleteAccountViewModel>("BackButton");
+            Page<DashboardPage, DashboardViewModel>(forms, "MenuButton", "EditProfileButton", "NewButton", "animationView");
+            Page<ProjectsPage, ProjectsViewModel>(forms, "MenuButton", "AddButton");
+            Page<SocialPage, SocialViewModel>(forms, "MenuButton");
+            Page<SocialInsightsPage, SocialInsightsViewModel>(forms, "MenuButton");
+            Page<AddGoalPage, AddGoalViewModel>(forms, "BackButton", "AddButton", "Url");
+            Page<DeleteAccountPage, DeleteAccountViewModel>(forms, "BackButton");
 
             Named(new ConfirmationView("Title", "Message", "OK", 200, false, "https://example.org"), "Title", "Message", "Link", "CancelButton", "OKButton");
             Named(new ProjectDeleteConfirmationView(new ProjectViewModel(new Project { Name = "Album" }, 2, 1, false)), "Title", "DeleteText", "KeepTasksLayout", "KeepTasksCheckBox", "CancelButton", "OKButton");
@@ -62,14 +52,12 @@ namespace Renvevik.Tests
             Assert.All(new ContentView[] { new DashboardCollectionView(), new JobCollectionView(), new PersonCollectionView(), new TaskCollectionView() }, Assert.NotNull);
         }
 
-        /// <summary>As the host's GetFormsFragment: the page, parented to the app, gets its view model and becomes MainPage.</summary>
-        private static void Page<TPage, TViewModel>(params string[] fields) where TPage : ContentPage, new() where TViewModel : IMvxViewModel
+        /// <summary>As the host shows a Forms view model: the page GetFormsFragment builds, bound to its view model.</summary>
+        private static void Page<TPage, TViewModel>(IFormsViewPresenter forms, params string[] fields) where TPage : ContentPage
         {
-            var page = new TPage { Parent = Application.Current };
-            page.BindingContext = new MvxViewModelLoader().LoadViewModel(new MvxViewModelRequest(typeof(TViewModel)), null);
-            page.Parent = null;
-            Application.Current.MainPage = page;
-            Assert.NotNull(page.Content);
+            var (fragment, viewModel) = forms.GetFormsFragment(new MvxViewModelRequest(typeof(TViewModel)));
+            var page = Assert.IsType<TPage>(((PageFragment)fragment).Page);
+            Assert.Same(Assert.IsType<TViewModel>(viewModel), page.BindingContext);
             foreach (var name in fields)
             {
                 var field = typeof(TPage).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
@@ -83,52 +71,6 @@ namespace Renvevik.Tests
             {
                 Assert.True(popup.FindByName(name) != null, $"{popup.GetType().Name}: {name}");
             }
-        }
-
-        /// <summary>A service whose every member does nothing and returns its type's default (a finished task for tasks).</summary>
-        public class DefaultsProxy : DispatchProxy
-        {
-            public static object For(Type service)
-            {
-                return typeof(DispatchProxy).GetMethod(nameof(Create), 2, Type.EmptyTypes).MakeGenericMethod(service, typeof(DefaultsProxy)).Invoke(null, null);
-            }
-
-            protected override object Invoke(MethodInfo targetMethod, object[] args)
-            {
-                var type = targetMethod.ReturnType;
-                if (type == typeof(Task))
-                {
-                    return Task.CompletedTask;
-                }
-                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Task<>))
-                {
-                    var result = type.GenericTypeArguments[0];
-                    return typeof(Task).GetMethod(nameof(Task.FromResult)).MakeGenericMethod(result).Invoke(null, new[] { result.IsValueType ? Activator.CreateInstance(result) : null });
-                }
-                return type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
-            }
-        }
-
-        /// <summary>Xamarin.Forms' platform services with no platform behind them: the host's part, plain.</summary>
-        public class PlainPlatformServices : IPlatformServices, ISystemResourcesProvider
-        {
-            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
-            public bool IsInvokeRequired => false;
-            public OSAppTheme RequestedTheme => OSAppTheme.Dark;
-            public string RuntimePlatform => Device.Android;
-            public void BeginInvokeOnMainThread(Action action) => action();
-            public Ticker CreateTicker() => throw new NotSupportedException();
-            public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
-            public string GetHash(string input) => input;
-            public string GetMD5Hash(string input) => input;
-            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => 14;
-            public Color GetNamedColor(string name) => Color.Default;
-            public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
-            public void OpenUriAction(Uri uri) { }
-            public void StartTimer(TimeSpan interval, Func<bool> callback) { }
-            public void QuitApplication() { }
-            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(0, 0));
         }
     }
 }

@@ -16,9 +16,8 @@ namespace Renvevik.Tests
         [Fact]
         public void AFreshDataFolderShowsIntro()
         {
-            var intro = _App.Next<IntroViewModel>();
-
-            Assert.Contains(_App.Shown, s => s.ViewName == "IntroView" && s.ViewModel == intro);
+            Assert.Equal("IntroView", _App.Shown[0].ViewName);
+            Assert.IsType<IntroViewModel>(_App.Shown[0].ViewModel);
         }
     }
 }

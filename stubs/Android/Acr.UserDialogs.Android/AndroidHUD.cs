@@ -36,6 +36,12 @@ namespace AndroidHUD
 
 namespace Splat
 {
+    /// <summary>Splat's own colour conversion (Acr.UserDialogs has one of its own).</summary>
+    public static class ColorExtensions
+    {
+        public static Android.Graphics.Color ToNative(this System.Drawing.Color color) => new Android.Graphics.Color(color.ToArgb());
+    }
+
     public static class BitmapMixins
     {
         public static Drawable ToNative(this IBitmap bitmap) => new BitmapDrawable();

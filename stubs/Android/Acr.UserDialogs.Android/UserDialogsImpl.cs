@@ -38,7 +38,10 @@ namespace Acr.UserDialogs
             return base.Toast(cfg);
         }
     }
+}
 
+namespace Acr.UserDialogs
+{
     public static class ColorExtensions
     {
         public static Android.Graphics.Color ToNative(this System.Drawing.Color color) => new Android.Graphics.Color(color.ToArgb());

@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Generic;
 using Android.Content;
+using Android.Content.PM;
+using Android.Content.Res;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
@@ -61,14 +63,48 @@ namespace Android.App
         public Intent Intent { get; set; }
         public bool IsFinishing { get; private set; }
         public LayoutInflater LayoutInflater => new LayoutInflater(this);
+        public MenuInflater MenuInflater { get; } = new MenuInflater();
         public View CurrentFocus => null;
+        public string Title { get; set; }
+        public Window Window { get; } = new Window();
+        public FragmentManager FragmentManager { get; } = new FragmentManager();
 
         protected internal virtual void OnCreate(Bundle savedInstanceState)
         {
         }
 
+        public virtual void OnPostCreate(Bundle savedInstanceState, PersistableBundle persistentState)
+        {
+        }
+
+        protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
+        {
+        }
+
+        public virtual void OnBackPressed()
+        {
+            Finish();
+        }
+
+        public virtual void OnConfigurationChanged(Configuration newConfig)
+        {
+        }
+
+        public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
+
+        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        {
+        }
+
+        public T FindViewById<T>(int id) where T : View => View.Create<T>(this, _LayoutId, id);
+
+        private int _LayoutId;
+
         public void SetContentView(int layoutResID)
         {
+            _LayoutId = layoutResID;
         }
 
         public void RunOnUiThread(Action action)
@@ -94,6 +130,31 @@ namespace Android.App
 
     public class Dialog : Java.Lang.Object
     {
+        public event EventHandler DismissEvent;
+
+        public Window Window { get; } = new Window();
+
+        public void Show()
+        {
+        }
+
+        public void Dismiss() => DismissEvent?.Invoke(this, EventArgs.Empty);
+    }
+
+    public class AlertDialog : Dialog
+    {
+    }
+
+    /// <summary>The framework's fragment manager: a fragment looked up by id is a new one of the asked type, as a view is.</summary>
+    public class FragmentManager : Java.Lang.Object
+    {
+        public T FindFragmentById<T>(int id) where T : Java.Lang.Object, new() => new T();
+    }
+
+    /// <summary>Registers nothing.</summary>
+    public class DownloadManager : Java.Lang.Object
+    {
+        public long AddCompletedDownload(string title, string description, bool isMediaScannerScannable, string mimeType, string path, long length, bool showNotification) => 0;
     }
 
     /// <summary>
@@ -135,6 +196,10 @@ namespace Android.App
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
         public string Theme { get; set; }
+        public ScreenOrientation ScreenOrientation { get; set; }
+        public ConfigChanges ConfigurationChanges { get; set; }
+        public LaunchMode LaunchMode { get; set; }
+        public bool Exported { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -159,6 +224,9 @@ namespace Android.App
         public IntentFilterAttribute(string[] actions)
         {
         }
+
+        public string[] Categories { get; set; }
+        public string DataScheme { get; set; }
     }
 
     public enum Result

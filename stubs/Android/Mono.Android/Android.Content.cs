@@ -1,4 +1,4 @@
-// Stands in for Mono.Android (Android is not on this machine): Android.Content's Context, Intent and package manager; starting an activity hands the intent to the host (Instrumentation).
+// Stands in for Mono.Android (Android is not on this machine): Android.Content's Context, Intent, package manager and resources (no values are read); starting an activity hands the intent to the host (Instrumentation).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +14,7 @@ namespace Android.Content
     {
         public const string AlarmService = "alarm";
         public const string InputMethodService = "input_method";
+        public const string DownloadService = "download";
 
         protected Context()
         {
@@ -31,6 +32,14 @@ namespace Android.Content
         public virtual PackageManager PackageManager { get; } = new PackageManager();
 
         public virtual Resources Resources { get; } = new Resources();
+
+        public virtual AssetManager Assets { get; } = new AssetManager();
+
+        public virtual Java.IO.File CacheDir => new Java.IO.File(System.IO.Path.GetTempPath());
+
+        public virtual Java.IO.File GetExternalFilesDir(string type) => new Java.IO.File(System.IO.Path.GetTempPath());
+
+        public TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs) => new TypedArray();
 
         public virtual void StartActivity(Intent intent)
         {
@@ -50,6 +59,8 @@ namespace Android.Content
                     return new AlarmManager();
                 case InputMethodService:
                     return new Android.Views.InputMethods.InputMethodManager();
+                case DownloadService:
+                    return new DownloadManager();
                 default:
                     return null;
             }
@@ -60,18 +71,26 @@ namespace Android.Content
     {
     }
 
+    public class DialogClickEventArgs : EventArgs
+    {
+    }
+
     [Flags]
     public enum ActivityFlags
     {
         ClearTop = 0x4000000,
         NewTask = 0x10000000,
         ClearTask = 0x8000,
+        GrantReadUriPermission = 1,
     }
 
     /// <summary>ComponentType is the activity class (on Android the component name); Extras hold what was put.</summary>
     public class Intent : Java.Lang.Object
     {
         public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
+        public const string ActionView = "android.intent.action.VIEW";
+        public const string CategoryDefault = "android.intent.category.DEFAULT";
+        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
 
         public Intent()
         {
@@ -80,6 +99,11 @@ namespace Android.Content
         public Intent(string action)
         {
             Action = action;
+        }
+
+        public Intent(string action, Android.Net.Uri uri) : this(action)
+        {
+            Data = uri;
         }
 
         public Intent(Context packageContext, Type type)
@@ -93,6 +117,14 @@ namespace Android.Content
         public string ClassName { get; private set; }
         public ActivityFlags Flags { get; private set; }
         public Bundle Extras { get; private set; }
+        public Android.Net.Uri Data { get; private set; }
+        public string Type { get; private set; }
+
+        public Intent SetDataAndType(Android.Net.Uri data, string type)
+        {
+            (Data, Type) = (data, type);
+            return this;
+        }
 
         public Intent SetClassName(Context packageContext, string className)
         {
@@ -132,6 +164,29 @@ namespace Android.Content
 
 namespace Android.Content.PM
 {
+    public enum Permission
+    {
+        Granted = 0,
+    }
+
+    [Flags]
+    public enum ConfigChanges
+    {
+        KeyboardHidden = 0x20,
+        Orientation = 0x80,
+        ScreenSize = 0x400,
+    }
+
+    public enum LaunchMode
+    {
+        SingleTop = 1,
+    }
+
+    public enum ScreenOrientation
+    {
+        Portrait = 1,
+    }
+
     public class PackageInfo : Java.Lang.Object
     {
         public string VersionName { get; set; }
@@ -159,6 +214,28 @@ namespace Android.Content.PM
 
 namespace Android.Content.Res
 {
+    public class Configuration : Java.Lang.Object
+    {
+    }
+
+    /// <summary>No attributes are read here: every value is absent.</summary>
+    public class TypedArray : Java.Lang.Object
+    {
+        public string GetString(int index) => null;
+
+        public void Recycle()
+        {
+        }
+    }
+
+    public class ColorStateList : Java.Lang.Object
+    {
+    }
+
+    public class AssetManager : Java.Lang.Object
+    {
+    }
+
     public class Resources : Java.Lang.Object
     {
         public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics { Density = 1 };

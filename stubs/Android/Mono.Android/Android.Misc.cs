@@ -1,4 +1,4 @@
-// Stands in for Mono.Android (Android is not on this machine): Android.Util logging (to the console), media, speech and the namespaces the head only imports.
+// Stands in for Mono.Android (Android is not on this machine): Android.Util logging (to the console), media, speech, the web view, the framework's resource ids and the namespaces the head only imports.
 using System;
 using Android.Content;
 
@@ -17,9 +17,22 @@ namespace Android.Util
         }
     }
 
+    public interface IAttributeSet : Android.Runtime.IJavaObject
+    {
+    }
+
+    public enum ComplexUnitType
+    {
+        Px = 0,
+        Dip = 1,
+    }
+
     public class DisplayMetrics : Java.Lang.Object
     {
         public float Density { get; set; }
+        public int DensityDpi { get; set; } = 160;
+        public int WidthPixels { get; set; } = 1080;
+        public int HeightPixels { get; set; } = 1920;
     }
 }
 
@@ -27,11 +40,25 @@ namespace Android.Net
 {
     public class Uri : Java.Lang.Object
     {
+        public static Uri FromFile(Java.IO.File file) => new Uri();
     }
 }
 
 namespace Android.Media
 {
+    public enum MetadataKey
+    {
+        Duration = 9,
+    }
+
+    /// <summary>Reads no media: a file lasts 0 ms.</summary>
+    public class MediaMetadataRetriever : Java.Lang.Object
+    {
+        public System.Threading.Tasks.Task SetDataSourceAsync(string path) => System.Threading.Tasks.Task.CompletedTask;
+
+        public string ExtractMetadata(MetadataKey keyCode) => keyCode == MetadataKey.Duration ? "0" : null;
+    }
+
     public enum RingtoneType
     {
         Notification = 2,
@@ -66,7 +93,50 @@ namespace Android.Speech
     }
 }
 
-// Imported by the head with nothing used from them.
-namespace Android.Text { internal static class Placeholder { } }
-namespace Android.Text.Style { internal static class Placeholder { } }
+// Imported by the head with nothing used from it.
 namespace Android.Provider { internal static class Placeholder { } }
+
+namespace Android.Webkit
+{
+    public class WebView : Android.Views.View
+    {
+        public WebView(Context context) : base(context)
+        {
+        }
+
+        public WebSettings Settings { get; } = new WebSettings();
+
+        public void LoadUrl(string url)
+        {
+        }
+    }
+
+    public class WebSettings : Java.Lang.Object
+    {
+        public bool JavaScriptEnabled { get; set; }
+        public bool AllowFileAccess { get; set; }
+        public bool AllowFileAccessFromFileURLs { get; set; }
+        public bool AllowUniversalAccessFromFileURLs { get; set; }
+    }
+}
+
+namespace Android
+{
+    /// <summary>The framework's own resources (android.R) the head names.</summary>
+    public static class Resource
+    {
+        public static class Color
+        {
+            public const int HoloBlueDark = 17170451;
+            public const int HoloBlueLight = 17170450;
+            public const int HoloOrangeDark = 17170457;
+            public const int HoloRedLight = 17170454;
+        }
+
+        public static class String
+        {
+            public const int Cancel = 17039360;
+            public const int Ok = 17039370;
+        }
+    }
+}

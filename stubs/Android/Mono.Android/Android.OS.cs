@@ -33,6 +33,15 @@ namespace Android.OS
         internal void Put(string key, object value) => _Values[key] = value;
     }
 
+    public class PersistableBundle : Java.Lang.Object
+    {
+    }
+
+    public static class Environment
+    {
+        public const string DirectoryDownloads = "Download";
+    }
+
     public interface IBinder
     {
     }

@@ -1,4 +1,4 @@
-// Stands in for Mono.Android (Android is not on this machine): Java.Lang.Object, the peer base of every bound Java type, and Java.Lang.Enum.
+// Stands in for Mono.Android (Android is not on this machine): Java.Lang.Object, the peer base of every bound Java type, Java.Lang.Enum, Class and reflection (nothing to reflect on).
 using System;
 using Android.Runtime;
 
@@ -15,6 +15,10 @@ namespace Java.Lang
         }
 
         public IntPtr Handle { get; }
+
+        public Class Class => new Class();
+
+        public static implicit operator Object(int value) => new Object();
 
         protected virtual IntPtr ThresholdClass
         {
@@ -50,9 +54,35 @@ namespace Java.Lang
         }
     }
 
+    public interface ICharSequence : IJavaObject
+    {
+    }
+
     public abstract class Enum : Object
     {
         protected Enum(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public class Class : Object
+    {
+        public Java.Lang.Reflect.Field GetDeclaredField(string name) => new Java.Lang.Reflect.Field();
+    }
+
+    public class Exception : System.Exception
+    {
+    }
+}
+
+namespace Java.Lang.Reflect
+{
+    /// <summary>No Java fields here: setting one does nothing.</summary>
+    public class Field : Java.Lang.Object
+    {
+        public bool Accessible { get; set; }
+
+        public void Set(Java.Lang.Object obj, Java.Lang.Object value)
         {
         }
     }

@@ -1,4 +1,18 @@
-// Stands in for Mono.Android (Android is not on this machine): java.net's connection and socket types and java.util's Locale and LinkedHashMap, as bare peer types.
+// Stands in for Mono.Android (Android is not on this machine): java.io's File, java.net's connection and socket types and java.util's Locale and LinkedHashMap, as bare peer types.
+namespace Java.IO
+{
+    public class File : Java.Lang.Object
+    {
+        public File(string pathname)
+        {
+            Path = pathname;
+        }
+
+        public string Path { get; }
+        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
+    }
+}
+
 namespace Java.Net
 {
     public class HttpURLConnection : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Stands in for MvvmCross.Platforms.Android (Android is not on this machine): the Android setup over MvvmCross.Core.MvxSetup, run once per process, and the current top activity it registers.
+// Stands in for MvvmCross.Platforms.Android (Android is not on this machine): the Android setup over MvvmCross.Core.MvxSetup, run once per process, and the current top activity and globals it registers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +14,16 @@ namespace MvvmCross.Platforms.Android
     public interface IMvxAndroidCurrentTopActivity
     {
         Activity Activity { get; }
+    }
+
+    public interface IMvxAndroidGlobals
+    {
+        Context ApplicationContext { get; }
+    }
+
+    internal class MvxAndroidGlobals : IMvxAndroidGlobals
+    {
+        public Context ApplicationContext => Application.Context;
     }
 
     /// <summary>Follows the activity lifecycle from the application's creation on: the last activity created, started or resumed.</summary>
@@ -59,6 +69,7 @@ namespace MvvmCross.Platforms.Android.Core
         {
             base.RegisterFrameworkServices();
             Mvx.IoCProvider.RegisterSingleton<IMvxAndroidCurrentTopActivity>(MvxCurrentTopActivity.Instance);
+            Mvx.IoCProvider.RegisterSingleton<IMvxAndroidGlobals>(new MvxAndroidGlobals());
         }
 
         protected abstract override IMvxAndroidViewPresenter CreateViewPresenter();

@@ -5,7 +5,7 @@ using Android.Content;
 namespace Xamarin.Essentials
 {
     /// <summary>AppContext is the application; no activity is tracked, as Platform.Init is never called.</summary>
-    public static class Platform
+    public static partial class Platform
     {
         public static Context AppContext => Application.Context;
 

@@ -1,4 +1,4 @@
-// Stands in for Xamarin.AndroidX.Core (Android is not on this machine): notification builders and context helpers; nothing is posted.
+// Stands in for Xamarin.AndroidX.Core (Android is not on this machine): notification builders, context and text helpers; nothing is posted.
 using Android.App;
 using Android.Content;
 using Android.Graphics;
@@ -61,5 +61,25 @@ namespace AndroidX.Core.Content
     public static class ContextCompat
     {
         public static int GetColor(Context context, int id) => 0;
+
+        public static Android.Graphics.Drawables.Drawable GetDrawable(Context context, int id) => new Android.Graphics.Drawables.Drawable();
+    }
+
+    public class FileProvider : Java.Lang.Object
+    {
+        public static Android.Net.Uri GetUriForFile(Context context, string authority, Java.IO.File file) => new Android.Net.Uri();
     }
 }
+
+namespace AndroidX.Core.Text
+{
+    public static class HtmlCompat
+    {
+        public const int FromHtmlModeLegacy = 0;
+
+        public static Android.Text.ISpanned FromHtml(string source, int flags) => new Android.Text.SpannableString(source);
+    }
+}
+
+// Imported by the head with nothing used from it.
+namespace AndroidX.Core.View { internal static class Placeholder { } }

@@ -1,24 +1,89 @@
-// Stands in for Xamarin.AndroidX (Android is not on this machine): AppCompatActivity and fragments; a fragment manager keeps the fragments added to it.
+// Stands in for Xamarin.AndroidX (Android is not on this machine): AppCompatActivity, its action bar and fragments; a fragment manager keeps the fragments added to it; a fragment's view is never created by the stand-in.
+using System;
 using System.Collections.Generic;
 using Android.App;
 using Android.Content;
+using Android.Content.Res;
+using Android.OS;
+using Android.Views;
 
 namespace AndroidX.Fragment.App
 {
     public class Fragment : Java.Lang.Object
     {
-        public Activity Activity { get; internal set; }
+        public FragmentActivity Activity { get; internal set; }
         public Context Context => Activity;
+        public Resources Resources => Activity?.Resources;
+        public FragmentManager ChildFragmentManager => _ChildFragmentManager ??= new FragmentManager(Activity);
+        public FragmentManager FragmentManager { get; internal set; }
+        public Fragment ParentFragment { get; internal set; }
+        public bool HasOptionsMenu { get; set; }
+        public bool RetainInstance { get; set; }
+        public bool UserVisibleHint { get; set; }
+        public View View { get; internal set; }
+        public string Tag { get; internal set; }
+
+        private FragmentManager _ChildFragmentManager;
+
+        public virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
+
+        public virtual void OnActivityCreated(Bundle savedInstanceState)
+        {
+        }
+
+        public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
+        {
+        }
+
+        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+
+        public virtual void OnCreateContextMenu(IContextMenu menu, View v, IContextMenuContextMenuInfo menuInfo)
+        {
+        }
+
+        public virtual bool OnContextItemSelected(IMenuItem item) => false;
+
+        public virtual void OnConfigurationChanged(Configuration newConfig)
+        {
+        }
+
+        public void RegisterForContextMenu(View view)
+        {
+        }
+
+        public class SavedState : Java.Lang.Object
+        {
+        }
+    }
+
+    /// <summary>Showing a dialog fragment adds it to the manager; no dialog is drawn.</summary>
+    public class DialogFragment : Fragment
+    {
+        public Dialog Dialog { get; } = new Dialog();
+
+        public void Show(FragmentManager manager, string tag)
+        {
+            manager.BeginTransaction().Add(0, this).Commit();
+        }
+
+        public void Dismiss()
+        {
+            FragmentManager?.Fragments.Remove(this);
+        }
     }
 
     public class FragmentManager : Java.Lang.Object
     {
-        internal FragmentManager(Activity activity)
+        internal FragmentManager(FragmentActivity activity)
         {
             Activity = activity;
         }
 
-        internal Activity Activity { get; }
+        internal FragmentActivity Activity { get; }
 
         public IList<Fragment> Fragments { get; } = new List<Fragment>();
 
@@ -47,6 +112,7 @@ namespace AndroidX.Fragment.App
             foreach (var fragment in _Added)
             {
                 fragment.Activity = _Manager.Activity;
+                fragment.FragmentManager = _Manager;
                 _Manager.Fragments.Add(fragment);
             }
             return 0;
@@ -68,8 +134,87 @@ namespace AndroidX.AppCompat.App
 {
     public class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity
     {
+        public ActionBar SupportActionBar { get; private set; }
+
+        public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar)
+        {
+            SupportActionBar = new ActionBar(this);
+        }
+    }
+
+    /// <summary>Keeps the custom view it is given (inflated for a layout id).</summary>
+    public class ActionBar : Java.Lang.Object
+    {
+        private readonly Context _Context;
+
+        internal ActionBar(Context context)
+        {
+            _Context = context;
+        }
+
+        public View CustomView { get; private set; }
+
+        public void SetTitle(int resId)
+        {
+        }
+
+        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp)
+        {
+        }
+
+        public void SetDisplayShowTitleEnabled(bool showTitle)
+        {
+        }
+
+        public void SetDisplayShowCustomEnabled(bool showCustom)
+        {
+        }
+
+        public void SetCustomView(int resId) => CustomView = LayoutInflater.From(_Context).Inflate(resId, null);
+    }
+
+    public class ActionBarDrawerToggle : Java.Lang.Object, AndroidX.DrawerLayout.Widget.DrawerLayout.IDrawerListener
+    {
+        public ActionBarDrawerToggle(Activity activity, AndroidX.DrawerLayout.Widget.DrawerLayout drawerLayout, int openDrawerContentDescRes, int closeDrawerContentDescRes)
+        {
+        }
+
+        public void SyncState()
+        {
+        }
+
+        public bool OnOptionsItemSelected(IMenuItem item) => false;
+
+        public virtual void OnDrawerOpened(View drawerView)
+        {
+        }
+
+        public virtual void OnDrawerClosed(View drawerView)
+        {
+        }
+
+        public virtual void OnDrawerSlide(View drawerView, float slideOffset)
+        {
+        }
+    }
+
+    public class AlertDialog : Android.App.Dialog
+    {
+        public class Builder : Java.Lang.Object
+        {
+            public Builder(Context context)
+            {
+            }
+
+            public Builder SetView(View view) => this;
+
+            public Builder SetTitle(string title) => this;
+
+            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => this;
+
+            public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => this;
+
+            public AlertDialog Create() => new AlertDialog();
+        }
     }
 }
-
-// Imported by the head with nothing used from it yet.
-namespace AndroidX.ViewPager.Widget { internal static class Placeholder { } }
