@@ -9,8 +9,8 @@ using Android.Runtime;
 using AndroidX.Fragment.App;
 using MvvmCross;
 using MvvmCross.Platforms.Android.Views;
+using MvvmCross.Platforms.Android.Views.Fragments;
 using MvvmCross.ViewModels;
-using Renvevik.App.Droid;
 using Xamarin.Forms.Platform.Android;
 
 namespace Renvevik.Start
@@ -29,13 +29,6 @@ namespace Renvevik.Start
         private readonly List<Activity> _Stack = new List<Activity>();
         private readonly HashSet<Activity> _Started = new HashSet<Activity>();
 
-        public Host()
-        {
-            Instance = this;
-        }
-
-        internal static Host Instance { get; private set; }
-
         public event Action<Screen> Shown;
 
         public Screen Current { get; private set; }
@@ -45,7 +38,14 @@ namespace Renvevik.Start
         {
             Instrumentation.ActivityStarted = intent => Launch(intent);
             Instrumentation.ActivityFinished = Finished;
-            var app = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+            FragmentTransaction.FragmentStarted = fragment =>
+            {
+                if (_Started.Contains(fragment.Activity) && FragmentScreen(fragment) is Screen screen)
+                {
+                    ShowScreen(screen);
+                }
+            };
+            var app = new Renvevik.App.Droid.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
             _Instrumentation.CallApplicationOnCreate(app);
             var splash = Launch(app.PackageManager.GetLaunchIntentForPackage(app.PackageName)) as MvxSplashScreenActivity;
             return splash?.StartTask ?? Task.CompletedTask;
@@ -53,8 +53,7 @@ namespace Renvevik.Start
 
         private Activity Launch(Intent intent)
         {
-            var type = intent.ComponentType ?? (intent.ClassName == "HomeView" ? typeof(PendingHomeView) : typeof(PendingView));
-            var activity = (Activity)Activator.CreateInstance(type);
+            var activity = (Activity)Activator.CreateInstance(intent.ComponentType);
             activity.Intent = intent;
             lock (_Stack)
             {
@@ -128,19 +127,29 @@ namespace Renvevik.Start
             }
             _Instrumentation.CallActivityOnStart(activity);
             _Instrumentation.CallActivityOnResume(activity);
-            var page = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.OfType<PageFragment>().LastOrDefault()?.Page;
-            if (page != null)
-            {
-                ShowScreen(new Screen(page.GetType().Name, page.BindingContext as IMvxViewModel));
-            }
-            else if (activity is PendingView pending)
-            {
-                ShowScreen(new Screen(activity.Intent.ClassName, pending.ViewModel));
-            }
-            else if (activity is MvxActivity mvx && !(activity is MvxSplashScreenActivity))
+            if (activity is MvxActivity mvx && !(activity is MvxSplashScreenActivity))
             {
                 ShowScreen(new Screen(activity.GetType().Name, mvx.ViewModel));
             }
+            var fragment = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null);
+            if (fragment != null)
+            {
+                ShowScreen(FragmentScreen(fragment));
+            }
+        }
+
+        /// <summary>What a fragment of an activity that hosts the presenter's views (IFragmentHost, e.g. HomeView's tabs) or of FormsActivity shows: a Forms page with its view model, or a view with its view model.</summary>
+        private static Screen FragmentScreen(Fragment fragment)
+        {
+            if (!(fragment.Activity is Renvevik.App.Droid.IFragmentHost) && !(fragment.Activity is Renvevik.App.Droid.Views.FormsActivity))
+            {
+                return null;
+            }
+            if (fragment.View is PageView view)
+            {
+                return new Screen(view.Page.GetType().Name, view.Page.BindingContext as IMvxViewModel);
+            }
+            return fragment is MvxFragment mvx ? new Screen(fragment.GetType().Name, mvx.ViewModel) : null;
         }
 
         internal void ShowScreen(Screen screen)
@@ -148,31 +157,6 @@ namespace Renvevik.Start
             Current = screen;
             screen.ViewModel?.ViewAppeared();
             Shown?.Invoke(screen);
-        }
-
-        /// <summary>Stands for a view of 004 that is not in the build yet: it holds the view model its intent asks for.</summary>
-        public class PendingView : MvxActivity
-        {
-        }
-
-        /// <summary>Stands for HomeView, which hosts the tab view models (IFragmentHost): a tab is shown in place, its Forms page built as HomeView's pager would.</summary>
-        public class PendingHomeView : PendingView, IFragmentHost
-        {
-            public bool Show(MvxViewModelRequest request)
-            {
-                var forms = Mvx.IoCProvider.Resolve<IFormsViewPresenter>();
-                if (forms.IsFormsView(request.ViewModelType))
-                {
-                    var (fragment, viewModel) = forms.GetFormsFragment(request);
-                    Instance.ShowScreen(new Screen(((PageFragment)fragment).Page.GetType().Name, viewModel));
-                }
-                else
-                {
-                    var viewModel = Mvx.IoCProvider.Resolve<IMvxViewModelLoader>().LoadViewModel(request, null);
-                    Instance.ShowScreen(new Screen(request.ViewModelType.Name.Replace("ViewModel", "View"), viewModel));
-                }
-                return true;
-            }
         }
     }
 }

@@ -1,8 +1,9 @@
-// Stands in for MvvmCross.Platforms.Android (Android is not on this machine): fragments with view models, the fragment presentation attribute and the caching pager adapter; no fragment view is created here.
+// Stands in for MvvmCross.Platforms.Android (Android is not on this machine): fragments with view models, the fragment presentation attribute and the caching pager adapter, which adds the current page's fragment.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
+using Android.Views;
 using AndroidX.Fragment.App;
 using MvvmCross.ViewModels;
 
@@ -59,9 +60,19 @@ namespace MvvmCross.Platforms.Android.Views.ViewPager
     /// <summary>GetItem builds the page's fragment with its view model (loaded for the request, or the request's instance).</summary>
     public class MvxCachingFragmentStatePagerAdapter : PagerAdapter
     {
+        private readonly FragmentManager _FragmentManager;
+
         public MvxCachingFragmentStatePagerAdapter(Context context, FragmentManager fragmentManager, List<MvxViewPagerFragmentInfo> fragmentsInfo)
         {
             FragmentsInfo = fragmentsInfo;
+            _FragmentManager = fragmentManager;
+        }
+
+        public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+        {
+            var fragment = GetItem(position);
+            _FragmentManager.BeginTransaction().Add(container.Id, fragment).Commit();
+            return fragment;
         }
 
         public List<MvxViewPagerFragmentInfo> FragmentsInfo { get; }

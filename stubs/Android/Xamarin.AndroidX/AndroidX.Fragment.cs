@@ -1,4 +1,4 @@
-// Stands in for Xamarin.AndroidX (Android is not on this machine): AppCompatActivity, its action bar and fragments; a fragment manager keeps the fragments added to it; a fragment's view is never created by the stand-in.
+// Stands in for Xamarin.AndroidX (Android is not on this machine): AppCompatActivity, its action bar and fragments; a fragment manager keeps the fragments added to it and runs their creation, then tells the host (FragmentStarted).
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -107,6 +107,9 @@ namespace AndroidX.Fragment.App
             return this;
         }
 
+        /// <summary>The host's hook: a fragment was added and its view created.</summary>
+        public static Action<Fragment> FragmentStarted { get; set; }
+
         public int Commit()
         {
             foreach (var fragment in _Added)
@@ -114,6 +117,10 @@ namespace AndroidX.Fragment.App
                 fragment.Activity = _Manager.Activity;
                 fragment.FragmentManager = _Manager;
                 _Manager.Fragments.Add(fragment);
+                fragment.OnCreate(null);
+                fragment.View = fragment.OnCreateView(LayoutInflater.From(_Manager.Activity), null, null);
+                fragment.OnActivityCreated(null);
+                FragmentStarted?.Invoke(fragment);
             }
             return 0;
         }

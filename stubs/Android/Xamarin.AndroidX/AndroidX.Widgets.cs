@@ -47,17 +47,24 @@ namespace AndroidX.ViewPager.Widget
 {
     public abstract class PagerAdapter : Java.Lang.Object
     {
+        internal ViewPager Pager { get; set; }
+
         public virtual int Count => 0;
 
+        public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => null;
+
+        /// <summary>The pager shows its current page again, as the items may have changed.</summary>
         public void NotifyDataSetChanged()
         {
+            Pager?.Populate();
         }
     }
 
-    /// <summary>Holds its adapter and current page; no page is created.</summary>
+    /// <summary>Holds its adapter and current page; the current page is instantiated when either changes.</summary>
     public class ViewPager : ViewGroup
     {
         private int _CurrentItem;
+        private PagerAdapter _Adapter;
 
         public ViewPager(Context context) : base(context)
         {
@@ -69,7 +76,16 @@ namespace AndroidX.ViewPager.Widget
 
         public event EventHandler<PageSelectedEventArgs> PageSelected;
 
-        public PagerAdapter Adapter { get; set; }
+        public PagerAdapter Adapter
+        {
+            get => _Adapter;
+            set
+            {
+                _Adapter = value;
+                _Adapter.Pager = this;
+                Populate();
+            }
+        }
 
         public int CurrentItem
         {
@@ -80,8 +96,14 @@ namespace AndroidX.ViewPager.Widget
                 {
                     _CurrentItem = value;
                     PageSelected?.Invoke(this, new PageSelectedEventArgs(value));
+                    Populate();
                 }
             }
+        }
+
+        internal void Populate()
+        {
+            _Adapter?.InstantiateItem(this, _CurrentItem);
         }
 
         public class PageSelectedEventArgs : EventArgs

@@ -100,6 +100,22 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public Page Page { get; }
+
+        public override global::Android.Views.View OnCreateView(global::Android.Views.LayoutInflater inflater, global::Android.Views.ViewGroup container, global::Android.OS.Bundle savedInstanceState)
+        {
+            return new PageView(Context, Page);
+        }
+    }
+
+    /// <summary>The native view of a hosted page: it only holds the page.</summary>
+    public class PageView : global::Android.Views.View
+    {
+        public PageView(Context context, Page page) : base(context)
+        {
+            Page = page;
+        }
+
+        public Page Page { get; }
     }
 
     public static class PageExtensions
