@@ -9,8 +9,12 @@ using Microsoft.AspNetCore.Builder;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.IoC;
+using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
 using Renvevik.Api;
 using Renvevik.App.Core.Common;
+using Renvevik.App.Core.Models;
+using Renvevik.App.Core.Services;
 using Renvevik.App.Core.ViewModels;
 using Renvevik.Start;
 using Xunit;
@@ -78,15 +82,63 @@ namespace Renvevik.Tests
 
         private Task _SignedIn;
 
-        /// <summary>Signs up one user for the tests that need one, once.</summary>
-        public Task SignedIn() => _SignedIn ??= SignUp("eve@example.com");
+        /// <summary>The shared user's e-mail and password.</summary>
+        public const string Email = "eve@example.com", Password = "Secret123!";
+
+        /// <summary>Signs up the shared user once, then passes over the views shown so far.</summary>
+        public async Task SignedIn()
+        {
+            await (_SignedIn ??= SignUp(Email));
+            while (_Next.TryTake(out _))
+            {
+            }
+        }
+
+        /// <summary>
+        /// The shared user signed in, its current artist marked subscribed in stubs/Api (the
+        /// test's own call) and the profile reloaded as the app does (the dashboard's reload).
+        /// </summary>
+        public async Task Subscribed()
+        {
+            await SignedIn();
+            var artist = UserProfile.Instance.User.CurrentArtist;
+            if (!artist.HasActiveSubscription)
+            {
+                ApiServer.MarkSubscribed(artist.ID);
+                await Tap((await Open<DashboardViewModel>()).ReloadCommand);
+                Assert.True(UserProfile.Instance.User.CurrentArtist.HasActiveSubscription);
+            }
+        }
+
+        /// <summary>Opens a view model through the app's navigation (as a tab or menu does) and returns the one shown.</summary>
+        public async Task<T> Open<T>() where T : IMvxViewModel
+        {
+            if (Host.Current?.ViewModel is T shown)
+            {
+                return shown;
+            }
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<T>();
+            return Next<T>();
+        }
+
+        /// <summary>Runs the app's own sync of the queued changes and waits until the queue is empty.</summary>
+        public static async Task Synced()
+        {
+            var sync = Mvx.IoCProvider.Resolve<ISyncService>();
+            await sync.SyncOutbound();
+            for (var i = 0; i < 100 && sync.HaveItemsToSync; i++)
+            {
+                await Task.Delay(100);
+            }
+            Assert.False(sync.HaveItemsToSync);
+        }
 
         /// <summary>Signs up a new user on the intro screen as a user would (sign up, profile, past payment), ending on Home.</summary>
         public async Task SignUp(string email)
         {
             await Tap(((IntroViewModel)Host.Current.ViewModel).SignupCommand);
             var signup = Next<SignupViewModel>();
-            (signup.Email, signup.Password, signup.FirstName, signup.LastName) = (email, "Secret123!", "Eve", "Ray");
+            (signup.Email, signup.Password, signup.FirstName, signup.LastName) = (email, Password, "Eve", "Ray");
             await Tap(signup.SignupCommand);
             var profile = Next<ProfileSetupViewModel>();
             profile.DefaultCurrency = profile.Currencies.First();

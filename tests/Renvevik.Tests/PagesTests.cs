@@ -13,7 +13,6 @@ using Renvevik.App.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
-using Task = System.Threading.Tasks.Task;
 
 namespace Renvevik.Tests
 {

@@ -36,14 +36,11 @@ namespace Renvevik.App.Core.ViewModels
             SetColors();
         }
 
-        /// <summary>
-        /// This constructor leaves the purchase service unset, so LoadPrices would fail on it
-        /// unless it is assigned elsewhere.
-        /// </summary>
         public DialogPricingViewModel(ICurrencyService currencyService, IPricingPlanService pricingPlanService)
         {
             _CurrencyService = currencyService;
             _PricingPlanService = pricingPlanService;
+            _PurchaseService = Mvx.IoCProvider.Resolve<IPurchaseService>();
 
             _Band = false;
 
