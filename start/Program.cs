@@ -21,9 +21,11 @@ namespace Renvevik.Start
     /// Shows on the console what the host shows (each view, its view model and the view model's
     /// properties) and reads a line at a time: `Name = value` sets a property of the shown view
     /// model (`Name = Items[2]` picks an item of a list it shows), `Command [argument]` taps a
-    /// command, `Items` lists a list's items, `open XViewModel` opens a tab or menu view model
+    /// command (`Items[2].Command` one of an item, `MenuViewModel.Command` one of the activity's view model), `Items` lists a list's items, `open XViewModel` opens a tab or menu view model
     /// through the app's navigation, `back` closes the shown view model, an empty line shows it
-    /// again, `quit` ends. Dialogs, popups and pickers ask their answer here.
+    /// again, `quit` ends. `push {json}` hands a push message's data to the app as Firebase does,
+    /// `tap` taps the last notification posted, `notifications` lists the reminders scheduled.
+    /// Dialogs, popups and pickers ask their answer here.
     /// </summary>
     public static class Program
     {
@@ -32,6 +34,11 @@ namespace Renvevik.Start
         private static int _Alerts;
         private static int _Toasts;
         private static int _AndroidToasts;
+        private static int _Notifications;
+        private static int _Browsed;
+        private static int _Shared;
+        private static int _Launched;
+        private static string _Mailed;
 
         public static void Main()
         {
@@ -41,6 +48,7 @@ namespace Renvevik.Start
             Plugin.FilePicker.CrossFilePicker.PickedPath = () => Ask("[file] path of a file (empty cancels)");
             Plugin.AudioRecorder.AudioRecorderService.RecordedFilePath = () => Ask("[recording] path of an audio file (empty cancels)");
             Plugin.FacebookClient.CrossFacebookClient.SignIn = permissions => Ask("[facebook] access token (empty cancels)");
+            Plugin.FacebookClient.CrossFacebookClient.Query = path => Ask($"[facebook] {path}: the Graph answer, JSON (empty: none)");
             Xamarin.Essentials.WebAuthenticator.AuthenticateHook = (url, callback) =>
                 Ask($"[web sign-in] {url}: access token (empty cancels)") is string token ? new Xamarin.Essentials.WebAuthenticatorResult(new Dictionary<string, string> { ["access_token"] = token }) : null;
             _Host.Shown += Print;
@@ -90,6 +98,30 @@ namespace Renvevik.Start
                     Console.WriteLine("  (not closed)");
                 }
             }
+            else if (line.StartsWith("push "))
+            {
+                // Firebase's part: the data of a message from the backend (string values; an object is sent as its JSON text).
+                var data = JsonConvert.DeserializeObject<Dictionary<string, Newtonsoft.Json.Linq.JToken>>(line.Substring(5));
+                new Renvevik.App.Droid.CustomFirebaseNotificationService().OnMessageReceived(new Firebase.Messaging.RemoteMessage { Data = data.ToDictionary(p => p.Key, p => p.Value.Type == Newtonsoft.Json.Linq.JTokenType.String ? (string)p.Value : p.Value.ToString(Formatting.None)) });
+                return;
+            }
+            else if (line == "tap")
+            {
+                lock (AndroidX.Core.App.NotificationManagerCompat.Posted)
+                {
+                    AndroidX.Core.App.NotificationManagerCompat.Posted.LastOrDefault()?.ContentIntent?.Send();
+                }
+                return;
+            }
+            else if (line == "notifications")
+            {
+                var scheduled = ((Plugin.Notifications.NotificationsImpl)Mvx.IoCProvider.Resolve<Plugin.Notifications.INotifications>()).Repository.Scheduled;
+                lock (scheduled)
+                {
+                    scheduled.ForEach(n => Console.WriteLine($"  [reminder] {n.Date:yyyy-MM-dd HH:mm} {n.Title}: {n.Message}"));
+                }
+                return;
+            }
             else if (line.StartsWith("open "))
             {
                 var name = line.Substring(5).Trim();
@@ -104,7 +136,7 @@ namespace Renvevik.Start
             else if (line.Length > 0)
             {
                 var parts = line.Split(' ', 2);
-                var value = viewModel.GetType().GetProperty(parts[0])?.GetValue(viewModel) ?? throw new InvalidOperationException("nothing named " + parts[0]);
+                var value = Member(viewModel, parts[0]) ?? throw new InvalidOperationException("nothing named " + parts[0]);
                 if (value is ICommand command)
                 {
                     var argument = parts.Length > 1 ? Parse(parts[1], typeof(object), viewModel) : null;
@@ -121,6 +153,25 @@ namespace Renvevik.Start
             {
                 Print(screen);
             }
+        }
+
+        /// <summary>A property along a path from the view model (`Items[2].ConnectCommand`), else from its activity's (`MenuViewModel.FAQCommand`: HomeView's drawer).</summary>
+        private static object Member(object owner, string path)
+        {
+            var top = Mvx.IoCProvider.Resolve<MvvmCross.Platforms.Android.IMvxAndroidCurrentTopActivity>().Activity as MvvmCross.Platforms.Android.Views.MvxActivity;
+            foreach (var start in new[] { owner, top?.ViewModel })
+            {
+                owner = start;
+                foreach (var part in path.Split('.'))
+                {
+                    owner = Regex.IsMatch(part, @"^\w+\[\d+\]$") ? Parse(part, typeof(object), owner) : owner?.GetType().GetProperty(part)?.GetValue(owner);
+                }
+                if (owner != null)
+                {
+                    return owner;
+                }
+            }
+            return null;
         }
 
         private static void Print(Screen screen)
@@ -239,6 +290,32 @@ namespace Renvevik.Start
             {
                 AbstractUserDialogs.Toasts.Skip(_Toasts).ToList().ForEach(t => Console.WriteLine("[toast] " + t));
                 _Toasts = AbstractUserDialogs.Toasts.Count;
+            }
+            var share = (Plugin.Share.ShareStandIn)Plugin.Share.CrossShare.Current;
+            lock (share.OpenedUrls)
+            {
+                share.OpenedUrls.Skip(_Browsed).ToList().ForEach(u => Console.WriteLine("[browser] " + u));
+                _Browsed = share.OpenedUrls.Count;
+            }
+            lock (share.Shared)
+            {
+                share.Shared.Skip(_Shared).ToList().ForEach(m => Console.WriteLine($"[share] {m.Title}: {m.Text} {m.Url}"));
+                _Shared = share.Shared.Count;
+            }
+            lock (Xamarin.Essentials.Launcher.OpenedUris)
+            {
+                Xamarin.Essentials.Launcher.OpenedUris.Skip(_Launched).ToList().ForEach(u => Console.WriteLine("[browser] " + u));
+                _Launched = Xamarin.Essentials.Launcher.OpenedUris.Count;
+            }
+            if (Mvx.IoCProvider?.CanResolve<MvvmCross.Plugin.Email.IMvxComposeEmailTask>() == true && Mvx.IoCProvider.Resolve<MvvmCross.Plugin.Email.IMvxComposeEmailTask>() is MvvmCross.Plugin.Email.MvxComposeEmailTask email && !ReferenceEquals(email.Body, _Mailed))
+            {
+                _Mailed = email.Body;
+                Console.WriteLine($"[e-mail] to {email.To}: {email.Subject}\n  {email.Body}");
+            }
+            lock (AndroidX.Core.App.NotificationManagerCompat.Posted)
+            {
+                AndroidX.Core.App.NotificationManagerCompat.Posted.Skip(_Notifications).ToList().ForEach(n => Console.WriteLine($"[notification] {n.Extras.GetString("android.title")}: {n.Extras.GetString("android.text")} (`tap` opens it)"));
+                _Notifications = AndroidX.Core.App.NotificationManagerCompat.Posted.Count;
             }
             lock (Android.Widget.Toast.Shown)
             {

@@ -1,5 +1,7 @@
 using Android.App;
+using MvvmCross;
 using MvvmCross.Platforms.Android.Views;
+using MvvmCross.ViewModels;
 
 namespace Renvevik.App.Droid
 {
@@ -12,6 +14,21 @@ namespace Renvevik.App.Droid
     {
         public SplashScreen() : base(Resource.Layout.SplashScreen)
         {
+        }
+
+        /// <summary>
+        /// A tapped push notification starts this activity in a new task with the notification in
+        /// "data" (NotificationService.CreatePushNotification): the app start runs again with it
+        /// as its hint, which CustomAppStart hands to CheckAccountViewModel.
+        /// </summary>
+        protected override object GetAppStartHint(object hint = null)
+        {
+            var data = Intent?.GetStringExtra("data");
+            if (data != null)
+            {
+                Mvx.IoCProvider.Resolve<IMvxAppStart>().ResetStart();
+            }
+            return data;
         }
     }
 }

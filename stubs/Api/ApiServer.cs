@@ -34,6 +34,11 @@ namespace Renvevik.Api
         /// </summary>
         public static void MarkSubscribed(string artistID) => Store.MarkSubscribed(artistID);
 
+        /// <summary>
+        /// Puts insights for a connected platform of an artist of the last built server (no HTTP endpoint does this).
+        /// </summary>
+        public static void PutInsights(string artistID, string platform, string json) => Store.PutInsights(artistID, platform, json);
+
         public static WebApplication Build(string[] args)
         {
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
@@ -208,7 +213,7 @@ namespace Renvevik.Api
             On(g, s, "POST", "/Artists/{a}/PurchaseReceipt/Google", c => s.GooglePurchase(c.Artist, c.Object));
             On(g, s, "PUT", "/Artists/{a}/SocialProfile/{platform}", c => s.SetSocialProfile(c.Artist, c.User, c.Route("platform"), c.String));
             On(g, s, "DELETE", "/Artists/{a}/SocialProfile/{platform}", c => s.DeleteSocialProfile(c.Artist, c.User, c.Route("platform")));
-            On(g, s, "GET", "/Artists/{a}/SocialProfile/{platform}/Insights", c => Store.Insights(c.Route("platform")));
+            On(g, s, "GET", "/Artists/{a}/SocialProfile/{platform}/Insights", c => Store.Insights(c.Artist, c.Route("platform")));
 
             // Tasks, projects, events, goals
             Items(g, s, "Tasks", "Tasks");

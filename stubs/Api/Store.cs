@@ -42,6 +42,7 @@ namespace Renvevik.Api
         public readonly List<JObject> Codes = new List<JObject>();
         public readonly Dictionary<string, JObject> Files = new Dictionary<string, JObject>();
         public readonly Dictionary<string, string> SocialCredentials = new Dictionary<string, string>();
+        public readonly Dictionary<string, JObject> Insights = new Dictionary<string, JObject>();
         public JObject Social = Store.EmptySocial();
         public bool Subscribed;
         public string ID => (string)Core["ID"];
@@ -106,6 +107,36 @@ namespace Renvevik.Api
             lock (Lock)
             {
                 _Artists[artistID].Subscribed = true;
+            }
+        }
+
+        /// <summary>
+        /// Holds insights (JSON, shaped as GET …/SocialProfile/{platform}/Insights answers) for a
+        /// connected platform of an artist, as the backend's fetch from the network would.
+        /// </summary>
+        public void PutInsights(string artistID, string platform, string json)
+        {
+            lock (Lock)
+            {
+                var artist = _Artists[artistID];
+                platform = Platform(platform);
+                if (!artist.SocialCredentials.ContainsKey(platform))
+                {
+                    throw new InvalidOperationException($"{platform} is not connected.");
+                }
+                artist.Insights[platform] = (JObject)ApiServer.Parse(json);
+            }
+        }
+
+        /// <summary>
+        /// The credential (page token, OAuth token, channel id or user name) an artist's profile
+        /// on a platform was connected with, or null.
+        /// </summary>
+        public string GetSocialCredential(string artistID, string platform)
+        {
+            lock (Lock)
+            {
+                return _Artists[artistID].SocialCredentials.GetValueOrDefault(Platform(platform));
             }
         }
 
@@ -584,14 +615,22 @@ namespace Renvevik.Api
         {
             platform = Platform(platform);
             artist.SocialCredentials.Remove(platform);
+            artist.Insights.Remove(platform);
             artist.Social[platform] = null;
             artist.Core["Version"] = (int)artist.Core["Version"] + 1;
             return ArtistTree(artist, user.ID);
         }
 
-        internal static JObject Insights(string platform)
+        /// <summary>
+        /// The insights held for a connected platform; none held: empty but well formed.
+        /// </summary>
+        internal static JObject Insights(ArtistRec artist, string platform)
         {
             platform = Platform(platform);
+            if (artist.SocialCredentials.ContainsKey(platform) && artist.Insights.TryGetValue(platform, out var held))
+            {
+                return (JObject)held.DeepClone();
+            }
             var (first, second) = platform switch
             {
                 "Twitter" => ("PopularTweets", "LatestTweets"),

@@ -36,9 +36,10 @@ namespace MvvmCross.ViewModels
         void Start(object hint = null);
         Task StartAsync(object hint = null);
         bool IsStarted { get; }
+        void ResetStart();
     }
 
-    /// <summary>Runs NavigateToFirstViewModel once, on the first Start.</summary>
+    /// <summary>Runs NavigateToFirstViewModel once, on the first Start (again after ResetStart).</summary>
     public abstract class MvxAppStart : IMvxAppStart
     {
         private int _Started;
@@ -67,6 +68,11 @@ namespace MvvmCross.ViewModels
                 return Task.CompletedTask;
             }
             return NavigateToFirstViewModel(hint);
+        }
+
+        public void ResetStart()
+        {
+            Interlocked.Exchange(ref _Started, 0);
         }
 
         protected abstract Task NavigateToFirstViewModel(object hint = null);

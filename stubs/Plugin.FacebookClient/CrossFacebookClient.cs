@@ -84,14 +84,19 @@ namespace Plugin.FacebookClient
             return Task.FromResult(new FacebookResponse<bool>(FacebookActionStatus.Completed, true));
         }
 
-        public Task<FacebookResponse<string>> QueryDataAsync(string path)
+        /// <summary>
+        /// Signs in first when no account is signed in, as the SDK does; the Graph answer then
+        /// comes from the Query hook.
+        /// </summary>
+        public async Task<FacebookResponse<string>> QueryDataAsync(string path)
         {
+            var login = IsLoggedIn ? null : await LoginAsync(null);
             if (!IsLoggedIn)
             {
-                return Task.FromResult(new FacebookResponse<string>(FacebookActionStatus.Unauthorized, null, "Not signed in to Facebook"));
+                return new FacebookResponse<string>(login.Status, null, login.Message);
             }
             var json = CrossFacebookClient.Query?.Invoke(path) ?? "{\"data\":[]}";
-            return Task.FromResult(new FacebookResponse<string>(FacebookActionStatus.Completed, json));
+            return new FacebookResponse<string>(FacebookActionStatus.Completed, json);
         }
 
         public void Logout()

@@ -256,9 +256,12 @@ namespace Android.App
         RtcWakeup = 0,
     }
 
+    /// <summary>What a notification shows (Extras "android.title", "android.text") and the intent its tap sends.</summary>
     public class Notification : Java.Lang.Object
     {
         public NotificationDefaults Defaults { get; set; }
+        public Bundle Extras { get; } = new Bundle();
+        public PendingIntent ContentIntent { get; set; }
     }
 
     public class NotificationChannel : Java.Lang.Object
@@ -284,9 +287,14 @@ namespace Android.App
         public void CreateNotificationChannel(NotificationChannel channel) => _Channels[channel.Id] = channel;
     }
 
+    /// <summary>Holds the intent; Send hands it to the host as StartActivity does.</summary>
     public class PendingIntent : Java.Lang.Object
     {
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent();
+        public Intent Intent { get; init; }
+
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent { Intent = intent };
+
+        public void Send() => Instrumentation.ActivityStarted?.Invoke(Intent);
     }
 
     /// <summary>Sets no alarm.</summary>

@@ -47,7 +47,7 @@ namespace MvvmCross.Platforms.Android.Views
         }
     }
 
-    /// <summary>On create: shows its layout, initializes the setup once and starts the app (StartTask, for a host to await).</summary>
+    /// <summary>On create: shows its layout, initializes the setup once and starts the app with GetAppStartHint's hint (StartTask, for a host to await).</summary>
     public abstract class MvxSplashScreenActivity : MvxActivity
     {
         private readonly int _ResourceId;
@@ -64,7 +64,12 @@ namespace MvvmCross.Platforms.Android.Views
             base.OnCreate(bundle);
             SetContentView(_ResourceId);
             MvxAndroidSetupSingleton.EnsureSingletonAvailable(ApplicationContext).EnsureInitialized();
-            StartTask = Mvx.IoCProvider.Resolve<IMvxAppStart>().StartAsync();
+            StartTask = Mvx.IoCProvider.Resolve<IMvxAppStart>().StartAsync(GetAppStartHint(bundle));
+        }
+
+        protected virtual object GetAppStartHint(object hint = null)
+        {
+            return hint;
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stands in for Xamarin.AndroidX.Core (Android is not on this machine): notification builders, context and text helpers; nothing is posted.
+// Stands in for Xamarin.AndroidX.Core (Android is not on this machine): notification builders, context and text helpers; posted notifications are kept for the host.
+using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
@@ -12,6 +13,8 @@ namespace AndroidX.Core.App
 
         public class Builder : Java.Lang.Object
         {
+            private readonly Notification _Notification = new Notification();
+
             public Builder(Context context)
             {
             }
@@ -20,25 +23,43 @@ namespace AndroidX.Core.App
             {
             }
 
-            public Builder SetContentTitle(string title) => this;
-            public Builder SetContentText(string text) => this;
+            public Builder SetContentTitle(string title) => Put("android.title", title);
+            public Builder SetContentText(string text) => Put("android.text", text);
             public Builder SetSmallIcon(int icon) => this;
             public Builder SetLargeIcon(Bitmap icon) => this;
             public Builder SetAutoCancel(bool autoCancel) => this;
             public Builder SetSound(Android.Net.Uri sound) => this;
             public Builder SetVisibility(int visibility) => this;
-            public Builder SetContentIntent(PendingIntent intent) => this;
+            public Builder SetContentIntent(PendingIntent intent)
+            {
+                _Notification.ContentIntent = intent;
+                return this;
+            }
+
             public Builder SetVibrate(long[] pattern) => this;
-            public Notification Build() => new Notification();
+            public Notification Build() => _Notification;
+
+            private Builder Put(string key, string value)
+            {
+                _Notification.Extras.PutString(key, value);
+                return this;
+            }
         }
     }
 
     public class NotificationManagerCompat : Java.Lang.Object
     {
+        /// <summary>The notifications posted, for the host to show and tap.</summary>
+        public static List<Notification> Posted { get; } = new List<Notification>();
+
         public static NotificationManagerCompat From(Context context) => new NotificationManagerCompat();
 
         public void Notify(int id, Notification notification)
         {
+            lock (Posted)
+            {
+                Posted.Add(notification);
+            }
         }
     }
 
@@ -46,9 +67,15 @@ namespace AndroidX.Core.App
     {
         public static TaskStackBuilder Create(Context context) => new TaskStackBuilder();
 
-        public TaskStackBuilder AddNextIntent(Intent nextIntent) => this;
+        private Intent _Intent;
 
-        public PendingIntent GetPendingIntent(int requestCode, int flags) => new PendingIntent();
+        public TaskStackBuilder AddNextIntent(Intent nextIntent)
+        {
+            _Intent = nextIntent;
+            return this;
+        }
+
+        public PendingIntent GetPendingIntent(int requestCode, int flags) => new PendingIntent { Intent = _Intent };
     }
 
     public class ActivityCompat : Java.Lang.Object
