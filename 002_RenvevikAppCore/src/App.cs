@@ -68,6 +68,9 @@ namespace Renvevik.App.Core
             try
             {
                 var navigationService = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
+                // A tapped push notification runs the app start again (SplashScreen), so the
+                // handler is removed before it is added: it runs once per navigation.
+                navigationService.BeforeNavigate -= NavigationService_BeforeNavigate;
                 navigationService.BeforeNavigate += NavigationService_BeforeNavigate;
                 
                 var versionService = Mvx.IoCProvider.Resolve<IVersionService>();

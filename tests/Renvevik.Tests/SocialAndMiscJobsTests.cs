@@ -155,7 +155,7 @@ namespace Renvevik.Tests
 
             insights.Posts[0].Items[0].ViewPostCommand.Execute(null);
             Assert.Contains("https://www.youtube.com/v/v1", ((Plugin.Share.ShareStandIn)Plugin.Share.CrossShare.Current).OpenedUrls);
-            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Close(insights);
+            await _App.Open<SocialViewModel>();
         }
 
         [Fact]
@@ -165,11 +165,15 @@ namespace Renvevik.Tests
             var day = DateTime.Today.AddDays(47);
             foreach (var (name, due) in new[] { ("Reminder task A", day), ("Reminder task B", day.AddDays(1)) })
             {
-                await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<AddTaskViewModel>();
-                var add = _App.Next<AddTaskViewModel>();
-                (add.Name, add.DueDate) = (name, due);
-                await AppFixture.Tap(add.AddCommand);
+                await AppFixture.Tap((await _App.Open<DashboardViewModel>()).AddTaskCommand);
+                var task = _App.Next<AddTaskViewModel>();
+                (task.Name, task.DueDate) = (name, due);
+                await AppFixture.Tap(task.AddCommand);
             }
+            await AppFixture.Tap((await _App.Open<DashboardViewModel>()).AddEventCommand);
+            var gig = _App.Next<AddEventViewModel>();
+            (gig.Name, gig.Type, gig.Location, gig.Status, gig.StartDate, gig.StartTime) = ("Reminder gig", gig.Types[0], "Roxy", "Confirmed", day, new TimeSpan(20, 0, 0));
+            await AppFixture.Tap(gig.AddCommand);
             await AppFixture.Synced();
 
             var settings = await _App.Open<SettingsViewModel>();
@@ -187,9 +191,10 @@ namespace Renvevik.Tests
             var scheduled = ((Plugin.Notifications.NotificationsImpl)Mvx.IoCProvider.Resolve<Plugin.Notifications.INotifications>()).Repository.Scheduled;
             Plugin.Notifications.Notification Reminder(DateTime date) => scheduled.ToList().SingleOrDefault(n => n.Date == date.AddHours(7).AddMinutes(35));
             await Until(() => Reminder(day) != null && Reminder(day.AddDays(1)) != null);
-            Assert.Equal("You have 1 task due today ", Reminder(day).Message);
+            Assert.Equal("You have 1 task due today and 1 event starting today", Reminder(day).Message);
+            Assert.Equal("You have 1 task due today ", Reminder(day.AddDays(1)).Message);
             Assert.Equal("Renvevik: Items for today", Reminder(day).Title);
-            Assert.Empty(scheduled.ToList().Where(n => n.Date.Value.TimeOfDay != new TimeSpan(7, 35, 0)));
+            Assert.DoesNotContain(scheduled.ToList(), n => n.Date.Value.TimeOfDay != new TimeSpan(7, 35, 0));
         }
 
         /// <summary>The band-mate's phone: the shared account signed in elsewhere creates a task through the backend.</summary>
@@ -239,6 +244,77 @@ namespace Renvevik.Tests
                 {
                 }
             }
+        }
+
+        /// <summary>Waits for the app's error toast (ReportError shows the plain Android toast).</summary>
+        private static Task Toasted(string message) => Until(() => Android.Widget.Toast.Shown.ToList().Contains(message));
+
+        [Fact]
+        public async Task ConnectingAnEmptyOrUnknownNameOrAnAccountWithoutPagesSendsNothing()
+        {
+            await _App.Subscribed();
+            await Connect(SocialInsightsPlatform.LoudUp, " ");
+            await Connect(SocialInsightsPlatform.LoudUp, "no such fan!");
+            await Toasted("Sorry, looks like the LoudUp Username entered is invalid! Make sure you aren't using a fan profile.");
+            Assert.Equal(JTokenType.Null, StoredSocial("LoudUp").Type);
+
+            var instagram = await Row(SocialInsightsPlatform.Instagram);
+            await WithPopups(() => AppFixture.Tap(instagram.ConnectCommand), true);
+            await Toasted("Sorry, login was unsuccessful");
+            WebAuthenticator.AuthenticateHook = (url, callback) => new WebAuthenticatorResult(new Dictionary<string, string> { ["access_token"] = "web-token" });
+            CrossFacebookClient.SignIn = permissions => "sdk-token";
+            try
+            {
+                await WithPopups(() => AppFixture.Tap(instagram.ConnectCommand), true);
+                await Toasted("Sorry, we didn't get a Facebook page to connect to");
+            }
+            finally
+            {
+                (WebAuthenticator.AuthenticateHook, CrossFacebookClient.SignIn) = (null, null);
+                CrossFacebookClient.Current.Logout();
+            }
+            Assert.Equal(JTokenType.Null, StoredSocial("Instagram").Type);
+            Assert.False(instagram.IsConnected);
+        }
+
+        [Fact]
+        public async Task ARefusedDisconnectKeepsTheProfileAndInsightsWithNoneHeldShowTheEmptyState()
+        {
+            await _App.Subscribed();
+            await Connect(SocialInsightsPlatform.SoundCloud, "eve-empty");
+            var row = await Row(SocialInsightsPlatform.SoundCloud);
+            await WithPopups(() => AppFixture.Tap(row.DisconnectCommand), false);
+            Assert.True(row.IsConnected);
+            Assert.Equal("eve-empty", (string)StoredSocial("SoundCloud")["Username"]);
+
+            await AppFixture.Tap(row.ViewInsightsCommand);
+            var insights = _App.Next<SocialInsightsViewModel>();
+            await Until(() => insights.Posts != null);
+            Assert.All(insights.SocialInsightItems, item => Assert.Equal(0, item.Current));
+            Assert.All(insights.Posts, group => Assert.True(group.NoPosts));
+            Assert.Equal("You didn't have any tracks during this time period", insights.Posts[0].NoPostsMessage);
+            await _App.Open<SocialViewModel>();
+        }
+
+        [Fact]
+        public async Task ACancelledTimePickerKeepsTheTimeAndAStalePushChangesNothing()
+        {
+            await _App.SignedIn();
+            var settings = await _App.Open<SettingsViewModel>();
+            var time = settings.DailyNotificationsTime;
+            await AppFixture.Tap(settings.LoadTimePickerCommand);
+            Assert.Equal(time, settings.DailyNotificationsTime);
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Close(settings);
+
+            var task = await TaskMadeElsewhere("Stale 60");
+            Push("Ann added a task", "Create", task);
+            await Until(() => UserProfile.Instance.User.CurrentArtist.Tasks.Any(t => t.ID == (string)task["ID"]));
+            var posted = NotificationManagerCompat.Posted.Count;
+            task["Name"] = "Renamed 60";
+            Push("Ann changed a task", "Update", task);
+            await Task.Delay(500);
+            Assert.Equal("Stale 60", UserProfile.Instance.User.CurrentArtist.Tasks.Single(t => t.ID == (string)task["ID"]).Name);
+            Assert.Equal(posted, NotificationManagerCompat.Posted.Count);
         }
 
         [Fact]
