@@ -21,7 +21,8 @@ namespace Renvevik.Start
     /// Shows on the console what the host shows (each view, its view model and the view model's
     /// properties) and reads a line at a time: `Name = value` sets a property of the shown view
     /// model (`Name = Items[2]` picks an item of a list it shows), `Command [argument]` taps a
-    /// command (`Items[2].Command` one of an item, `MenuViewModel.Command` one of the activity's view model), `Items` lists a list's items, `open XViewModel` opens a tab or menu view model
+    /// command (`Items[2].Command` one of an item, `MenuViewModel.Command` one of the activity's
+    /// view model), `Items` lists a list's items, `open XViewModel` opens a tab or menu view model
     /// through the app's navigation, `back` closes the shown view model, an empty line shows it
     /// again, `quit` ends. `push {json}` hands a push message's data to the app as Firebase does,
     /// `tap` taps the last notification posted, `notifications` lists the reminders scheduled.
@@ -107,10 +108,12 @@ namespace Renvevik.Start
             }
             else if (line == "tap")
             {
+                Android.App.Notification last;
                 lock (AndroidX.Core.App.NotificationManagerCompat.Posted)
                 {
-                    AndroidX.Core.App.NotificationManagerCompat.Posted.LastOrDefault()?.ContentIntent?.Send();
+                    last = AndroidX.Core.App.NotificationManagerCompat.Posted.LastOrDefault();
                 }
+                last?.ContentIntent?.Send();
                 return;
             }
             else if (line == "notifications")
