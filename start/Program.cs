@@ -22,8 +22,9 @@ namespace Renvevik.Start
     /// properties) and reads a line at a time: `Name = value` sets a property of the shown view
     /// model (`Name = Items[2]` picks an item of a list it shows), `Command [argument]` taps a
     /// command, `Items` lists a list's items, `open XViewModel` opens a tab or menu view model
-    /// through the app's navigation, `back` closes the shown view model, an empty line shows it
-    /// again, `quit` ends. Dialogs, popups and pickers ask their answer here.
+    /// through the app's navigation, `drawer` opens HomeView's drawer (its menu), `back` closes
+    /// the drawer or the shown view model, an empty line shows it again, `quit` ends. Dialogs,
+    /// popups and pickers ask their answer here.
     /// </summary>
     public static class Program
     {
@@ -42,7 +43,7 @@ namespace Renvevik.Start
             Plugin.AudioRecorder.AudioRecorderService.RecordedFilePath = () => Ask("[recording] path of an audio file (empty cancels)");
             Plugin.FacebookClient.CrossFacebookClient.SignIn = permissions => Ask("[facebook] access token (empty cancels)");
             Xamarin.Essentials.WebAuthenticator.AuthenticateHook = (url, callback) =>
-                Ask($"[web sign-in] {url}: access token (empty cancels)") is string token ? new Xamarin.Essentials.WebAuthenticatorResult(new Dictionary<string, string> { ["access_token"] = token }) : null;
+                Ask($"[web sign-in] {url}: sign in at the provider as (e-mail; empty cancels)") is string email ? Browse(url, email) : null;
             _Host.Shown += Print;
 
             Run(() => _Host.Start());
@@ -83,6 +84,11 @@ namespace Renvevik.Start
             var viewModel = screen?.ViewModel;
             var navigation = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
             var equals = line.IndexOf('=');
+            if (line == "drawer" || (line == "back" && screen?.ViewName == Host.DrawerName))
+            {
+                _Host.Drawer(line == "drawer");
+                return;
+            }
             if (line == "back")
             {
                 if (!await navigation.Close(viewModel))
@@ -178,6 +184,18 @@ namespace Renvevik.Start
             }
             var converter = TypeDescriptor.GetConverter(plain);
             return plain == typeof(string) || plain == typeof(object) ? text : converter.CanConvertFrom(typeof(string)) ? converter.ConvertFromInvariantString(text) : JsonConvert.DeserializeObject(text, type);
+        }
+
+        /// <summary>
+        /// The browser's part of a web sign-in: opens the sign-in page as the given e-mail and
+        /// returns what its redirect to the callback carries (fragment and query).
+        /// </summary>
+        private static Xamarin.Essentials.WebAuthenticatorResult Browse(Uri url, string email)
+        {
+            using var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false });
+            var callback = http.GetAsync(url + "&email=" + Uri.EscapeDataString(email)).Result.Headers.Location;
+            var parts = (callback?.Fragment.TrimStart('#') + "&" + callback?.Query.TrimStart('?')).Split('&', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('=', 2));
+            return callback == null ? null : new Xamarin.Essentials.WebAuthenticatorResult(parts.GroupBy(p => p[0]).ToDictionary(g => g.Key, g => Uri.UnescapeDataString(g.First().ElementAtOrDefault(1) ?? "")));
         }
 
         /// <summary>Asks on the console and waits for the next line; an empty line gives null.</summary>

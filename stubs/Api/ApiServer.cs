@@ -34,6 +34,12 @@ namespace Renvevik.Api
         /// </summary>
         public static void MarkSubscribed(string artistID) => Store.MarkSubscribed(artistID);
 
+        /// <summary>
+        /// Makes the last built server accept the store receipts posted for this artist (answer
+        /// true, artist subscribed), as a verified purchase would; no HTTP endpoint does this.
+        /// </summary>
+        public static void AcceptReceipts(string artistID) => Store.AcceptReceipts(artistID);
+
         public static WebApplication Build(string[] args)
         {
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });

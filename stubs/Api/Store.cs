@@ -85,6 +85,7 @@ namespace Renvevik.Api
         private readonly Dictionary<string, ArtistRec> _Artists = new Dictionary<string, ArtistRec>();
         private readonly Dictionary<string, (string ArtistID, DateTimeOffset Expires)> _Invites = new Dictionary<string, (string, DateTimeOffset)>();
         private readonly Dictionary<string, string> _Receipts = new Dictionary<string, string>();
+        private readonly HashSet<string> _AcceptReceipts = new HashSet<string>();
         private readonly List<JObject> _Exports = new List<JObject>();
 
         internal Store(string dataFile, TimeSpan tokenLifetime)
@@ -106,6 +107,18 @@ namespace Renvevik.Api
             lock (Lock)
             {
                 _Artists[artistID].Subscribed = true;
+            }
+        }
+
+        /// <summary>
+        /// Makes receipts posted for this artist count as verified: the answer is true and the
+        /// artist subscribed. Not reachable over HTTP.
+        /// </summary>
+        public void AcceptReceipts(string artistID)
+        {
+            lock (Lock)
+            {
+                _AcceptReceipts.Add(artistID);
             }
         }
 
@@ -522,8 +535,9 @@ namespace Renvevik.Api
         }
 
         /// <summary>
-        /// Receipts are recorded, never verified: the answer is always false (unpaid). A receipt
-        /// already recorded for another artist is a 409.
+        /// Receipts are recorded, never verified: the answer is false (unpaid) unless a test's own
+        /// call accepts this artist's receipts (AcceptReceipts). A receipt already recorded for
+        /// another artist is a 409.
         /// </summary>
         internal JToken GooglePurchase(ArtistRec artist, JObject receipt)
         {
@@ -540,7 +554,8 @@ namespace Renvevik.Api
                 }
                 _Receipts[key] = artist.ID;
             }
-            return new JValue(false);
+            artist.Subscribed |= _AcceptReceipts.Contains(artist.ID);
+            return new JValue(_AcceptReceipts.Contains(artist.ID));
         }
 
         private static string Platform(string name)
