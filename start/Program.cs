@@ -190,7 +190,7 @@ namespace Renvevik.Start
         /// The browser's part of a web sign-in: opens the sign-in page as the given e-mail and
         /// returns what its redirect to the callback carries (fragment and query).
         /// </summary>
-        private static Xamarin.Essentials.WebAuthenticatorResult Browse(Uri url, string email)
+        public static Xamarin.Essentials.WebAuthenticatorResult Browse(Uri url, string email)
         {
             using var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false });
             var callback = http.GetAsync(url + "&email=" + Uri.EscapeDataString(email)).Result.Headers.Location;

@@ -276,7 +276,7 @@ namespace Renvevik.App.Droid
 			// "USD" -> "$". An unmatched code caches null.
 			if (!_SymbolsByCode.ContainsKey(currencyCode))
 			{
-				var regions = System.Globalization.CultureInfo.GetCultures(System.Globalization.CultureTypes.SpecificCultures).Select(c => new System.Globalization.RegionInfo(c.LCID));
+				var regions = System.Globalization.CultureInfo.GetCultures(System.Globalization.CultureTypes.SpecificCultures).Select(c => new System.Globalization.RegionInfo(c.Name));
 				
 				_SymbolsByCode.Add(currencyCode, regions.Where(r => r.ISOCurrencySymbol == currencyCode).Select(r => r.CurrencySymbol).FirstOrDefault());
 			}
