@@ -294,9 +294,9 @@ namespace Renvevik.Tests
         public async Task J10_EditTheProfile()
         {
             await Begin();
-            var band = await Band();
             try
             {
+                var band = await Band();
                 await SwitchTo(band.ID);
                 AbstractUserDialogs.Answer = config => config is ConfirmConfig ? true : null;
                 await AppFixture.Tap((await Home()).EditProfileCommand);
@@ -326,9 +326,17 @@ namespace Renvevik.Tests
         public async Task J11_JoinABandWithAnInvitationCode()
         {
             await Begin();
-            var band = await Band();
-            var code = (await Members(band.ID)).InvitationCodeText;
-            await Restore();
+            Artist band;
+            string code;
+            try
+            {
+                band = await Band();
+                code = (await Members(band.ID)).InvitationCodeText;
+            }
+            finally
+            {
+                await Restore();
+            }
             var intro = await Begin(logOut: true);
             try
             {
@@ -363,9 +371,9 @@ namespace Renvevik.Tests
         public async Task J12_ViewBandMembersAndCreateAnInvitationCode()
         {
             await Begin();
-            var band = await Band();
             try
             {
+                var band = await Band();
                 var members = await Members(band.ID);
                 Assert.True(members.Members.First().IsMe);
                 Assert.True(members.HaveInvitationCode);
@@ -383,9 +391,9 @@ namespace Renvevik.Tests
         public async Task J13_SwitchBetweenProfiles()
         {
             await Begin();
-            var band = await Band();
             try
             {
+                var band = await Band();
                 await AppFixture.Tap((await Drawer()).SwitchProfileCommand);
                 Assert.Equal(_Original, UserProfile.Instance.User.CurrentArtistID);
 
@@ -459,10 +467,10 @@ namespace Renvevik.Tests
 
             // An unsubscribed profile's gated screen leads to the payment screen; redeeming a code
             // of one's own band is a 409 with its message.
-            var band = await Band();
-            var code = (await Members(band.ID)).InvitationCodeText;
             try
             {
+                var band = await Band();
+                var code = (await Members(band.ID)).InvitationCodeText;
                 await AppFixture.Tap((await Home()).AddTaskCommand);
                 _App.Next<PaymentViewModel>();
                 var profile = await AddProfile();
