@@ -465,14 +465,15 @@ namespace Renvevik.Tests
                 await Restore();
             }
 
-            // An unsubscribed profile's gated screen leads to the payment screen; redeeming a code
+            // An unsubscribed profile's gated screen leads to the payment screen, which closes back; redeeming a code
             // of one's own band is a 409 with its message.
             try
             {
                 var band = await Band();
                 var code = (await Members(band.ID)).InvitationCodeText;
                 await AppFixture.Tap((await Home()).AddTaskCommand);
-                _App.Next<PaymentViewModel>();
+                await AppFixture.Tap(_App.Next<PaymentViewModel>().CloseCommand);
+                _App.Next<HomeViewModel>();
                 var profile = await AddProfile();
                 await AppFixture.Tap(profile.AlreadyUsingCommand);
                 var dialog = _App.Next<DialogInvitationCodeViewModel>();

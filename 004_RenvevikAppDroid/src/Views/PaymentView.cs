@@ -16,6 +16,8 @@ namespace Renvevik.App.Droid.Views
       {
         base.OnCreate(savedInstanceState);
         SetContentView(Resource.Layout.view_payment);
+        // As DialogPricingView does: the inherited close (and a completed purchase) closes this screen.
+        ViewModel.CloseDialog = Finish;
       }
 
       /// <summary>
