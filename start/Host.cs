@@ -43,6 +43,11 @@ namespace Renvevik.Start
                 if (_Started.Contains(fragment.Activity) && FragmentScreen(fragment) is Screen screen)
                 {
                     ShowScreen(screen);
+                    // A page its pager created while this fragment's view was made is in front of it.
+                    if (fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null) is Fragment page)
+                    {
+                        ShowScreen(FragmentScreen(page));
+                    }
                 }
             };
             var app = new Renvevik.App.Droid.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);

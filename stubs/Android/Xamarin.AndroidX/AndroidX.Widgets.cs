@@ -1,4 +1,4 @@
-// Stands in for Xamarin.AndroidX (Android is not on this machine): the AndroidX widgets the head lays out (toolbar, drawer, pager, recycler view, percent layout, swipe refresh); nothing is laid out or scrolled.
+// Stands in for Xamarin.AndroidX (Android is not on this machine): the AndroidX widgets the head lays out (toolbar, drawer, pager, recycler view, percent layout, swipe refresh); nothing is scrolled; a recycler view's rows count as laid out.
 using System;
 using Android.Content;
 using Android.Graphics;
@@ -196,7 +196,15 @@ namespace AndroidX.RecyclerView.Widget
 
         public ViewHolder FindContainingViewHolder(View view) => null;
 
-        public ViewHolder FindViewHolderForAdapterPosition(int position) => null;
+        /// <summary>Every row counts as laid out (the short lists the head asks about fit the screen): a holder with a plain row view.</summary>
+        public ViewHolder FindViewHolderForAdapterPosition(int position) => new RowHolder(new View(Context)) { AdapterPosition = position };
+
+        private sealed class RowHolder : ViewHolder
+        {
+            public RowHolder(View itemView) : base(itemView)
+            {
+            }
+        }
 
         public int GetChildAdapterPosition(View child) => -1;
 
