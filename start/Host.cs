@@ -40,14 +40,9 @@ namespace Renvevik.Start
             Instrumentation.ActivityFinished = Finished;
             FragmentTransaction.FragmentStarted = fragment =>
             {
-                if (_Started.Contains(fragment.Activity) && FragmentScreen(fragment) is Screen screen)
+                if (_Started.Contains(fragment.Activity) && FragmentScreen(fragment) != null)
                 {
-                    ShowScreen(screen);
-                    // A page its pager created while this fragment's view was made is in front of it.
-                    if (fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null) is Fragment page)
-                    {
-                        ShowScreen(FragmentScreen(page));
-                    }
+                    ShowFragment(fragment);
                 }
             };
             var app = new Renvevik.App.Droid.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
@@ -139,7 +134,17 @@ namespace Renvevik.Start
             var fragment = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null);
             if (fragment != null)
             {
-                ShowScreen(FragmentScreen(fragment));
+                ShowFragment(fragment);
+            }
+        }
+
+        /// <summary>Shows the fragment's view model, then the page in front of its own pager (made while its view was), if any.</summary>
+        private void ShowFragment(Fragment fragment)
+        {
+            ShowScreen(FragmentScreen(fragment));
+            if (fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null) is Fragment page)
+            {
+                ShowScreen(FragmentScreen(page));
             }
         }
 

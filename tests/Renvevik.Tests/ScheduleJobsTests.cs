@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
@@ -7,6 +8,9 @@ using Renvevik.Api;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.ViewModels;
+using Renvevik.App.Core.NavigationModels;
+using MvvmCross;
+using MvvmCross.Platforms.Android;
 using Xunit;
 
 namespace Renvevik.Tests
@@ -34,7 +38,18 @@ namespace Renvevik.Tests
         /// <summary>Opens the schedule (its upcoming tab in front).</summary>
         private async Task<ScheduleTabViewModel> Schedule()
         {
-            await _App.Open<ScheduleViewModel>();
+            if (_App.Host.Current?.ViewModel is ScheduleTabViewModel shown)
+            {
+                if (shown.DateStatus == EventDateStatus.Upcoming)
+                {
+                    return shown;
+                }
+                SelectTab<Renvevik.App.Droid.Views.ScheduleView>(0);
+            }
+            else
+            {
+                await _App.Open<ScheduleViewModel>();
+            }
             return _App.Next<ScheduleTabViewModel>();
         }
 
@@ -62,11 +77,42 @@ namespace Renvevik.Tests
             return UserProfile.Instance.User.CurrentArtist.Events.Single(e => e.Name == name);
         }
 
+        /// <summary>Waits until the condition holds (the app's 3-second undo and fire-and-forget commands).</summary>
+        internal static async Task Until(Func<bool> condition, int seconds = 10)
+        {
+            for (var i = 0; i < seconds * 10 && !condition(); i++)
+            {
+                await Task.Delay(100);
+            }
+            Assert.True(condition());
+        }
+
+        /// <summary>Taps a tab of the pager the shown view holds (as its TabSelected handler does: the pager's current item).</summary>
+        internal static void SelectTab<TView>(int position)
+        {
+            var activity = (AndroidX.Fragment.App.FragmentActivity)Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
+            var view = activity.SupportFragmentManager.Fragments.OfType<TView>().Last();
+            var pager = typeof(TView).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Single(f => typeof(AndroidX.ViewPager.Widget.ViewPager).IsAssignableFrom(f.FieldType));
+            ((AndroidX.ViewPager.Widget.ViewPager)pager.GetValue(view)).CurrentItem = position;
+        }
+
+        private static EventViewModel Row(ScheduleTabViewModel tab, string name) => tab.Events.Single(e => e.Name == name);
+
+        /// <summary>Opens an event from the schedule's list.</summary>
+        private async Task<EventViewModel> Open(string name)
+        {
+            var tab = await Schedule();
+            await AppFixture.Tap(tab.ViewEventCommand, Row(tab, name));
+            return _App.Next<EventViewModel>();
+        }
+
+        private static string Unique(string prefix) => prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
+
         [Fact]
         public async Task J27_AddEvent()
         {
             await _App.Subscribed();
-            var name = "Gig " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var name = Unique("Gig");
             var cached = await AddEvent(name, EventType.Gig, 10, "Bring the amps");
 
             var stored = Stored(name);
@@ -79,6 +125,177 @@ namespace Renvevik.Tests
             Assert.Equal(DateTime.Today.AddDays(10).AddHours(22), DateTimeOffset.Parse((string)stored["EndDate"]).LocalDateTime);
             Assert.Equal((string)stored["ID"], cached.ID);
             Assert.True(cached.SyncedToServer);
+        }
+
+        [Fact]
+        public async Task J28_EditEvent()
+        {
+            await _App.Subscribed();
+            var name = Unique("Rehearsal");
+            await AddEvent(name, EventType.Rehearsal, 5);
+            var tab = await Schedule();
+            await AppFixture.Tap(tab.EditEventCommand, Row(tab, name));
+            var edit = _App.Next<AddEventViewModel>();
+            Assert.False(edit.NewEvent);
+            Assert.Equal("The Hall", edit.Location);
+            (edit.Name, edit.Location, edit.Description) = (name + "!", "The Barn", "Full set");
+            await AppFixture.Tap(edit.MainActionCommand);
+            await AppFixture.Synced();
+
+            var stored = Stored(name + "!");
+            Assert.Equal(("The Barn", "Full set", "Rehearsal", 2), ((string)stored["Location"], (string)stored["Description"], (string)stored["Type"], (int)stored["Version"]));
+            Assert.Equal("The Barn", UserProfile.Instance.User.CurrentArtist.Events.Single(e => e.Name == name + "!").Location);
+        }
+
+        [Fact]
+        public async Task J29_ConfirmCancelAndTentative()
+        {
+            await _App.Subscribed();
+            var name = Unique("Meeting");
+            await AddEvent(name, EventType.Meeting, 3);
+            foreach (var status in new[] { EventStatus.Confirmed, EventStatus.Cancelled, EventStatus.Tentative })
+            {
+                var tab = await Schedule();
+                Row(tab, name).Status = status;
+                await Until(() => UserProfile.Instance.User.CurrentArtist.Events.Single(e => e.Name == name).Status == status);
+                await AppFixture.Synced();
+                Assert.Equal(status.ToString(), (string)Stored(name)["Status"]);
+            }
+            Assert.Contains("Event has been cancelled!", AbstractUserDialogs.Toasts);
+        }
+
+        [Fact]
+        public async Task J30_DeleteEventWithUndo()
+        {
+            await _App.Subscribed();
+            var (kept, gone) = (Unique("Kept"), Unique("Gone"));
+            await AddEvent(kept, EventType.Other, 4);
+            await AddEvent(gone, EventType.Other, 4);
+
+            var tab = await Schedule();
+            tab.DeleteCommand.Execute(Row(tab, kept));
+            Assert.DoesNotContain(tab.Events, e => e.Name == kept);
+            await Task.Delay(500);
+            AbstractUserDialogs.LastToast.Action.Action();
+            tab.DeleteCommand.Execute(Row(tab, gone));
+            await Until(() => UserProfile.Instance.User.CurrentArtist.Events.All(e => e.Name != gone));
+            await AppFixture.Synced();
+
+            Assert.Null(Stored(gone));
+            Assert.NotNull(Stored(kept));
+            Assert.Contains(tab.Events, e => e.Name == kept);
+            Assert.Contains("Phew...the event has been resurrected!", AbstractUserDialogs.Toasts);
+        }
+
+        [Fact]
+        public async Task J31_SetAttendance()
+        {
+            await _App.Subscribed();
+            var name = Unique("Gig");
+            await AddEvent(name, EventType.Gig, 6);
+            var page = await Open(name);
+            JToken Mine() => Stored(name)["Attendances"].Single(a => (string)a["UserID"] == UserProfile.Instance.User.ID);
+
+            await AppFixture.Tap(page.GoingCommand);
+            await AppFixture.Synced();
+            Assert.Equal("Attending", (string)Mine()["Status"]);
+            Assert.True(page.Going);
+
+            await AppFixture.Tap(page.NotGoingCommand);
+            await AppFixture.Synced();
+            Assert.Equal("NotAttending", (string)Mine()["Status"]);
+
+            // A second tap on the same answer makes it undecided again.
+            await AppFixture.Tap(page.NotGoingCommand);
+            await AppFixture.Synced();
+            Assert.Equal("Pending", (string)Mine()["Status"]);
+            Assert.Single(Stored(name)["Attendances"]);
+        }
+
+        [Fact]
+        public async Task J32_AddNotes()
+        {
+            await _App.Subscribed();
+            var name = Unique("Gig");
+            await AddEvent(name, EventType.Gig, 7);
+            var page = await Open(name);
+            try
+            {
+                foreach (var text in new[] { "Load in at 6", "Soundcheck at 7" })
+                {
+                    AbstractUserDialogs.Answer = config => config is PromptConfig ? text : null;
+                    await AppFixture.Tap(page.AddNoteCommand);
+                }
+                // A cancelled prompt adds nothing.
+                AbstractUserDialogs.Answer = null;
+                await AppFixture.Tap(page.AddNoteCommand);
+            }
+            finally
+            {
+                AbstractUserDialogs.Answer = null;
+            }
+            await AppFixture.Synced();
+
+            Assert.Equal(new[] { "Load in at 6", "Soundcheck at 7" }, Stored(name)["Notes"].Select(n => (string)n["Text"]));
+            Assert.Equal(2, page.Notes.Count);
+            Assert.All(UserProfile.Instance.User.CurrentArtist.Events.Single(e => e.Name == name).Notes, n => Assert.NotNull(n.ID));
+        }
+
+        [Fact]
+        public async Task J33_DeleteNoteWithUndo()
+        {
+            await _App.Subscribed();
+            var name = Unique("Gig");
+            await AddEvent(name, EventType.Gig, 8, "First note");
+            var page = await Open(name);
+            AbstractUserDialogs.Answer = config => config is PromptConfig ? "Second note" : null;
+            try
+            {
+                await AppFixture.Tap(page.AddNoteCommand);
+            }
+            finally
+            {
+                AbstractUserDialogs.Answer = null;
+            }
+            await AppFixture.Synced();
+
+            page.DeleteNoteCommand.Execute(page.Notes.Single(n => n.Note.Text == "First note"));
+            AbstractUserDialogs.LastToast.Action.Action();
+            page.DeleteNoteCommand.Execute(page.Notes.Single(n => n.Note.Text == "Second note"));
+            await Until(() => UserProfile.Instance.User.CurrentArtist.Events.Single(e => e.Name == name).Notes.Count == 1);
+            await AppFixture.Synced();
+
+            Assert.Equal(new[] { "First note" }, Stored(name)["Notes"].Select(n => (string)n["Text"]));
+            Assert.Equal(new[] { "First note" }, page.Notes.Select(n => n.Note.Text));
+        }
+
+        [Fact]
+        public async Task J34_BrowseScheduleAndOpenEvent()
+        {
+            await _App.Subscribed();
+            var (later, sooner) = (Unique("Later"), Unique("Sooner"));
+            await AddEvent(later, EventType.Gig, 40);
+            await AddEvent(sooner, EventType.Rehearsal, 2);
+
+            var tab = await Schedule();
+            Assert.Equal(EventDateStatus.Upcoming, tab.DateStatus);
+            var names = tab.Events.Where(e => e.ItemType == EventViewModel.enmEventItemType.Data).Select(e => e.Name).ToList();
+            Assert.True(names.IndexOf(sooner) < names.IndexOf(later));
+            Assert.Equal(EventViewModel.enmEventItemType.Header, tab.Events.First().ItemType);
+
+            await AppFixture.Tap(tab.TypeUpdateCommand, tab.Types.First(t => t.Type == EventType.Rehearsal));
+            Assert.Contains(tab.Events, e => e.Name == sooner);
+            Assert.DoesNotContain(tab.Events, e => e.Name == later);
+            await AppFixture.Tap(tab.TypeUpdateCommand, tab.Types[0]);
+
+            SelectTab<Renvevik.App.Droid.Views.ScheduleView>(1);
+            var past = (ScheduleTabViewModel)_App.Host.Current.ViewModel;
+            Assert.Equal(EventDateStatus.Past, past.DateStatus);
+            Assert.DoesNotContain(past.Events, e => e.Name == later || e.Name == sooner);
+
+            var page = await Open(later);
+            Assert.Equal(("The Hall - 1 High St", 51.5, EventType.Gig, EventStatus.Tentative), (page.FullAddress, page.Latitude.Value, page.Type, page.Status));
+            Assert.Equal(DateTime.Today.AddDays(40).AddHours(20), page.StartDate.ToLocalTime());
         }
     }
 }
