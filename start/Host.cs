@@ -40,9 +40,9 @@ namespace Renvevik.Start
             Instrumentation.ActivityFinished = Finished;
             FragmentTransaction.FragmentStarted = fragment =>
             {
-                if (_Started.Contains(fragment.Activity) && FragmentScreen(fragment) != null)
+                if (_Started.Contains(fragment.Activity) && FragmentScreen(fragment) is Screen screen)
                 {
-                    ShowFragment(fragment);
+                    ShowScreen(screen);
                 }
             };
             var app = new Renvevik.App.Droid.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
@@ -134,17 +134,7 @@ namespace Renvevik.Start
             var fragment = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null);
             if (fragment != null)
             {
-                ShowFragment(fragment);
-            }
-        }
-
-        /// <summary>Shows the fragment's view model, then the page in front of its own pager (made while its view was), if any.</summary>
-        private void ShowFragment(Fragment fragment)
-        {
-            ShowScreen(FragmentScreen(fragment));
-            if (fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null) is Fragment page)
-            {
-                ShowScreen(FragmentScreen(page));
+                ShowScreen(FragmentScreen(fragment));
             }
         }
 

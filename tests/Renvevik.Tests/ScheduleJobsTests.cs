@@ -38,19 +38,23 @@ namespace Renvevik.Tests
         /// <summary>Opens the schedule (its upcoming tab in front).</summary>
         private async Task<ScheduleTabViewModel> Schedule()
         {
-            if (_App.Host.Current?.ViewModel is ScheduleTabViewModel shown)
+            if (_App.Host.Current?.ViewModel is ScheduleTabViewModel { DateStatus: EventDateStatus.Past })
             {
-                if (shown.DateStatus == EventDateStatus.Upcoming)
-                {
-                    return shown;
-                }
                 SelectTab<Renvevik.App.Droid.Views.ScheduleView>(0);
             }
-            else
+            else if (_App.Host.Current?.ViewModel is not ScheduleTabViewModel)
             {
                 await _App.Open<ScheduleViewModel>();
             }
-            return _App.Next<ScheduleTabViewModel>();
+            return Page<ScheduleTabViewModel>();
+        }
+
+        /// <summary>The view model of the page in front of a pager in the shown tab (its latest page).</summary>
+        internal static T Page<T>()
+        {
+            var home = (AndroidX.Fragment.App.FragmentActivity)Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
+            return home.SupportFragmentManager.Fragments.SelectMany(f => f.ChildFragmentManager.Fragments)
+                .OfType<MvvmCross.Platforms.Android.Views.Fragments.MvxFragment>().Select(f => f.ViewModel).OfType<T>().Last();
         }
 
         /// <summary>Adds an event from the schedule's tab as a user would (pickers answered); returns it once synced.</summary>
@@ -289,7 +293,7 @@ namespace Renvevik.Tests
             await AppFixture.Tap(tab.TypeUpdateCommand, tab.Types[0]);
 
             SelectTab<Renvevik.App.Droid.Views.ScheduleView>(1);
-            var past = (ScheduleTabViewModel)_App.Host.Current.ViewModel;
+            var past = Page<ScheduleTabViewModel>();
             Assert.Equal(EventDateStatus.Past, past.DateStatus);
             Assert.DoesNotContain(past.Events, e => e.Name == later || e.Name == sooner);
 
