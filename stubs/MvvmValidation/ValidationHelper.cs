@@ -12,7 +12,7 @@ namespace MvvmValidation
     }
 
     /// <summary>
-    /// Holds rules in the order added; ValidateAll runs them all and collects the failures.
+    /// Holds rules in the order added; ValidateAll runs them in that order (skipping those of a target that already failed) and collects the failures.
     /// </summary>
     public class ValidationHelper
     {
@@ -53,9 +53,19 @@ namespace MvvmValidation
                 rules = _Rules.ToList();
             }
             var errors = new List<ValidationError>();
+            var failedTargets = new HashSet<object>();
             foreach (var rule in rules)
             {
+                // As in MvvmValidation, a target's later rules are skipped once one of its rules failed.
+                if (failedTargets.Contains(rule.Target))
+                {
+                    continue;
+                }
                 var result = rule.Validate();
+                if (!result.IsValid)
+                {
+                    failedTargets.Add(rule.Target);
+                }
                 errors.AddRange(result.Errors.Select(text => new ValidationError(text, rule.Target)));
             }
             return new ValidationResult(errors);

@@ -153,13 +153,14 @@ namespace Renvevik.Tests
             var tab = await Goals();
             tab.Goals.Single(g => g.ClientID == kept.ClientID).DeleteCommand.Execute(null);
             Assert.DoesNotContain(tab.Goals, g => g.ClientID == kept.ClientID);
+            var undo = AbstractUserDialogs.LastToast;
+            Assert.Equal("Goal has been deleted", undo.Message);
             await Task.Delay(500);
-            AbstractUserDialogs.LastToast.Action.Action();
+            undo.Action.Action();
             tab.Goals.Single(g => g.ClientID == gone.ClientID).DeleteCommand.Execute(null);
-            await ScheduleJobsTests.Until(() => UserProfile.Instance.User.CurrentArtist.Goals.All(g => g.ID != gone.ID));
+            await ScheduleJobsTests.Until(() => StoredGoals().All(g => (string)g["ID"] != gone.ID));
             await AppFixture.Synced();
 
-            Assert.DoesNotContain(StoredGoals(), g => (string)g["ID"] == gone.ID);
             Assert.Contains(StoredGoals(), g => (string)g["ID"] == kept.ID);
             await ScheduleJobsTests.Until(() => tab.Goals.Any(g => g.ClientID == kept.ClientID));
             Assert.Contains("Phew...the goal has been resurrected!", AbstractUserDialogs.Toasts);
@@ -180,6 +181,52 @@ namespace Renvevik.Tests
             active = await Goals();
             await AppFixture.Tap(active.ViewGoalCommand, active.Goals.Single(g => g.ClientID == sooner.ClientID));
             Assert.StartsWith("Initial: 0, Current: 0", Android.Widget.Toast.Shown.Last());
+        }
+
+        // Rules and error paths.
+
+        [Fact]
+        public async Task AGoalWithoutATargetDateOrAlreadyAtItsTargetIsToldAndNotSent()
+        {
+            await _App.Subscribed();
+            var stored = StoredGoals().Length;
+            await AppFixture.Tap((await Goals()).AddCommand);
+            var add = _App.Next<AddGoalViewModel>();
+            (add.Type, add.Target) = (GoalType.Gigs, 10);
+            await AppFixture.Tap(add.MainActionCommand);
+            Assert.Equal("Looks like you forgot to enter the target date", Android.Widget.Toast.Shown.Last());
+
+            (add.TargetDate, add.Initial) = (DateTime.Today.AddDays(9), 10);
+            await AppFixture.Tap(add.MainActionCommand);
+            Assert.Equal("Looks like you have already hit your target", Android.Widget.Toast.Shown.Last());
+
+            Assert.Same(add, _App.Host.Current.ViewModel);
+            Assert.False(MvvmCross.Mvx.IoCProvider.Resolve<Renvevik.App.Core.Services.ISyncService>().HaveItemsToSync);
+            Assert.Equal(stored, StoredGoals().Length);
+            await AppFixture.Tap(add.CloseCommand);
+        }
+
+        [Fact]
+        public async Task AGoalDeletedOnAnotherPhoneIsRemovedWhenItsEditSyncs()
+        {
+            await _App.Subscribed();
+            var goal = await AddGoal(GoalType.MailingList, 77, 7);
+            using (var phone = await ScheduleJobsTests.OtherPhone())
+            {
+                (await phone.DeleteAsync("Goals/" + goal.ID)).EnsureSuccessStatusCode();
+            }
+
+            var tab = await Goals();
+            await AppFixture.Tap(tab.EditGoalCommand, tab.Goals.Single(g => g.ClientID == goal.ClientID));
+            var edit = _App.Next<AddGoalViewModel>();
+            edit.Current = 5;
+            await AppFixture.Tap(edit.MainActionCommand);
+            await AppFixture.Synced();
+
+            var alert = _App.Next<AlertViewModel>();
+            Assert.Contains("has already been deleted", alert.Message);
+            Assert.DoesNotContain(UserProfile.Instance.User.CurrentArtist.Goals, g => g.ClientID == goal.ClientID);
+            await AppFixture.Tap(alert.CloseCommand);
         }
     }
 }

@@ -1,10 +1,14 @@
 using System;
 using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Reflection;
+using System.Text;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
 using Renvevik.Api;
+using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.ViewModels;
@@ -110,6 +114,16 @@ namespace Renvevik.Tests
             return _App.Next<EventViewModel>();
         }
 
+        /// <summary>The shared user on another phone: signed in to stubs/Api with its own token.</summary>
+        internal static async Task<HttpClient> OtherPhone()
+        {
+            var client = new HttpClient { BaseAddress = new Uri(Constants.BaseUrlAPI + "/Artists/" + UserProfile.Instance.User.CurrentArtist.ID + "/") };
+            var body = new JObject { ["grant_type"] = "password", ["username"] = AppFixture.Email, ["password"] = AppFixture.Password };
+            var answer = await client.PostAsync(Constants.BaseUrlAPI + "/Token", new StringContent(body.ToString(), Encoding.UTF8, "application/json"));
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(await answer.Content.ReadAsStringAsync())["access_token"]);
+            return client;
+        }
+
         private static string Unique(string prefix) => prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
 
         [Fact]
@@ -179,13 +193,14 @@ namespace Renvevik.Tests
             var tab = await Schedule();
             tab.DeleteCommand.Execute(Row(tab, kept));
             Assert.DoesNotContain(tab.Events, e => e.Name == kept);
+            var undo = AbstractUserDialogs.LastToast;
+            Assert.Equal("Event has been deleted", undo.Message);
             await Task.Delay(500);
-            AbstractUserDialogs.LastToast.Action.Action();
+            undo.Action.Action();
             tab.DeleteCommand.Execute(Row(tab, gone));
-            await Until(() => UserProfile.Instance.User.CurrentArtist.Events.All(e => e.Name != gone));
+            await Until(() => Stored(gone) == null);
             await AppFixture.Synced();
 
-            Assert.Null(Stored(gone));
             Assert.NotNull(Stored(kept));
             Assert.Contains(tab.Events, e => e.Name == kept);
             Assert.Contains("Phew...the event has been resurrected!", AbstractUserDialogs.Toasts);
@@ -264,10 +279,12 @@ namespace Renvevik.Tests
             await AppFixture.Synced();
 
             page.DeleteNoteCommand.Execute(page.Notes.Single(n => n.Note.Text == "First note"));
-            AbstractUserDialogs.LastToast.Action.Action();
+            var undo = AbstractUserDialogs.LastToast;
+            Assert.Equal("Note has been deleted", undo.Message);
+            await Task.Delay(500);
+            undo.Action.Action();
             page.DeleteNoteCommand.Execute(page.Notes.Single(n => n.Note.Text == "Second note"));
-            await Until(() => UserProfile.Instance.User.CurrentArtist.Events.Single(e => e.Name == name).Notes.Count == 1);
-            await AppFixture.Synced();
+            await Until(() => Stored(name)["Notes"].Count() == 1);
 
             Assert.Equal(new[] { "First note" }, Stored(name)["Notes"].Select(n => (string)n["Text"]));
             Assert.Equal(new[] { "First note" }, page.Notes.Select(n => n.Note.Text));
@@ -300,6 +317,54 @@ namespace Renvevik.Tests
             var page = await Open(later);
             Assert.Equal(("The Hall - 1 High St", 51.5, EventType.Gig, EventStatus.Tentative), (page.FullAddress, page.Latitude.Value, page.Type, page.Status));
             Assert.Equal(DateTime.Today.AddDays(40).AddHours(20), page.StartDate.ToLocalTime());
+        }
+
+        // Rules and error paths.
+
+        [Fact]
+        public async Task AnEventWithoutANameOrEndingBeforeItStartsIsToldAndNotSent()
+        {
+            await _App.Subscribed();
+            var stored = StoredEvents().Count;
+            await AppFixture.Tap((await Schedule()).AddEventCommand);
+            var add = _App.Next<AddEventViewModel>();
+            (add.Location, add.Status, add.StartDate, add.StartTime) = ("The Hall", "Confirmed", DateTime.Today.AddDays(3), new TimeSpan(20, 0, 0));
+            await AppFixture.Tap(add.AddCommand);
+            Assert.Equal("Looks like you forgot to enter the name", Android.Widget.Toast.Shown.Last());
+
+            (add.Name, add.EndDate, add.EndTime) = (Unique("Late show"), DateTime.Today.AddDays(3), new TimeSpan(19, 0, 0));
+            await AppFixture.Tap(add.AddCommand);
+            Assert.Equal("The end date should be after the start date", Android.Widget.Toast.Shown.Last());
+
+            Assert.Same(add, _App.Host.Current.ViewModel);
+            Assert.False(Mvx.IoCProvider.Resolve<Renvevik.App.Core.Services.ISyncService>().HaveItemsToSync);
+            Assert.Equal(stored, StoredEvents().Count);
+            Assert.DoesNotContain(UserProfile.Instance.User.CurrentArtist.Events, e => e.Name == add.Name);
+            await AppFixture.Tap(add.CloseCommand);
+        }
+
+        [Fact]
+        public async Task AnEventEditedMeanwhileOnAnotherPhoneKeepsTheServersCopy()
+        {
+            await _App.Subscribed();
+            var name = Unique("Clash");
+            var eventObj = await AddEvent(name, EventType.Gig, 9);
+            using (var phone = await OtherPhone())
+            {
+                var copy = Stored(name);
+                copy["Location"] = "The Arena";
+                (await phone.PutAsync("Events/" + eventObj.ID, new StringContent(copy.ToString(), Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
+            }
+
+            var tab = await Schedule();
+            await AppFixture.Tap(tab.EditEventCommand, Row(tab, name));
+            var edit = _App.Next<AddEventViewModel>();
+            edit.Location = "The Pub";
+            await AppFixture.Tap(edit.MainActionCommand);
+            await AppFixture.Synced();
+
+            Assert.Equal(("The Arena", 2), ((string)Stored(name)["Location"], (int)Stored(name)["Version"]));
+            Assert.Equal("The Arena", UserProfile.Instance.User.CurrentArtist.Events.Single(e => e.Name == name).Location);
         }
     }
 }
