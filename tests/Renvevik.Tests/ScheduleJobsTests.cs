@@ -143,6 +143,17 @@ namespace Renvevik.Tests
             Assert.Equal(DateTime.Today.AddDays(10).AddHours(22), DateTimeOffset.Parse((string)stored["EndDate"]).LocalDateTime);
             Assert.Equal((string)stored["ID"], cached.ID);
             Assert.True(cached.SyncedToServer);
+
+            // Cloning starts a new event from it.
+            var tab = await Schedule();
+            await AppFixture.Tap(tab.CloneEventCommand, Row(tab, name));
+            var clone = _App.Next<AddEventViewModel>();
+            Assert.Equal((true, name, "The Hall", "Tentative"), (clone.NewEvent, clone.Name, clone.Location, clone.Status));
+            (clone.Name, clone.StartDate, clone.EndDate) = (name + " again", DateTime.Today.AddDays(17), DateTime.Today.AddDays(17));
+            await AppFixture.Tap(clone.MainActionCommand);
+            await AppFixture.Synced();
+            Assert.Equal(("The Hall", "Bring the amps"), ((string)Stored(name + " again")["Location"], (string)Stored(name + " again")["Notes"][0]["Text"]));
+            Assert.NotEqual((string)Stored(name)["ID"], (string)Stored(name + " again")["ID"]);
         }
 
         [Fact]
@@ -308,6 +319,10 @@ namespace Renvevik.Tests
             Assert.Contains(tab.Events, e => e.Name == sooner);
             Assert.DoesNotContain(tab.Events, e => e.Name == later);
             await AppFixture.Tap(tab.TypeUpdateCommand, tab.Types[0]);
+            await AppFixture.Tap(tab.FilterCommand, tab.Filters.Single(f => f.Text == "This week only"));
+            Assert.DoesNotContain(tab.Events, e => e.Name == later);
+            await AppFixture.Tap(tab.FilterCommand, tab.Filters[0]);
+            Assert.Contains(tab.Events, e => e.Name == later);
 
             SelectTab<Renvevik.App.Droid.Views.ScheduleView>(1);
             var past = Page<ScheduleTabViewModel>();
