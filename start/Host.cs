@@ -134,6 +134,11 @@ namespace Renvevik.Start
             var fragment = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null);
             if (fragment != null)
             {
+                // The page in front of the fragment's own pager first, as when both are made in a started activity.
+                if (fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null) is Fragment page)
+                {
+                    ShowScreen(FragmentScreen(page));
+                }
                 ShowScreen(FragmentScreen(fragment));
             }
         }
