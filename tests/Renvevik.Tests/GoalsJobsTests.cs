@@ -105,12 +105,30 @@ namespace Renvevik.Tests
             {
                 NavigationExtensions.PopupShown -= answer;
             }
-            var profile = UserProfile.Instance.User.CurrentArtist.Social.SoundCloud;
-            Assert.True(profile.IsConfigured);
+            try
+            {
+                var profile = UserProfile.Instance.User.CurrentArtist.Social.SoundCloud;
+                Assert.True(profile.IsConfigured);
 
-            var goal = await AddGoal(GoalType.SoundCloudPlays, 1000, 60, linked: true);
-            Assert.Equal(profile.ID, (string)StoredGoals().Single(g => (string)g["ID"] == goal.ID)["LinkedSocialProfileID"]);
-            Assert.True(goal.IsLinkedToSocialProfile);
+                var goal = await AddGoal(GoalType.SoundCloudPlays, 1000, 60, linked: true);
+                Assert.Equal(profile.ID, (string)StoredGoals().Single(g => (string)g["ID"] == goal.ID)["LinkedSocialProfileID"]);
+                Assert.True(goal.IsLinkedToSocialProfile);
+            }
+            finally
+            {
+                // The profile is disconnected again, as the user would on the social page.
+                Action<BasePopup> confirm = popup => (popup as Popup<bool>)?.Dismiss(true);
+                NavigationExtensions.PopupShown += confirm;
+                try
+                {
+                    await AppFixture.Tap(soundCloud.DisconnectCommand);
+                }
+                finally
+                {
+                    NavigationExtensions.PopupShown -= confirm;
+                }
+            }
+            Assert.Null(ApiServer.Store.GetArtistTree(UserProfile.Instance.User.CurrentArtist.ID)["Social"]["SoundCloud"].ToObject<object>());
         }
 
         [Fact]

@@ -12,7 +12,6 @@ using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.ViewModels;
-using Renvevik.App.Core.NavigationModels;
 using MvvmCross;
 using MvvmCross.Platforms.Android;
 using Xunit;
