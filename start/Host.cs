@@ -45,6 +45,13 @@ namespace Renvevik.Start
                     ShowScreen(screen);
                 }
             };
+            FragmentTransaction.FragmentDismissed = fragment =>
+            {
+                if (_Started.Contains(fragment.Activity))
+                {
+                    ShowFront(fragment.Activity);
+                }
+            };
             var app = new Renvevik.App.Droid.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
             _Instrumentation.CallApplicationOnCreate(app);
             var splash = Launch(app.PackageManager.GetLaunchIntentForPackage(app.PackageName)) as MvxSplashScreenActivity;
@@ -127,6 +134,12 @@ namespace Renvevik.Start
             }
             _Instrumentation.CallActivityOnStart(activity);
             _Instrumentation.CallActivityOnResume(activity);
+            ShowFront(activity);
+        }
+
+        /// <summary>Shows the activity's view model, then its front fragment's (a dialog's, a Forms page's or a view's).</summary>
+        private void ShowFront(Activity activity)
+        {
             if (activity is MvxActivity mvx && !(activity is MvxSplashScreenActivity))
             {
                 ShowScreen(new Screen(activity.GetType().Name, mvx.ViewModel));
@@ -138,9 +151,13 @@ namespace Renvevik.Start
             }
         }
 
-        /// <summary>What a fragment of an activity that hosts the presenter's views (IFragmentHost, e.g. HomeView's tabs) or of FormsActivity shows: a Forms page with its view model, or a view with its view model.</summary>
+        /// <summary>What a dialog fragment shows, or a fragment of an activity that hosts the presenter's views (IFragmentHost, e.g. HomeView's tabs) or of FormsActivity: a Forms page with its view model, or a view with its view model.</summary>
         private static Screen FragmentScreen(Fragment fragment)
         {
+            if (fragment is MvxDialogFragment dialog)
+            {
+                return new Screen(fragment.GetType().Name, dialog.ViewModel);
+            }
             if (!(fragment.Activity is Renvevik.App.Droid.IFragmentHost) && !(fragment.Activity is Renvevik.App.Droid.Views.FormsActivity))
             {
                 return null;

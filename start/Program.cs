@@ -40,6 +40,7 @@ namespace Renvevik.Start
             Plugin.Media.CrossMedia.PhotoPath = () => Ask("[photo] path of an image file (empty cancels)");
             Plugin.FilePicker.CrossFilePicker.PickedPath = () => Ask("[file] path of a file (empty cancels)");
             Plugin.AudioRecorder.AudioRecorderService.RecordedFilePath = () => Ask("[recording] path of an audio file (empty cancels)");
+            Android.Speech.SpeechRecognizer.Spoken = () => Ask("[speech] the words spoken (empty cancels)");
             Plugin.FacebookClient.CrossFacebookClient.SignIn = permissions => Ask("[facebook] access token (empty cancels)");
             Xamarin.Essentials.WebAuthenticator.AuthenticateHook = (url, callback) =>
                 Ask($"[web sign-in] {url}: access token (empty cancels)") is string token ? new Xamarin.Essentials.WebAuthenticatorResult(new Dictionary<string, string> { ["access_token"] = token }) : null;

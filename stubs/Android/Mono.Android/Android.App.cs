@@ -112,8 +112,15 @@ namespace Android.App
             action();
         }
 
+        /// <summary>The speech recogniser answers at once through OnActivityResult; other intents go to the host.</summary>
         public virtual void StartActivityForResult(Intent intent, int requestCode)
         {
+            if (intent.Action == Android.Speech.RecognizerIntent.ActionRecognizeSpeech)
+            {
+                var (result, data) = Android.Speech.SpeechRecognizer.Recognise();
+                OnActivityResult(requestCode, result, data);
+                return;
+            }
             StartActivity(intent);
         }
 

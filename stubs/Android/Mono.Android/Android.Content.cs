@@ -153,6 +153,8 @@ namespace Android.Content
 
         public IList<string> GetStringArrayListExtra(string name) => Extras?.Get(name) as IList<string>;
 
+        public Intent PutStringArrayListExtra(string name, IList<string> value) => Put(name, value);
+
         private Intent Put(string name, object value)
         {
             Extras = Extras ?? new Bundle();

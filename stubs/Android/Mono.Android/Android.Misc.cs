@@ -1,4 +1,4 @@
-// Stands in for Mono.Android (Android is not on this machine): Android.Util logging (to the console), media, speech, the web view, the framework's resource ids and the namespaces the head only imports.
+// Stands in for Mono.Android (Android is not on this machine): Android.Util logging (to the console), media, speech (the recogniser answers from a hook), the web view, the framework's resource ids and the namespaces the head only imports.
 using System;
 using Android.Content;
 
@@ -86,10 +86,22 @@ namespace Android.Speech
         public const string LanguageModelFreeForm = "free_form";
     }
 
-    /// <summary>No recogniser here.</summary>
+    /// <summary>
+    /// The device's recogniser: Spoken (the hook) gives the recognised words; unset or null, the
+    /// user cancelled. Activity.StartActivityForResult hands it a RecognizerIntent.
+    /// </summary>
     public static class SpeechRecognizer
     {
-        public static bool IsRecognitionAvailable(Context context) => false;
+        public static Func<string> Spoken { get; set; }
+
+        public static bool IsRecognitionAvailable(Context context) => true;
+
+        /// <summary>The recogniser activity's answer: Ok with ExtraResults holding the words, or Canceled.</summary>
+        internal static (Android.App.Result, Intent) Recognise()
+        {
+            var text = Spoken?.Invoke();
+            return text == null ? (Android.App.Result.Canceled, null) : (Android.App.Result.Ok, new Intent().PutStringArrayListExtra(RecognizerIntent.ExtraResults, new System.Collections.Generic.List<string> { text }));
+        }
     }
 }
 

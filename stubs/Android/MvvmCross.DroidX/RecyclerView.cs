@@ -1,4 +1,4 @@
-// Stands in for MvvmCross.DroidX (Android is not on this machine): the bindable recycler view, its adapter, holder and template selector, and the swipe-refresh layout; they hold what is set on them; no row is created.
+// Stands in for MvvmCross.DroidX (Android is not on this machine): the bindable recycler view, its adapter, holder and template selector, and the swipe-refresh layout; they hold what is set on them; a row is created only when looked up by its position.
 using System;
 using System.Collections;
 using System.Windows.Input;
@@ -82,6 +82,17 @@ namespace MvvmCross.DroidX.RecyclerView
         }
 
         public IMvxRecyclerAdapter Adapter { get; set; }
+
+        /// <summary>Rows count as laid out: a position's holder is one its adapter creates from the item template.</summary>
+        public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder FindViewHolderForAdapterPosition(int position)
+        {
+            var holder = position < 0 ? null : (Adapter as AndroidX.RecyclerView.Widget.RecyclerView.Adapter)?.OnCreateViewHolder(this, ItemTemplateId);
+            if (holder != null)
+            {
+                holder.AdapterPosition = position;
+            }
+            return holder;
+        }
 
         public IEnumerable ItemsSource
         {

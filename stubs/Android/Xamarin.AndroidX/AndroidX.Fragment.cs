@@ -1,4 +1,4 @@
-// Stands in for Xamarin.AndroidX (Android is not on this machine): AppCompatActivity, its action bar and fragments; a fragment manager keeps the fragments added to it and runs their creation, then tells the host (FragmentStarted).
+// Stands in for Xamarin.AndroidX (Android is not on this machine): AppCompatActivity, its action bar and fragments; a fragment manager keeps the fragments added to it and runs their creation, then tells the host (FragmentStarted), and tells it of a dismissed dialog (FragmentDismissed).
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -72,7 +72,10 @@ namespace AndroidX.Fragment.App
 
         public void Dismiss()
         {
-            FragmentManager?.Fragments.Remove(this);
+            if (FragmentManager?.Fragments.Remove(this) == true)
+            {
+                FragmentTransaction.FragmentDismissed?.Invoke(this);
+            }
         }
     }
 
@@ -109,6 +112,9 @@ namespace AndroidX.Fragment.App
 
         /// <summary>The host's hook: a fragment was added and its view created.</summary>
         public static Action<Fragment> FragmentStarted { get; set; }
+
+        /// <summary>The host's hook: a dialog fragment was dismissed.</summary>
+        public static Action<Fragment> FragmentDismissed { get; set; }
 
         public int Commit()
         {

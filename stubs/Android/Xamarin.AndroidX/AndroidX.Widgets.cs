@@ -196,7 +196,7 @@ namespace AndroidX.RecyclerView.Widget
 
         public ViewHolder FindContainingViewHolder(View view) => null;
 
-        public ViewHolder FindViewHolderForAdapterPosition(int position) => null;
+        public virtual ViewHolder FindViewHolderForAdapterPosition(int position) => null;
 
         public int GetChildAdapterPosition(View child) => -1;
 
