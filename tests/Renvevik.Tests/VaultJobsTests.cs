@@ -257,14 +257,14 @@ namespace Renvevik.Tests
             await AddFile("pdf", name);
             var taskID = await AddTaskOrEvent(true, Unique("Mix"));
             await Link(name, true, UserProfile.Instance.User.CurrentArtist.Tasks.First(t => t.ID == taskID).Name);
-            var id = Stored(name)["ID"];
             var vault = await _App.Open<VaultViewModel>();
             Acr.UserDialogs.AbstractUserDialogs.Answer = config => true;
             try
             {
                 await AppFixture.Tap(vault.DeleteCommand, await Item(name));
                 Assert.DoesNotContain(vault.Items, i => i.Name == name);
-                await Task.Delay(3500);
+                Assert.NotNull(Stored(name));
+                await Until(() => !UserProfile.Instance.User.CurrentArtist.Resources.Any(r => r.Name == name));
                 await AppFixture.Synced();
             }
             finally
@@ -273,7 +273,6 @@ namespace Renvevik.Tests
             }
             Assert.Null(Stored(name));
             Assert.Empty(StoredItem("Tasks", taskID)["ResourceIDs"]);
-            Assert.DoesNotContain(UserProfile.Instance.User.CurrentArtist.Resources, r => r.Name == name);
         }
 
         [Theory]
@@ -448,7 +447,7 @@ namespace Renvevik.Tests
             var undo = Acr.UserDialogs.AbstractUserDialogs.LastToast;
             Assert.Equal(("Attachment has been deleted", "Undo"), (undo.Message, undo.Action.Text));
             Assert.DoesNotContain(vault.Items, i => i.Name == name);
-            await Task.Delay(1000);
+            await Task.Delay(1000); // a user reads the toast before tapping Undo
             undo.Action.Action();
             await Until(() => vault.Items.Any(i => i.Name == name));
             Assert.True(Toasted("Phew...the attachment has been resurrected!"));
@@ -457,7 +456,7 @@ namespace Renvevik.Tests
         }
 
         [Fact]
-        public async Task Rules_LinkingAnItemTheServerNoLongerHoldsShowsInvalidData()
+        public async Task Rules_LinkingAnItemTheServerDoesNotHoldShowsInvalidData()
         {
             await _App.Subscribed();
             var taskID = await AddTaskOrEvent(true, Unique("Print"));
