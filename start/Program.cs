@@ -49,6 +49,7 @@ namespace Renvevik.Start
             Plugin.Media.CrossMedia.PhotoPath = () => Ask("[photo] path of an image file (empty cancels)");
             Plugin.FilePicker.CrossFilePicker.PickedPath = () => Ask("[file] path of a file (empty cancels)");
             Plugin.AudioRecorder.AudioRecorderService.RecordedFilePath = () => Ask("[recording] path of an audio file (empty cancels)");
+            Android.Speech.SpeechRecognizer.Spoken = () => Ask("[speech] the words spoken (empty cancels)");
             Plugin.FacebookClient.CrossFacebookClient.SignIn = permissions => Ask("[facebook] access token (empty cancels)");
             Plugin.FacebookClient.CrossFacebookClient.Query = path => Ask($"[facebook] {path}: the Graph answer, JSON (empty: none)");
             Xamarin.Essentials.WebAuthenticator.AuthenticateHook = (url, callback) =>

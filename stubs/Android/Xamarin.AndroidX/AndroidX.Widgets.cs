@@ -196,15 +196,7 @@ namespace AndroidX.RecyclerView.Widget
 
         public ViewHolder FindContainingViewHolder(View view) => null;
 
-        /// <summary>Every row counts as laid out (the short lists the head asks about fit the screen): a holder with a plain row view.</summary>
-        public ViewHolder FindViewHolderForAdapterPosition(int position) => new RowHolder(new View(Context)) { AdapterPosition = position };
-
-        private sealed class RowHolder : ViewHolder
-        {
-            public RowHolder(View itemView) : base(itemView)
-            {
-            }
-        }
+        public virtual ViewHolder FindViewHolderForAdapterPosition(int position) => null;
 
         public int GetChildAdapterPosition(View child) => -1;
 
