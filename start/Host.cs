@@ -132,9 +132,11 @@ namespace Renvevik.Start
                 ShowScreen(new Screen(activity.GetType().Name, mvx.ViewModel));
             }
             var fragment = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null);
-            if (fragment != null)
+            // A fragment's own child fragments (e.g. a tab's pages) are in front of it.
+            while (fragment != null)
             {
                 ShowScreen(FragmentScreen(fragment));
+                fragment = fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null);
             }
         }
 

@@ -154,7 +154,7 @@ namespace Renvevik.Start
                 null => "null",
                 string s => "\"" + s + "\"",
                 IEnumerable items => $"[{items.Cast<object>().Count()} items]",
-                _ => value.ToString()
+                _ => value.ToString() ?? value.GetType().Name
             };
             return text.Length > 100 ? text.Substring(0, 100) + "..." : text;
         }

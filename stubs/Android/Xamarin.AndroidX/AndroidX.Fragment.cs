@@ -14,7 +14,7 @@ namespace AndroidX.Fragment.App
         public FragmentActivity Activity { get; internal set; }
         public Context Context => Activity;
         public Resources Resources => Activity?.Resources;
-        public FragmentManager ChildFragmentManager => _ChildFragmentManager ??= new FragmentManager(Activity);
+        public FragmentManager ChildFragmentManager => _ChildFragmentManager ??= new FragmentManager(Activity) { Parent = this };
         public FragmentManager FragmentManager { get; internal set; }
         public Fragment ParentFragment { get; internal set; }
         public bool HasOptionsMenu { get; set; }
@@ -85,6 +85,12 @@ namespace AndroidX.Fragment.App
 
         internal FragmentActivity Activity { get; }
 
+        /// <summary>The fragment whose child fragments this manager holds (null for an activity's).</summary>
+        internal Fragment Parent { get; set; }
+
+        /// <summary>Child fragments committed before the parent's view was created.</summary>
+        internal List<Fragment> Pending { get; } = new List<Fragment>();
+
         public IList<Fragment> Fragments { get; } = new List<Fragment>();
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
@@ -116,13 +122,32 @@ namespace AndroidX.Fragment.App
             {
                 fragment.Activity = _Manager.Activity;
                 fragment.FragmentManager = _Manager;
+                fragment.ParentFragment = _Manager.Parent;
                 _Manager.Fragments.Add(fragment);
-                fragment.OnCreate(null);
-                fragment.View = fragment.OnCreateView(LayoutInflater.From(_Manager.Activity), null, null);
-                fragment.OnActivityCreated(null);
-                FragmentStarted?.Invoke(fragment);
+                if (_Manager.Parent != null && _Manager.Parent.View == null)
+                {
+                    // As on Android, a child fragment is created once its parent's view exists.
+                    _Manager.Pending.Add(fragment);
+                    continue;
+                }
+                Create(fragment);
             }
             return 0;
+        }
+
+        private static void Create(Fragment fragment)
+        {
+            fragment.OnCreate(null);
+            fragment.View = fragment.OnCreateView(LayoutInflater.From(fragment.Activity), null, null);
+            fragment.OnActivityCreated(null);
+            FragmentStarted?.Invoke(fragment);
+            var pending = fragment.ChildFragmentManager.Pending;
+            while (pending.Count > 0)
+            {
+                var child = pending[0];
+                pending.RemoveAt(0);
+                Create(child);
+            }
         }
     }
 
