@@ -241,6 +241,7 @@ namespace Renvevik.Api
                 return Store.StoreFile(c.Artist, c.User, Field("filename"), Field("dataString"), Field("description"));
             });
             On(g, s, "GET", "/Artists/{a}/Finances/Receipts/{id}", c => Store.GetFile(c.Artist, c.Route("id")));
+            On(g, s, "DELETE", "/Artists/{a}/Finances/Receipts/{id}", c => { c.Artist.Files.Remove((string)Store.GetFile(c.Artist, c.Route("id"))["ID"]); return null; });
             On(g, s, "POST", "/Artists/{a}/Finances/Export/Transactions", c => { s.Export(c.Artist, c.User, "Transactions", c.Object); return null; });
             On(g, s, "POST", "/Artists/{a}/Finances/Export/Budget", c => { s.Export(c.Artist, c.User, "Budget", c.Object); return null; });
 

@@ -145,6 +145,17 @@ namespace Renvevik.Api
         }
 
         /// <summary>
+        /// A stored file (receipt or vault file) of an artist, or null.
+        /// </summary>
+        public JObject GetStoredFile(string artistID, string fileID)
+        {
+            lock (Lock)
+            {
+                return _Artists.TryGetValue(artistID, out var artist) && artist.Files.TryGetValue(fileID, out var file) ? (JObject)file.DeepClone() : null;
+            }
+        }
+
+        /// <summary>
         /// Finance exports asked for so far: {ArtistID, Email, Kind, Request}.
         /// </summary>
         public IReadOnlyList<JObject> GetExports()

@@ -1169,8 +1169,9 @@ namespace Renvevik.App.Core.Repositories
         /// Replays one queued change against the server, then updates the cached copy through
         /// SyncComplete. Create records the server ID against the ClientID so later queued updates
         /// and deletes for an item made offline can find it. Only IncomeItem, Expense,
-        /// BudgetIncomeItem, BudgetExpenseItem and BalanceItem are handled here; any other item
-        /// type falls through and nothing is done.
+        /// BudgetIncomeItem, BudgetExpenseItem and BalanceItem are handled here, and a File, which is
+        /// only ever queued as a receipt delete; any other item type falls through and nothing is
+        /// done.
         /// </summary>
         public async Task DoSync(SyncItem syncItem)
         {
@@ -1377,11 +1378,15 @@ namespace Renvevik.App.Core.Repositories
                     }
                 }
             }
+            else if (syncItem.ItemType == typeof(Renvevik.App.Core.Models.File))
+            {
+                await DeleteReceipt(syncItem.ArtistID, GetObject<Renvevik.App.Core.Models.File>(syncItem));
+            }
         }
 
         /// <summary>
         /// Routes to the generic ShouldProcess for the five finance types. Any other item type
-        /// returns true and is processed, although DoSync has no branch for it.
+        /// (a receipt's File) returns true and is processed.
         /// </summary>
         public bool ShouldProcess(SyncItem syncItem, IEnumerable<SyncItem> remainingSyncItems)
         {

@@ -1,0 +1,220 @@
+using System;
+using System.IO;
+using File = System.IO.File;
+using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using MvvmCross;
+using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
+using Newtonsoft.Json.Linq;
+using Plugin.Media;
+using Renvevik.Api;
+using Renvevik.App.Core.Common.Enums;
+using Renvevik.App.Core.Models;
+using Renvevik.App.Core.ViewModels;
+using Xunit;
+
+namespace Renvevik.Tests
+{
+    /// <summary>Finances (J39–J45): income, expenses, receipts, balance, budget and exports.</summary>
+    [Collection("App")]
+    public class FinanceJobsTests
+    {
+        // A 1×1 PNG: the receipt photo the media stand-in hands over.
+        private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
+
+        private readonly AppFixture _App;
+
+        public FinanceJobsTests(AppFixture app)
+        {
+            _App = app;
+        }
+
+        private static string ArtistID => UserProfile.Instance.User.CurrentArtist.ID;
+
+        private static JObject Stored(string list, string title) =>
+            ApiServer.Store.GetArtistTree(ArtistID)["Finances"][list].OfType<JObject>().SingleOrDefault(i => (string)i["Title"] == title);
+
+        /// <summary>The finances tab's overview page, as the tab shows it.</summary>
+        private async Task<FinanceOverviewViewModel> Overview()
+        {
+            if (_App.Host.Current?.ViewModel is FinanceOverviewViewModel shown)
+            {
+                return shown;
+            }
+            await _App.Open<FinanceViewModel>();
+            return _App.Next<FinanceOverviewViewModel>();
+        }
+
+        /// <summary>Picks a photo for the receipt: the action sheet's "Choose a Picture", answered by the media hook.</summary>
+        private static async Task PickReceipt(AddFinanceItemViewModel add)
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+            File.WriteAllBytes(path, Png);
+            CrossMedia.PhotoPath = () => path;
+            AbstractUserDialogs.Answer = config => config is ActionSheetConfig ? "Choose a Picture" : null;
+            try
+            {
+                await AppFixture.Tap(add.AddReceiptCommand);
+                for (var i = 0; i < 50 && !add.HaveReceipt; i++)
+                {
+                    await Task.Delay(100);
+                }
+            }
+            finally
+            {
+                CrossMedia.PhotoPath = null;
+                AbstractUserDialogs.Answer = null;
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>Adds an income or expense item from the overview's add button, as a user would.</summary>
+        private async Task AddItem(bool expense, string title, decimal amount, bool receipt = false)
+        {
+            await AppFixture.Tap((await Overview()).AddCommand);
+            var add = _App.Next<AddFinanceItemViewModel>();
+            await AppFixture.Tap(expense ? add.SetExpensesCommand : add.SetIncomeCommand);
+            (add.Title, add.Amount, add.Date) = (title, amount, DateTime.Today);
+            if (receipt)
+            {
+                await PickReceipt(add);
+            }
+            await AppFixture.Tap(add.MainActionCommand);
+            _App.Next<FinanceOverviewViewModel>();
+        }
+
+        [Fact]
+        public async Task J39_AddsIncomeAndAnExpenseWithItsReceiptPhoto()
+        {
+            await _App.Subscribed();
+            var (gig, van) = ("Gig " + Guid.NewGuid().ToString("N"), "Van " + Guid.NewGuid().ToString("N"));
+
+            await AddItem(false, gig, 250m);
+            await AddItem(true, van, 80.5m, receipt: true);
+            await AppFixture.Synced();
+
+            var income = Stored("Income", gig);
+            Assert.Equal((250m, "GigIncome", 0), ((decimal)income["Amount"], (string)income["Type"], income["ReceiptIDs"].Count()));
+            var expense = Stored("Expenses", van);
+            Assert.Equal(80.5m, (decimal)expense["Breakdown"][0]["Amount"]);
+            Assert.Equal(Png, (byte[])ApiServer.Store.GetStoredFile(ArtistID, (string)expense["ReceiptIDs"].Single())["Data"]);
+            Assert.Contains(UserProfile.Instance.User.CurrentArtist.Finances.Expenses, e => e.ID == (string)expense["ID"] && e.SyncedToServer);
+            Assert.Contains((await Overview()).Items, i => i.Title == van && i.HaveReceipt);
+        }
+
+        /// <summary>Opens an item of the overview (its ViewItemCommand).</summary>
+        private async Task<FinanceItemViewModel> Item(string title)
+        {
+            var overview = await Overview();
+            await AppFixture.Tap(overview.ViewItemCommand, overview.Items.Single(i => i.Title == title));
+            return _App.Next<FinanceItemViewModel>();
+        }
+
+        /// <summary>Closes the shown view model, as the back button does.</summary>
+        private static Task Back(IMvxViewModel viewModel) => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Close(viewModel);
+
+        [Fact]
+        public async Task J40_EditsAnExpenseReplacingThenRemovingItsReceipt()
+        {
+            await _App.Subscribed();
+            var title = "Strings " + Guid.NewGuid().ToString("N");
+            await AddItem(true, title, 40m, receipt: true);
+            await AppFixture.Synced();
+            var first = (string)Stored("Expenses", title)["ReceiptIDs"].Single();
+
+            var item = await Item(title);
+            await AppFixture.Tap(item.EditCommand);
+            var edit = _App.Next<AddFinanceItemViewModel>();
+            Assert.Equal(("EDIT EXPENSE", 40m, true), (edit.TitleLabel, edit.Amount, edit.HaveReceipt));
+            (edit.Amount, edit.ExpenseType) = (45m, ExpenseType.Equipment);
+            await PickReceipt(edit);
+            await AppFixture.Tap(edit.MainActionCommand);
+            Assert.Same(item, _App.Next<FinanceItemViewModel>());
+            await AppFixture.Synced();
+            var expense = Stored("Expenses", title);
+            var second = (string)expense["ReceiptIDs"].Single();
+            Assert.Equal((45m, "Equipment"), ((decimal)expense["Amount"], (string)expense["Breakdown"][0]["Type"]));
+            Assert.Null(ApiServer.Store.GetStoredFile(ArtistID, first));
+            Assert.Equal(Png, (byte[])ApiServer.Store.GetStoredFile(ArtistID, second)["Data"]);
+
+            await AppFixture.Tap(item.EditCommand);
+            edit = _App.Next<AddFinanceItemViewModel>();
+            await AppFixture.Tap(edit.RemoveReceiptCommand);
+            await AppFixture.Tap(edit.MainActionCommand);
+            _App.Next<FinanceItemViewModel>();
+            await AppFixture.Synced();
+            Assert.Empty(Stored("Expenses", title)["ReceiptIDs"]);
+            Assert.Null(ApiServer.Store.GetStoredFile(ArtistID, second));
+            Assert.False(item.HaveReceipt);
+            await Back(item);
+        }
+
+        /// <summary>Sets the balance from the overview's balance button, answering its prompt.</summary>
+        private async Task SetBalance(string answer)
+        {
+            AbstractUserDialogs.Answer = config => config is PromptConfig prompt && prompt.Message == "Enter the new balance" ? answer : null;
+            try
+            {
+                await AppFixture.Tap((await Overview()).EditBalanceCommand);
+            }
+            finally
+            {
+                AbstractUserDialogs.Answer = null;
+            }
+        }
+
+        private static async Task Until(Func<bool> condition)
+        {
+            for (var i = 0; i < 100 && !condition(); i++)
+            {
+                await Task.Delay(100);
+            }
+            Assert.True(condition());
+        }
+
+        [Fact]
+        public async Task J41_DeletesIncomeExpenseAndBalanceEntriesAfterTheUndoWindow()
+        {
+            await _App.Subscribed();
+            var (fee, cab) = ("Fee " + Guid.NewGuid().ToString("N"), "Cab " + Guid.NewGuid().ToString("N"));
+            var amount = 1000m + new Random().Next(1, 99999) / 100m;
+            await AddItem(false, fee, 70m);
+            await AddItem(true, cab, 12m);
+            await SetBalance(amount.ToString());
+            await AppFixture.Synced();
+            var overview = await Overview();
+            var balance = overview.Items.Single(i => i.ItemType == FinanceItemType.Balance && i.Amount == amount);
+
+            await AppFixture.Tap(overview.DeleteCommand, overview.Items.Single(i => i.Title == fee));
+            Assert.DoesNotContain(overview.Items, i => i.Title == fee);
+            AbstractUserDialogs.LastToast.Action.Action();
+            await Until(() => overview.Items.Any(i => i.Title == fee));
+
+            await AppFixture.Tap(overview.DeleteCommand, overview.Items.Single(i => i.Title == cab));
+            await AppFixture.Tap(overview.DeleteCommand, balance);
+            var finances = UserProfile.Instance.User.CurrentArtist.Finances;
+            await Until(() => !finances.Balances.Any(b => b.ID == balance.ID) && !finances.Expenses.Any(e => e.Title == cab));
+            await AppFixture.Synced();
+            Assert.NotNull(Stored("Income", fee));
+            Assert.Null(Stored("Expenses", cab));
+            Assert.DoesNotContain(ApiServer.Store.GetArtistTree(ArtistID)["Finances"]["Balances"], b => (string)b["ID"] == balance.ID);
+            Assert.DoesNotContain(overview.Items, i => i.Title == cab || i.ID == balance.ID);
+        }
+
+        [Fact]
+        public async Task J42_SetsTheCurrentBalance()
+        {
+            await _App.Subscribed();
+            await SetBalance("2500.75");
+            await AppFixture.Synced();
+
+            var overview = await Overview();
+            Assert.EndsWith("2,500.75", overview.CurrentBalance);
+            var stored = ApiServer.Store.GetArtistTree(ArtistID)["Finances"]["Balances"].Last();
+            Assert.Equal((2500.75m, DateTime.Today), ((decimal)stored["Amount"], DateTimeOffset.Parse((string)stored["Date"]).Date));
+            Assert.Contains(UserProfile.Instance.User.CurrentArtist.Finances.Balances, b => b.ID == (string)stored["ID"] && b.Amount == 2500.75m);
+        }
+    }
+}
