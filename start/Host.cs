@@ -28,6 +28,7 @@ namespace Renvevik.Start
         private readonly Instrumentation _Instrumentation = new Instrumentation();
         private readonly List<Activity> _Stack = new List<Activity>();
         private readonly HashSet<Activity> _Started = new HashSet<Activity>();
+        private readonly List<Google.Android.Material.Tabs.TabLayout> _TabLayouts = new List<Google.Android.Material.Tabs.TabLayout>();
 
         public event Action<Screen> Shown;
 
@@ -43,6 +44,20 @@ namespace Renvevik.Start
                 if (_Started.Contains(fragment.Activity) && FragmentScreen(fragment) is Screen screen)
                 {
                     ShowScreen(screen);
+                }
+            };
+            DialogFragment.Dismissed = fragment =>
+            {
+                if (_Started.Contains(fragment.Activity))
+                {
+                    ShowFront(fragment.Activity);
+                }
+            };
+            Google.Android.Material.Tabs.TabLayout.TabsSetUp = tabs =>
+            {
+                lock (_TabLayouts)
+                {
+                    _TabLayouts.Add(tabs);
                 }
             };
             var app = new Renvevik.App.Droid.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
@@ -127,6 +142,12 @@ namespace Renvevik.Start
             }
             _Instrumentation.CallActivityOnStart(activity);
             _Instrumentation.CallActivityOnResume(activity);
+            ShowFront(activity);
+        }
+
+        /// <summary>Shows what the activity has in front: its view model, or its last fragment's (an open dialog, a tab).</summary>
+        private void ShowFront(Activity activity)
+        {
             if (activity is MvxActivity mvx && !(activity is MvxSplashScreenActivity))
             {
                 ShowScreen(new Screen(activity.GetType().Name, mvx.ViewModel));
@@ -140,9 +161,26 @@ namespace Renvevik.Start
             }
         }
 
-        /// <summary>What a fragment of an activity that hosts the presenter's views (IFragmentHost, e.g. HomeView's tabs) or of FormsActivity shows: a Forms page with its view model, or a view with its view model.</summary>
+        /// <summary>Taps the tab of this title (e.g. a finance tab's BUDGET) of the tab layout set up last that has one.</summary>
+        public void SelectTab(string title)
+        {
+            Google.Android.Material.Tabs.TabLayout.Tab tab;
+            lock (_TabLayouts)
+            {
+                tab = _TabLayouts.AsEnumerable().Reverse()
+                    .Select(tabs => Enumerable.Range(0, tabs.TabCount).Select(tabs.GetTabAt).FirstOrDefault(t => string.Equals(t.Text, title, StringComparison.OrdinalIgnoreCase)))
+                    .FirstOrDefault(t => t != null);
+            }
+            (tab ?? throw new InvalidOperationException("no tab " + title)).Select();
+        }
+
+        /// <summary>What a fragment shows: a dialog fragment (of any activity) its view model; a fragment of an activity that hosts the presenter's views (IFragmentHost, e.g. HomeView's tabs) or of FormsActivity a Forms page with its view model, or a view with its view model.</summary>
         private static Screen FragmentScreen(Fragment fragment)
         {
+            if (fragment is MvxDialogFragment dialog)
+            {
+                return new Screen(fragment.GetType().Name, dialog.ViewModel);
+            }
             if (!(fragment.Activity is Renvevik.App.Droid.IFragmentHost) && !(fragment.Activity is Renvevik.App.Droid.Views.FormsActivity))
             {
                 return null;

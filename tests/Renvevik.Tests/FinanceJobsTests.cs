@@ -43,6 +43,11 @@ namespace Renvevik.Tests
             {
                 return shown;
             }
+            if (_App.Host.Current?.ViewModel is FinanceBudgetViewModel)
+            {
+                _App.Host.SelectTab("OVERVIEW");
+                return _App.Next<FinanceOverviewViewModel>();
+            }
             await _App.Open<FinanceViewModel>();
             return _App.Next<FinanceOverviewViewModel>();
         }
@@ -201,6 +206,74 @@ namespace Renvevik.Tests
             Assert.Null(Stored("Expenses", cab));
             Assert.DoesNotContain(ApiServer.Store.GetArtistTree(ArtistID)["Finances"]["Balances"], b => (string)b["ID"] == balance.ID);
             Assert.DoesNotContain(overview.Items, i => i.Title == cab || i.ID == balance.ID);
+        }
+
+        [Fact]
+        public async Task J43_ShowsTheOverviewTotalsChartAnItemAndItsReceipt()
+        {
+            await _App.Subscribed();
+            var (tour, amp) = ("Tour " + Guid.NewGuid().ToString("N"), "Amp " + Guid.NewGuid().ToString("N"));
+            await SetBalance("1000");
+            await AddItem(false, tour, 300m, receipt: true);
+            await AddItem(true, amp, 120.25m);
+            await AppFixture.Synced();
+
+            var overview = await Overview();
+            Assert.EndsWith("1,179.75", overview.CurrentBalance);
+            Assert.Equal(1179.75, ((OxyPlot.Series.LineSeries)overview.PlotModel.Series.Single()).Points.Last().Y);
+            Assert.Equal(new[] { tour, amp }, overview.Items.Where(i => i.Title == tour || i.Title == amp).Select(i => i.Title).OrderBy(t => t != tour));
+
+            var item = await Item(tour);
+            Assert.Equal((300m, (object)IncomeType.GigIncome, true), (item.Amount, item.Type, item.HaveReceipt));
+            await AppFixture.Tap(item.LoadReceiptCommand);
+            var receipt = _App.Next<DisplayImageViewModel>();
+            Assert.Equal(Png, receipt.Bytes);
+            await Back(receipt);
+            await Back(_App.Next<FinanceItemViewModel>());
+        }
+
+        /// <summary>The finances tab's budget page (its BUDGET tab tapped).</summary>
+        private async Task<FinanceBudgetViewModel> Budget()
+        {
+            await Overview();
+            _App.Host.SelectTab("BUDGET");
+            return _App.Next<FinanceBudgetViewModel>();
+        }
+
+        private static JObject StoredBudget(string side, object type) =>
+            ApiServer.Store.GetArtistTree(ArtistID)["Finances"]["Budget"][side].OfType<JObject>().SingleOrDefault(b => (string)b["Type"] == type.ToString());
+
+        [Fact]
+        public async Task J44_AddsAnIncomeAndAnExpenseBudgetLineAndEditsOne()
+        {
+            await _App.Subscribed();
+            var budget = await Budget();
+            await AppFixture.Tap(budget.AddCommand);
+            var dialog = _App.Next<DialogAddBudgetViewModel>();
+            var incomeType = dialog.Type;
+            dialog.Amount = 500m;
+            await AppFixture.Tap(dialog.SaveCommand);
+            Assert.Same(budget, _App.Next<FinanceBudgetViewModel>());
+
+            await AppFixture.Tap(budget.ExpensesSelectedCommand);
+            await AppFixture.Tap(budget.AddCommand);
+            dialog = _App.Next<DialogAddBudgetViewModel>();
+            (dialog.Type, dialog.Amount) = (ExpenseType.Marketing, 80m);
+            await AppFixture.Tap(dialog.SaveCommand);
+            _App.Next<FinanceBudgetViewModel>();
+
+            await AppFixture.Tap(budget.IncomeSelectedCommand);
+            await AppFixture.Tap(budget.EditCommand, budget.Items.Single(i => i.Type.Equals(incomeType)));
+            dialog = _App.Next<DialogAddBudgetViewModel>();
+            Assert.Equal(("EDIT BUDGET", 500m), (dialog.Title, dialog.Amount));
+            dialog.Amount = 650m;
+            await AppFixture.Tap(dialog.SaveCommand);
+            _App.Next<FinanceBudgetViewModel>();
+            await AppFixture.Synced();
+
+            Assert.Equal(650m, (decimal)StoredBudget("Income", incomeType)["Amount"]);
+            Assert.Equal(80m, (decimal)StoredBudget("Expenses", ExpenseType.Marketing)["Amount"]);
+            Assert.EndsWith("650.00", budget.Items.Single(i => i.Type.Equals(incomeType)).Planned);
         }
 
         [Fact]

@@ -59,8 +59,10 @@ namespace MvvmCross.Platforms.Android.Binding.Views
 
     public class MvxSpinner : ViewGroup
     {
+        /// <summary>A spinner has a background of its own (its drop-down arrow).</summary>
         public MvxSpinner(Context context, IAttributeSet attrs) : base(context, attrs)
         {
+            Background = new global::Android.Graphics.Drawables.Drawable();
         }
     }
 }

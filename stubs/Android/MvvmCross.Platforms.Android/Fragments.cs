@@ -14,9 +14,18 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
         public IMvxViewModel ViewModel { get; set; }
     }
 
-    public class MvxDialogFragment<TViewModel> : DialogFragment where TViewModel : class, IMvxViewModel
+    public class MvxDialogFragment : DialogFragment
     {
-        public TViewModel ViewModel { get; set; }
+        public IMvxViewModel ViewModel { get; set; }
+    }
+
+    public class MvxDialogFragment<TViewModel> : MvxDialogFragment where TViewModel : class, IMvxViewModel
+    {
+        public new TViewModel ViewModel
+        {
+            get => (TViewModel)base.ViewModel;
+            set => base.ViewModel = value;
+        }
     }
 }
 
@@ -78,6 +87,8 @@ namespace MvvmCross.Platforms.Android.Views.ViewPager
         public List<MvxViewPagerFragmentInfo> FragmentsInfo { get; }
 
         public override int Count => FragmentsInfo.Count;
+
+        public override string GetPageTitle(int position) => FragmentsInfo.ElementAt(position).Title;
 
         public virtual Fragment GetItem(int position, Fragment.SavedState fragmentSavedState = null)
         {

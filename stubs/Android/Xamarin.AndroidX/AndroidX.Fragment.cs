@@ -1,4 +1,4 @@
-// Stands in for Xamarin.AndroidX (Android is not on this machine): AppCompatActivity, its action bar and fragments; a fragment manager keeps the fragments added to it and runs their creation, then tells the host (FragmentStarted).
+// Stands in for Xamarin.AndroidX (Android is not on this machine): AppCompatActivity, its action bar and fragments; a fragment manager keeps the fragments added to it and runs their creation, then tells the host (FragmentStarted); a dismissed dialog fragment tells it too (Dismissed).
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -60,10 +60,13 @@ namespace AndroidX.Fragment.App
         }
     }
 
-    /// <summary>Showing a dialog fragment adds it to the manager; no dialog is drawn.</summary>
+    /// <summary>Showing a dialog fragment adds it to the manager; no dialog is drawn. Dismissing removes it and tells the host (Dismissed).</summary>
     public class DialogFragment : Fragment
     {
         public Dialog Dialog { get; } = new Dialog();
+
+        /// <summary>The host's hook: a dialog fragment was dismissed.</summary>
+        public static Action<DialogFragment> Dismissed { get; set; }
 
         public void Show(FragmentManager manager, string tag)
         {
@@ -73,6 +76,7 @@ namespace AndroidX.Fragment.App
         public void Dismiss()
         {
             FragmentManager?.Fragments.Remove(this);
+            Dismissed?.Invoke(this);
         }
     }
 

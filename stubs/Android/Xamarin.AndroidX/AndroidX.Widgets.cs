@@ -53,6 +53,8 @@ namespace AndroidX.ViewPager.Widget
 
         public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => null;
 
+        public virtual string GetPageTitle(int position) => null;
+
         /// <summary>The pager shows its current page again, as the items may have changed.</summary>
         public void NotifyDataSetChanged()
         {

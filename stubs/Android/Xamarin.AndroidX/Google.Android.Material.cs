@@ -1,5 +1,6 @@
-// Stands in for Xamarin.Google.Android.Material (Android is not on this machine): the tab layout the head's pagers use; it holds no tabs, as no pager page is created here.
+// Stands in for Xamarin.Google.Android.Material (Android is not on this machine): the tab layout the head's pagers use; it holds a tab per pager page, and a tapped tab (Select) shows its page.
 using System;
+using System.Collections.Generic;
 using Android.Content;
 using Android.Content.Res;
 using Android.Views;
@@ -19,25 +20,65 @@ namespace Google.Android.Material.Tabs
         public event EventHandler<TabUnselectedEventArgs> TabUnselected;
         public event EventHandler<TabReselectedEventArgs> TabReselected;
 
-        public int TabCount => 0;
-        public int SelectedTabPosition => -1;
+        private readonly List<Tab> _Tabs = new List<Tab>();
+        private AndroidX.ViewPager.Widget.ViewPager _Pager;
+
+        /// <summary>The host's hook: tabs were made from a pager's pages, so a user can tap one.</summary>
+        public static Action<TabLayout> TabsSetUp { get; set; }
+
+        public int TabCount => _Tabs.Count;
+        public int SelectedTabPosition { get; private set; } = -1;
         public int TabMode { get; set; }
         public ColorStateList TabTextColors { get; set; }
 
+        /// <summary>A tab per page of the pager, titled as the page; the pager's page is selected.</summary>
         public void SetupWithViewPager(AndroidX.ViewPager.Widget.ViewPager viewPager)
         {
+            _Pager = viewPager;
+            _Tabs.Clear();
+            for (var i = 0; i < (viewPager.Adapter?.Count ?? 0); i++)
+            {
+                _Tabs.Add(new Tab { Layout = this, Position = i, Text = viewPager.Adapter.GetPageTitle(i) });
+            }
+            SelectedTabPosition = _Tabs.Count > 0 ? viewPager.CurrentItem : -1;
+            TabsSetUp?.Invoke(this);
         }
 
-        public Tab GetTabAt(int index) => null;
+        public Tab GetTabAt(int index) => index >= 0 && index < _Tabs.Count ? _Tabs[index] : null;
 
         public void RemoveAllTabs()
         {
+            _Tabs.Clear();
+            SelectedTabPosition = -1;
         }
 
         public class Tab : Java.Lang.Object
         {
+            internal TabLayout Layout { get; set; }
             public View CustomView { get; private set; }
             public int Position { get; set; }
+            public string Text { get; internal set; }
+
+            /// <summary>A tap on the tab: the pager shows its page and the listeners hear of it, as with a linked pager.</summary>
+            public void Select()
+            {
+                var previous = Layout.GetTabAt(Layout.SelectedTabPosition);
+                if (previous == this)
+                {
+                    Layout.TabReselected?.Invoke(Layout, new TabReselectedEventArgs { Tab = this });
+                    return;
+                }
+                Layout.SelectedTabPosition = Position;
+                if (previous != null)
+                {
+                    Layout.TabUnselected?.Invoke(Layout, new TabUnselectedEventArgs { Tab = previous });
+                }
+                if (Layout._Pager != null)
+                {
+                    Layout._Pager.CurrentItem = Position;
+                }
+                Layout.TabSelected?.Invoke(Layout, new TabSelectedEventArgs { Tab = this });
+            }
 
             public Tab SetCustomView(View view)
             {
