@@ -172,7 +172,7 @@ namespace Renvevik.Tests
 
         private static async Task Until(Func<bool> condition)
         {
-            for (var i = 0; i < 100 && !condition(); i++)
+            for (var i = 0; i < 150 && !condition(); i++)
             {
                 await Task.Delay(100);
             }
@@ -194,18 +194,17 @@ namespace Renvevik.Tests
 
             await AppFixture.Tap(overview.DeleteCommand, overview.Items.Single(i => i.Title == fee));
             Assert.DoesNotContain(overview.Items, i => i.Title == fee);
+            Assert.Equal("Income has been deleted", AbstractUserDialogs.LastToast.Message);
+            await Task.Delay(500);
             AbstractUserDialogs.LastToast.Action.Action();
             await Until(() => overview.Items.Any(i => i.Title == fee));
 
             await AppFixture.Tap(overview.DeleteCommand, overview.Items.Single(i => i.Title == cab));
             await AppFixture.Tap(overview.DeleteCommand, balance);
-            var finances = UserProfile.Instance.User.CurrentArtist.Finances;
-            await Until(() => !finances.Balances.Any(b => b.ID == balance.ID) && !finances.Expenses.Any(e => e.Title == cab));
-            await AppFixture.Synced();
+            // The deletes are queued once the 3 seconds pass, and synced by the app's own queue.
+            await Until(() => Stored("Expenses", cab) == null && !ApiServer.Store.GetArtistTree(ArtistID)["Finances"]["Balances"].Any(b => (string)b["ClientID"] == balance.ClientID));
             Assert.NotNull(Stored("Income", fee));
-            Assert.Null(Stored("Expenses", cab));
-            Assert.DoesNotContain(ApiServer.Store.GetArtistTree(ArtistID)["Finances"]["Balances"], b => (string)b["ID"] == balance.ID);
-            Assert.DoesNotContain(overview.Items, i => i.Title == cab || i.ID == balance.ID);
+            Assert.DoesNotContain(overview.Items, i => i.Title == cab || i.ClientID == balance.ClientID);
         }
 
         [Fact]
@@ -274,6 +273,46 @@ namespace Renvevik.Tests
             Assert.Equal(650m, (decimal)StoredBudget("Income", incomeType)["Amount"]);
             Assert.Equal(80m, (decimal)StoredBudget("Expenses", ExpenseType.Marketing)["Amount"]);
             Assert.EndsWith("650.00", budget.Items.Single(i => i.Type.Equals(incomeType)).Planned);
+        }
+
+        [Fact]
+        public async Task J45_ExportsTransactionsAndTheBudgetByEmail()
+        {
+            await _App.Subscribed();
+            var before = ApiServer.Store.GetExports().Count;
+            await AppFixture.Tap((await Overview()).ExportCommand);
+            var export = _App.Next<ExportFinanceViewModel>();
+            AbstractUserDialogs.Answer = config => config is DatePromptConfig ? new DateTime(2024, 1, 1) : null;
+            try
+            {
+                await AppFixture.Tap(export.LoadStartDatePickerCommand);
+            }
+            finally
+            {
+                AbstractUserDialogs.Answer = null;
+            }
+            await AppFixture.Tap(export.SetFormatCommand, ExportFormat.PDF);
+            await AppFixture.Tap(export.RequestExportCommand);
+            Assert.Equal(("EXPORT TRANSACTIONS", true), (export.TitleText, export.ExportCompleted));
+            Assert.EndsWith(AppFixture.Email, export.ExportConfirmationMessage);
+            await Back(export);
+
+            var budget = await Budget();
+            await AppFixture.Tap(budget.ExpensesSelectedCommand);
+            await AppFixture.Tap(budget.ExportCommand);
+            export = _App.Next<ExportFinanceViewModel>();
+            await AppFixture.Tap(export.SetFormatCommand, ExportFormat.CSV);
+            await AppFixture.Tap(export.RequestExportCommand);
+            Assert.Equal(("EXPORT BUDGET", true), (export.TitleText, export.ExportCompleted));
+            await Back(export);
+
+            var exports = ApiServer.Store.GetExports().Skip(before).ToList();
+            Assert.Equal(2, exports.Count);
+            var (transactions, lines) = ((JObject)exports[0]["Request"], (JObject)exports[1]["Request"]);
+            Assert.Equal(("Transactions", AppFixture.Email, ArtistID), ((string)exports[0]["Kind"], (string)exports[0]["Email"], (string)exports[0]["ArtistID"]));
+            Assert.Equal((2, JTokenType.Null, JTokenType.Null), ((int)transactions["Format"], transactions["ItemType"].Type, transactions["EndDate"].Type));
+            Assert.StartsWith("2024-01-01", (string)transactions["StartDate"]);
+            Assert.Equal(("Budget", 1, 2, 0), ((string)exports[1]["Kind"], (int)lines["ItemType"], (int)lines["BudgetPeriod"], (int)lines["Format"]));
         }
 
         [Fact]

@@ -418,21 +418,21 @@ namespace Renvevik.App.Core.ViewModels
 				{
 					if (financeItemViewModel.ItemType == FinanceItemType.Income)
 					{
-						await _FinanceService.DeleteIncomeItem(UserProfile.Instance.User.CurrentArtist.ID, financeItemViewModel.ID).ConfigureAwait(false);
+						await _FinanceService.DeleteIncomeItem(UserProfile.Instance.User.CurrentArtist.ID, financeItemViewModel.ID ?? financeItemViewModel.ClientID).ConfigureAwait(false);
 						var itemToRemove = user.CurrentArtist.Finances.Income.FirstOrDefault(i => i.ID == financeItemViewModel.ID);
 						user.CurrentArtist.Finances.Income.Remove(itemToRemove);
 						_FinanceService.PublishIncomeItemUpdate();
 					}
 					else if (financeItemViewModel.ItemType == FinanceItemType.Expense)
 					{
-						await _FinanceService.DeleteExpense(UserProfile.Instance.User.CurrentArtist.ID, financeItemViewModel.ID).ConfigureAwait(false);
+						await _FinanceService.DeleteExpense(UserProfile.Instance.User.CurrentArtist.ID, financeItemViewModel.ID ?? financeItemViewModel.ClientID).ConfigureAwait(false);
 						var itemToRemove = user.CurrentArtist.Finances.Expenses.FirstOrDefault(e => e.ID == financeItemViewModel.ID);
 						user.CurrentArtist.Finances.Expenses.Remove(itemToRemove);
 						_FinanceService.PublishExpenseItemUpdate();
 					}
 					else
 					{
-						await _FinanceService.DeleteBalanceItem(UserProfile.Instance.User.CurrentArtist.ID, financeItemViewModel.ID).ConfigureAwait(false);
+						await _FinanceService.DeleteBalanceItem(UserProfile.Instance.User.CurrentArtist.ID, financeItemViewModel.ID ?? financeItemViewModel.ClientID).ConfigureAwait(false);
 						var itemToRemove = user.CurrentArtist.Finances.Balances.FirstOrDefault(b => b.ID == financeItemViewModel.ID);
 						user.CurrentArtist.Finances.Balances.Remove(itemToRemove);
 						_FinanceService.PublishBalanceItemUpdate();

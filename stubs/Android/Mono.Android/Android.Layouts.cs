@@ -1,4 +1,4 @@
-// Stands in for Mono.Android's layout inflation (Android is not on this machine): no view tree is built, but a view found by id gets the layout params its parent in the app's layout file (Resources/layout/NAME.xml next to the app) would give it.
+// Stands in for Mono.Android's layout inflation (Android is not on this machine): no view tree is built, but a view found by id gets the layout params its parent in the app's layout file (Resources/layout/NAME.xml next to the app) would give it, and a text view the text the file gives it.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -17,6 +17,19 @@ namespace Android.Views
         /// <summary>The layout params of the view with this id in this layout, or null when the layout or view is not found.</summary>
         public static ViewGroup.LayoutParams ParamsFor(int layoutId, int viewId)
         {
+            var parent = ElementFor(layoutId, viewId)?.Parent;
+            var paramsType = parent == null ? null : ParamsTypeOf(_Types.GetOrAdd(parent.Name.LocalName, FindType));
+            return paramsType == null ? null : (ViewGroup.LayoutParams)Activator.CreateInstance(paramsType, ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+        }
+
+        /// <summary>The literal android:text of the view with this id in this layout, or null.</summary>
+        public static string TextFor(int layoutId, int viewId)
+        {
+            return (string)ElementFor(layoutId, viewId)?.Attribute(_Android + "text");
+        }
+
+        private static XElement ElementFor(int layoutId, int viewId)
+        {
             var designer = Android.App.Application.Context?.GetType().Assembly.GetCustomAttribute<ResourceDesignerAttribute>();
             var resource = designer == null ? null : Android.App.Application.Context.GetType().Assembly.GetType(designer.FullName);
             var layout = NameOf(resource, "Layout", layoutId);
@@ -26,9 +39,7 @@ namespace Android.Views
             {
                 return null;
             }
-            var parent = XDocument.Load(path).Descendants().FirstOrDefault(e => (string)e.Attribute(_Android + "id") == "@+id/" + id)?.Parent;
-            var paramsType = parent == null ? null : ParamsTypeOf(_Types.GetOrAdd(parent.Name.LocalName, FindType));
-            return paramsType == null ? null : (ViewGroup.LayoutParams)Activator.CreateInstance(paramsType, ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+            return XDocument.Load(path).Descendants().FirstOrDefault(e => (string)e.Attribute(_Android + "id") == "@+id/" + id);
         }
 
         private static string NameOf(Type resource, string kind, int value)
