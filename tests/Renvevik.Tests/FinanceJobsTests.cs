@@ -328,5 +328,99 @@ namespace Renvevik.Tests
             Assert.Equal((2500.75m, DateTime.Today), ((decimal)stored["Amount"], DateTimeOffset.Parse((string)stored["Date"]).Date));
             Assert.Contains(UserProfile.Instance.User.CurrentArtist.Finances.Balances, b => b.ID == (string)stored["ID"] && b.Amount == 2500.75m);
         }
+
+        private static string LastMessage()
+        {
+            lock (Android.Widget.Toast.Shown)
+            {
+                return Android.Widget.Toast.Shown.Last();
+            }
+        }
+
+        [Fact]
+        public async Task Mistakes_ShowTheAppsMessageAndSendNothing()
+        {
+            await _App.Subscribed();
+            var (finances, exports) = (ApiServer.Store.GetArtistTree(ArtistID)["Finances"].ToString(), ApiServer.Store.GetExports().Count);
+
+            await AppFixture.Tap((await Overview()).AddCommand);
+            var add = _App.Next<AddFinanceItemViewModel>();
+            add.Date = DateTime.Today;
+            await AppFixture.Tap(add.AddCommand);
+            Assert.Equal(("Looks like you forgot to enter the title and the amount", add), (LastMessage(), _App.Host.Current.ViewModel));
+            await Back(add);
+            await SetBalance("lots");
+
+            var budget = await Budget();
+            await AppFixture.Tap(budget.AddCommand);
+            var dialog = _App.Next<DialogAddBudgetViewModel>();
+            dialog.Type = null;
+            await AppFixture.Tap(dialog.SaveCommand);
+            Assert.Equal("Looks like you forgot to enter the budget type", LastMessage());
+            await AppFixture.Tap(dialog.CloseCommand);
+
+            await AppFixture.Tap(budget.ExportCommand);
+            var export = _App.Next<ExportFinanceViewModel>();
+            await AppFixture.Tap(export.RequestExportCommand);
+            Assert.Equal(("Looks like you forgot to select the format", false), (LastMessage(), export.ExportCompleted));
+            await Back(export);
+            await AppFixture.Tap((await Overview()).ExportCommand);
+            export = _App.Next<ExportFinanceViewModel>();
+            (export.StartDate, export.EndDate) = (DateTime.Today, DateTime.Today.AddDays(-1));
+            await AppFixture.Tap(export.SetFormatCommand, ExportFormat.Excel);
+            await AppFixture.Tap(export.RequestExportCommand);
+            Assert.Equal("The end date should be on or after the start date", LastMessage());
+            await Back(export);
+
+            await AppFixture.Synced();
+            Assert.Equal((finances, exports), (ApiServer.Store.GetArtistTree(ArtistID)["Finances"].ToString(), ApiServer.Store.GetExports().Count));
+        }
+
+        [Fact]
+        public async Task AnEditThatKeepsTheReceipt_KeepsItsOneReceipt()
+        {
+            await _App.Subscribed();
+            var title = "Merch " + Guid.NewGuid().ToString("N");
+            await AddItem(false, title, 90m, receipt: true);
+            await AppFixture.Synced();
+            var item = await Item(title);
+            await AppFixture.Tap(item.EditCommand);
+            var edit = _App.Next<AddFinanceItemViewModel>();
+            edit.Amount = 95m;
+            await AppFixture.Tap(edit.MainActionCommand);
+            _App.Next<FinanceItemViewModel>();
+            await AppFixture.Synced();
+            Assert.Equal((95m, 1), ((decimal)Stored("Income", title)["Amount"], Stored("Income", title)["ReceiptIDs"].Count()));
+            await Back(item);
+        }
+
+        [Fact]
+        public async Task AnEditOfAnExpenseDeletedElsewhere_RemovesItWithTheAppsMessage()
+        {
+            await _App.Subscribed();
+            var title = "Hire " + Guid.NewGuid().ToString("N");
+            await AddItem(true, title, 30m);
+            await AppFixture.Synced();
+            // Another device of the same user deletes it.
+            using (var http = new System.Net.Http.HttpClient { BaseAddress = new Uri(_App.Api.Urls.First() + ApiServer.BasePath + "/") })
+            {
+                var token = JObject.Parse(await (await http.PostAsync("Token", new System.Net.Http.StringContent(new JObject { ["Grant_Type"] = "password", ["Username"] = AppFixture.Email, ["Password"] = AppFixture.Password }.ToString(), System.Text.Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync());
+                http.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", (string)token["access_token"]);
+                (await http.DeleteAsync($"Artists/{ArtistID}/Finances/Expenses/{(string)Stored("Expenses", title)["ID"]}")).EnsureSuccessStatusCode();
+            }
+
+            var item = await Item(title);
+            await AppFixture.Tap(item.EditCommand);
+            var edit = _App.Next<AddFinanceItemViewModel>();
+            edit.Amount = 35m;
+            await AppFixture.Tap(edit.MainActionCommand);
+            await AppFixture.Synced();
+            var alert = _App.Next<AlertViewModel>();
+            Assert.Contains("has already been deleted", alert.Message);
+            Assert.DoesNotContain(UserProfile.Instance.User.CurrentArtist.Finances.Expenses, e => e.Title == title);
+            Assert.Null(Stored("Expenses", title));
+            await Back(alert);
+            await Back(_App.Next<FinanceItemViewModel>());
+        }
     }
 }

@@ -681,7 +681,7 @@ namespace Renvevik.App.Core.ViewModels
                         incomeItem.Description = Description;
                         incomeItem.Type = IncomeType;
 
-                        if (!string.IsNullOrWhiteSpace(ReceiptID))
+                        if (ReceiptUploaded && !string.IsNullOrWhiteSpace(ReceiptID))
                         {
                             incomeItem.ReceiptIDs.Add(ReceiptID);
                         }
@@ -699,7 +699,7 @@ namespace Renvevik.App.Core.ViewModels
                         expense.Title = Title;
                         expense.Description = Description;
 
-                        if (!string.IsNullOrWhiteSpace(ReceiptID))
+                        if (ReceiptUploaded && !string.IsNullOrWhiteSpace(ReceiptID))
                         {
                             expense.ReceiptIDs.Add(ReceiptID);
                         }
