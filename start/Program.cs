@@ -22,8 +22,9 @@ namespace Renvevik.Start
     /// properties) and reads a line at a time: `Name = value` sets a property of the shown view
     /// model (`Name = Items[2]` picks an item of a list it shows), `Command [argument]` taps a
     /// command, `Items` lists a list's items, `open XViewModel` opens a tab or menu view model
-    /// through the app's navigation, `tab TITLE` taps a tab of the shown pages (e.g. `tab BUDGET`), `back` closes the shown view model, an empty line shows it
-    /// again, `quit` ends. Dialogs, popups and pickers ask their answer here.
+    /// through the app's navigation, `tab TITLE` taps a tab of the pages shown (e.g. `tab
+    /// BUDGET`), `back` closes the shown view model, an empty line shows it again, `quit` ends.
+    /// Dialogs, popups and pickers ask their answer here.
     /// </summary>
     public static class Program
     {
