@@ -28,6 +28,7 @@ namespace Renvevik.Start
         private readonly Instrumentation _Instrumentation = new Instrumentation();
         private readonly List<Activity> _Stack = new List<Activity>();
         private readonly HashSet<Activity> _Started = new HashSet<Activity>();
+        private readonly List<Google.Android.Material.Tabs.TabLayout> _TabLayouts = new List<Google.Android.Material.Tabs.TabLayout>();
 
         public event Action<Screen> Shown;
 
@@ -50,6 +51,13 @@ namespace Renvevik.Start
                 if (_Started.Contains(fragment.Activity))
                 {
                     ShowFront(fragment.Activity);
+                }
+            };
+            Google.Android.Material.Tabs.TabLayout.TabsSetUp = tabs =>
+            {
+                lock (_TabLayouts)
+                {
+                    _TabLayouts.Add(tabs);
                 }
             };
             var app = new Renvevik.App.Droid.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
@@ -145,14 +153,11 @@ namespace Renvevik.Start
                 ShowScreen(new Screen(activity.GetType().Name, mvx.ViewModel));
             }
             var fragment = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null);
-            if (fragment != null)
+            // A fragment's own child fragments (e.g. a tab's pages) are in front of it.
+            while (fragment != null)
             {
-                // The page in front of the fragment's own pager first, as when both are made in a started activity.
-                if (fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null) is Fragment page)
-                {
-                    ShowScreen(FragmentScreen(page));
-                }
                 ShowScreen(FragmentScreen(fragment));
+                fragment = fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null);
             }
         }
 
@@ -171,6 +176,19 @@ namespace Renvevik.Start
         }
 
         public const string DrawerName = "HomeView's drawer";
+
+        /// <summary>Taps the tab of this title (e.g. a finance tab's BUDGET) of the tab layout set up last that has one.</summary>
+        public void SelectTab(string title)
+        {
+            Google.Android.Material.Tabs.TabLayout.Tab tab;
+            lock (_TabLayouts)
+            {
+                tab = _TabLayouts.AsEnumerable().Reverse()
+                    .Select(tabs => Enumerable.Range(0, tabs.TabCount).Select(tabs.GetTabAt).FirstOrDefault(t => string.Equals(t.Text, title, StringComparison.OrdinalIgnoreCase)))
+                    .FirstOrDefault(t => t != null);
+            }
+            (tab ?? throw new InvalidOperationException("no tab " + title)).Select();
+        }
 
         /// <summary>What a fragment shows: a dialog fragment (of any activity) its view model; a fragment of an activity that hosts the presenter's views (IFragmentHost, e.g. HomeView's tabs) or of FormsActivity a Forms page with its view model, or a view with its view model.</summary>
         private static Screen FragmentScreen(Fragment fragment)

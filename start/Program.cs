@@ -23,7 +23,8 @@ namespace Renvevik.Start
     /// model (`Name = Items[2]` picks an item of a list it shows), `Command [argument]` taps a
     /// command (`Items[2].Command` one of an item, `MenuViewModel.Command` one of the activity's
     /// view model), `Items` lists a list's items, `open XViewModel` opens a tab or menu view model
-    /// through the app's navigation, `drawer` opens HomeView's drawer (its menu), `back` closes
+    /// through the app's navigation, `tab TITLE` taps a tab of the pages shown (e.g. `tab
+    /// BUDGET`), `drawer` opens HomeView's drawer (its menu), `back` closes
     /// the drawer or the shown view model, an empty line shows it again, `quit` ends.
     /// `push {json}` hands a push message's data to the app as Firebase does, `tap` taps the last
     /// notification posted, `notifications` lists the reminders scheduled. Dialogs, popups and
@@ -132,6 +133,11 @@ namespace Renvevik.Start
                 }
                 return;
             }
+            else if (line.StartsWith("tab "))
+            {
+                _Host.SelectTab(line.Substring(4).Trim());
+                return;
+            }
             else if (line.StartsWith("open "))
             {
                 var name = line.Substring(5).Trim();
@@ -215,7 +221,7 @@ namespace Renvevik.Start
                 null => "null",
                 string s => "\"" + s + "\"",
                 IEnumerable items => $"[{items.Cast<object>().Count()} items]",
-                _ => value.ToString()
+                _ => value.ToString() ?? value.GetType().Name
             };
             return text.Length > 100 ? text.Substring(0, 100) + "..." : text;
         }

@@ -88,6 +88,8 @@ namespace MvvmCross.Platforms.Android.Views.ViewPager
 
         public override int Count => FragmentsInfo.Count;
 
+        public override string GetPageTitle(int position) => FragmentsInfo.ElementAt(position).Title;
+
         public virtual Fragment GetItem(int position, Fragment.SavedState fragmentSavedState = null)
         {
             var info = FragmentsInfo.ElementAt(position);
