@@ -43,6 +43,11 @@ namespace Renvevik.Start
                 if (_Started.Contains(fragment.Activity) && FragmentScreen(fragment) is Screen screen)
                 {
                     ShowScreen(screen);
+                    // Its own page in front (a pager's current tab, e.g. TasksView's PENDING) is shown after it.
+                    if (fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null) is Fragment child)
+                    {
+                        ShowScreen(FragmentScreen(child));
+                    }
                 }
             };
             var app = new Renvevik.App.Droid.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);

@@ -22,8 +22,8 @@ namespace Renvevik.Start
     /// properties) and reads a line at a time: `Name = value` sets a property of the shown view
     /// model (`Name = Items[2]` picks an item of a list it shows), `Command [argument]` taps a
     /// command, `Items` lists a list's items, `open XViewModel` opens a tab or menu view model
-    /// through the app's navigation, `back` closes the shown view model, an empty line shows it
-    /// again, `quit` ends. Dialogs, popups and pickers ask their answer here.
+    /// through the app's navigation, `back` closes the shown view model, `toast` taps the last
+    /// toast's action (e.g. Undo), an empty line shows it again, `quit` ends. Dialogs, popups and pickers ask their answer here.
     /// </summary>
     public static class Program
     {
@@ -89,6 +89,13 @@ namespace Renvevik.Start
                 {
                     Console.WriteLine("  (not closed)");
                 }
+            }
+            else if (line == "toast")
+            {
+                var action = AbstractUserDialogs.LastToast?.Action ?? throw new InvalidOperationException("the last toast has no action");
+                Console.WriteLine("  (tapped " + action.Text + ")");
+                action.Action();
+                return;
             }
             else if (line.StartsWith("open "))
             {
@@ -237,7 +244,8 @@ namespace Renvevik.Start
             }
             lock (AbstractUserDialogs.Toasts)
             {
-                AbstractUserDialogs.Toasts.Skip(_Toasts).ToList().ForEach(t => Console.WriteLine("[toast] " + t));
+                var last = AbstractUserDialogs.LastToast;
+                AbstractUserDialogs.Toasts.Skip(_Toasts).ToList().ForEach(t => Console.WriteLine("[toast] " + t + (last?.Action != null && t == last.Message ? $" (`toast` taps {last.Action.Text})" : "")));
                 _Toasts = AbstractUserDialogs.Toasts.Count;
             }
             lock (Android.Widget.Toast.Shown)
