@@ -5,9 +5,11 @@ using System.Net.Http.Headers;
 using System.Text;
 using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
+using MvvmCross;
 using Renvevik.Api;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Models;
+using Renvevik.App.Core.Services;
 using Renvevik.App.Core.ViewModels;
 using Xunit;
 
@@ -30,6 +32,18 @@ namespace Renvevik.Tests
             ApiServer.Store.GetArtistTree(UserProfile.Instance.User.CurrentArtist.ID)[list].OfType<JObject>().FirstOrDefault(o => (string)o["Name"] == name);
 
         internal static Task Cached(string name) => Until(() => UserProfile.Instance.User.CurrentArtist.Tasks.Any(t => t.Name == name));
+
+        /// <summary>How many toasts were shown so far: snackbars (Acr) and plain Android toasts.</summary>
+        internal static (int, int) Toasts() => (AbstractUserDialogs.Toasts.Count, Android.Widget.Toast.Shown.Count);
+
+        internal static bool Toasted(string text, (int Acr, int Android) since)
+        {
+            lock (AbstractUserDialogs.Toasts)
+            lock (Android.Widget.Toast.Shown)
+            {
+                return AbstractUserDialogs.Toasts.Skip(since.Acr).Concat(Android.Widget.Toast.Shown.Skip(since.Android)).Contains(text);
+            }
+        }
 
         internal static async Task Until(Func<bool> condition)
         {
@@ -81,6 +95,7 @@ namespace Renvevik.Tests
         {
             await _App.Subscribed();
             var name = Unique("Call promoter");
+            await AppFixture.Synced();
             await OtherDevice.Send("POST", "/Tasks", new JObject { ["Name"] = name, ["DueDate"] = DateTimeOffset.Now.Date, ["UserIDs"] = new JArray() });
             var dashboard = await _App.Open<DashboardViewModel>();
             Assert.DoesNotContain(UserProfile.Instance.User.CurrentArtist.Tasks, t => t.Name == name);
@@ -99,6 +114,132 @@ namespace Renvevik.Tests
             Assert.False(dashboard.HaveQuoteError);
             var quotes = JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "data.json")))["Quotes"];
             Assert.Contains(quotes, q => (string)q["Text"] == dashboard.Quote && "- " + q["Author"] == dashboard.QuoteAuthor);
+        }
+
+        [Fact]
+        public async Task J18_AddATaskThenCloneIt()
+        {
+            await _App.Subscribed();
+            var (name, copy) = (Unique("Book studio"), Unique("Book studio again"));
+            await AppFixture.Tap((await _App.Open<DashboardViewModel>()).AddTaskCommand);
+            var add = _App.Next<AddTaskViewModel>();
+            try
+            {
+                AbstractUserDialogs.Answer = config => config is DatePromptConfig ? DateTime.Today.AddDays(3) : null;
+                await AppFixture.Tap(add.LoadDatePickerCommand);
+            }
+            finally
+            {
+                AbstractUserDialogs.Answer = null;
+            }
+            var toasts = Toasts();
+            await AppFixture.Tap(add.MainActionCommand);
+            Assert.True(Toasted("Looks like you forgot to enter the name", toasts));
+            Assert.False(Mvx.IoCProvider.Resolve<ISyncService>().HaveItemsToSync);
+            (add.Name, add.Description, add.HighPriority, add.Recurring, add.Recurrence) = (name, "two days", true, true, TaskRecurrence.Weekly);
+            await AppFixture.Tap(add.MainActionCommand);
+            await AppFixture.Synced();
+            var posted = OnServer("Tasks", name);
+            Assert.Equal(("two days", true, "Weekly", DateTime.Today.AddDays(3)), ((string)posted["Description"], (bool)posted["HighPriority"], (string)posted["Recurrence"], ((DateTimeOffset)posted["DueDate"]).Date));
+            var cached = UserProfile.Instance.User.CurrentArtist.Tasks.Single(t => t.Name == name);
+            Assert.Equal(((string)posted["ID"], 1, true), (cached.ID, cached.Version, cached.SyncedToServer));
+
+            var tab = await PendingTab();
+            await AppFixture.Tap(tab.CloneTaskCommand, tab.Tasks.Single(t => t.Name == name));
+            var clone = _App.Next<AddTaskViewModel>();
+            Assert.Equal((name, "two days", true), (clone.Name, clone.Description, clone.HighPriority));
+            clone.Name = copy;
+            await AppFixture.Tap(clone.MainActionCommand);
+            await AppFixture.Synced();
+            Assert.Equal("Weekly", (string)OnServer("Tasks", copy)["Recurrence"]);
+            Assert.NotNull(OnServer("Tasks", name));
+        }
+
+        [Fact]
+        public async Task J19_EditATask()
+        {
+            await _App.Subscribed();
+            var (name, renamed) = (Unique("Print flyers"), Unique("Print posters"));
+            await AddTask(name, 1);
+            await AppFixture.Synced();
+            var tab = await PendingTab();
+            await AppFixture.Tap(tab.EditTaskCommand, tab.Tasks.Single(t => t.Name == name));
+            var edit = _App.Next<AddTaskViewModel>();
+            Assert.Equal(("EDIT TASK", name), (edit.Title, edit.Name));
+            (edit.Name, edit.DueDate) = (renamed, DateTime.Today.AddDays(5));
+            await AppFixture.Tap(edit.MainActionCommand);
+            await AppFixture.Synced();
+            var put = OnServer("Tasks", renamed);
+            Assert.Equal((2, DateTime.Today.AddDays(5)), ((int)put["Version"], ((DateTimeOffset)put["DueDate"]).Date));
+            Assert.Null(OnServer("Tasks", name));
+            Assert.Equal(2, UserProfile.Instance.User.CurrentArtist.Tasks.Single(t => t.Name == renamed).Version);
+        }
+
+        [Fact]
+        public async Task J20_CompleteAndReopenATask()
+        {
+            await _App.Subscribed();
+            var name = Unique("Restring guitar");
+            await AddTask(name, 0);
+            await AppFixture.Synced();
+            var row = (await PendingTab()).Tasks.Single(t => t.Name == name);
+            await AppFixture.Tap(row.ToggleStatusCommand);
+            await Until(() => UserProfile.Instance.User.CurrentArtist.Tasks.Single(t => t.Name == name).Status == TaskStatus.Completed);
+            await AppFixture.Synced();
+            Assert.Equal("Completed", (string)OnServer("Tasks", name)["Status"]);
+            Assert.NotEqual(JTokenType.Null, OnServer("Tasks", name)["CompletedDate"].Type);
+
+            await AppFixture.Tap(row.ToggleStatusCommand);
+            await Until(() => UserProfile.Instance.User.CurrentArtist.Tasks.Single(t => t.Name == name).Status == TaskStatus.Pending);
+            await AppFixture.Synced();
+            var reopened = OnServer("Tasks", name);
+            Assert.Equal(("Pending", JTokenType.Null, 3), ((string)reopened["Status"], reopened["CompletedDate"].Type, (int)reopened["Version"]));
+        }
+
+        [Fact]
+        public async Task J21_DeleteATaskUndoKeepsItNoUndoDeletesIt()
+        {
+            await _App.Subscribed();
+            var (kept, gone) = (Unique("Tune drums"), Unique("Sell old amp"));
+            await AddTask(kept, 2);
+            await AddTask(gone, 2);
+            await AppFixture.Synced();
+            var tab = await PendingTab();
+            await AppFixture.Tap(tab.Tasks.Single(t => t.Name == kept).DeleteCommand, tab.Tasks.Single(t => t.Name == kept));
+            var undo = AbstractUserDialogs.LastToast;
+            Assert.Equal(("Task has been deleted", "Undo"), (undo.Message, undo.Action.Text));
+            var toasts = Toasts();
+            await Task.Delay(500);
+            undo.Action.Action();
+            await Until(() => Toasted("Phew...the task has been resurrected!", toasts));
+            Assert.Contains(tab.Tasks, t => t.Name == kept);
+
+            await AppFixture.Tap(tab.Tasks.Single(t => t.Name == gone).DeleteCommand, tab.Tasks.Single(t => t.Name == gone));
+            Assert.DoesNotContain(tab.Tasks, t => t.Name == gone);
+            await Until(() => !UserProfile.Instance.User.CurrentArtist.Tasks.Any(t => t.Name == gone) && Mvx.IoCProvider.Resolve<ISyncService>().HaveItemsToSync);
+            await AppFixture.Synced();
+            Assert.Null(OnServer("Tasks", gone));
+            Assert.NotNull(OnServer("Tasks", kept));
+        }
+
+        [Fact]
+        public async Task J22_FilterTasksAndOpenOne()
+        {
+            await _App.Subscribed();
+            var (soon, later) = (Unique("Send setlist"), Unique("Plan tour"));
+            await AddTask(soon, 2);
+            await AddTask(later, 20);
+            await AppFixture.Synced();
+            var tab = await PendingTab();
+            Assert.Contains(tab.Tasks, t => t.Name == later);
+            await AppFixture.Tap(tab.FilterCommand, tab.Filters.Single(f => f.Text == "Tasks due in the next 7 days"));
+            Assert.Contains(tab.Tasks, t => t.Name == soon);
+            Assert.DoesNotContain(tab.Tasks, t => t.Name == later);
+            Assert.Equal("You don't have any matching tasks", tab.EmptyText);
+            await AppFixture.Tap(tab.ViewTaskCommand, tab.Tasks.Single(t => t.Name == soon));
+            var task = _App.Next<TaskViewModel>();
+            Assert.Equal((soon, "IN 2 DAYS", "Me"), (task.Name, task.DueDateText, task.AssignedTo));
+            await AppFixture.Tap(task.CloseCommand);
         }
     }
 

@@ -14,7 +14,7 @@ namespace AndroidX.Fragment.App
         public FragmentActivity Activity { get; internal set; }
         public Context Context => Activity;
         public Resources Resources => Activity?.Resources;
-        public FragmentManager ChildFragmentManager => _ChildFragmentManager ??= new FragmentManager(Activity);
+        public FragmentManager ChildFragmentManager => _ChildFragmentManager ??= new FragmentManager(Activity) { Parent = this };
         public FragmentManager FragmentManager { get; internal set; }
         public Fragment ParentFragment { get; internal set; }
         public bool HasOptionsMenu { get; set; }
@@ -85,6 +85,9 @@ namespace AndroidX.Fragment.App
 
         internal FragmentActivity Activity { get; }
 
+        /// <summary>The fragment whose children this manager holds (null for an activity's own manager).</summary>
+        internal Fragment Parent { get; init; }
+
         public IList<Fragment> Fragments { get; } = new List<Fragment>();
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
@@ -116,6 +119,7 @@ namespace AndroidX.Fragment.App
             {
                 fragment.Activity = _Manager.Activity;
                 fragment.FragmentManager = _Manager;
+                fragment.ParentFragment = _Manager.Parent;
                 _Manager.Fragments.Add(fragment);
                 fragment.OnCreate(null);
                 fragment.View = fragment.OnCreateView(LayoutInflater.From(_Manager.Activity), null, null);
