@@ -168,7 +168,7 @@ namespace Renvevik.App.Core.Repositories
                             // Tasks are either removed or unlinked locally, mirroring what the
                             // server is asked to do.
                             IList<Models.Task> tasks = user2.Artists.First(a => a.ID == artistID).Tasks;
-                            var projectTasks = tasks.Where(t => t.ProjectID == projectID).ToList();
+                            var projectTasks = tasks.Where(t => project.Equals(t.ProjectID, t.ProjectID)).ToList();
                             foreach (var task in projectTasks)
                             {
                                 if (deleteTasks)
