@@ -46,7 +46,7 @@ namespace Renvevik.Tests
 
         private static Task Cached(string project) => Until(() => UserProfile.Instance.User.CurrentArtist.Projects.Any(p => p.Name == project));
 
-        private async Task AddProject(ProjectsViewModel projects, string name)
+        internal static async Task AddProject(ProjectsViewModel projects, string name)
         {
             await Answering(Named(name), () => AppFixture.Tap(projects.ShowAddProjectCommand));
             await Cached(name);
@@ -115,7 +115,7 @@ namespace Renvevik.Tests
                 () => AppFixture.Tap(projects.ShowDeleteProjectCommand, projects.DisplayProjects.Single(p => p.Name == drop)));
             await Until(() => Toasted("Project has been deleted", toasts));
             Assert.DoesNotContain(projects.DisplayProjects, p => p.Name == keep || p.Name == drop);
-            await Until(() => !UserProfile.Instance.User.CurrentArtist.Projects.Any(p => p.Name == keep || p.Name == drop));
+            await Until(() => !UserProfile.Instance.User.CurrentArtist.Projects.Any(p => p.Name == keep || p.Name == drop) && MvvmCross.Mvx.IoCProvider.Resolve<Renvevik.App.Core.Services.ISyncService>().HaveItemsToSync);
             await AppFixture.Synced();
             Assert.Null(OnServer("Projects", keep));
             Assert.Null(OnServer("Projects", drop));

@@ -161,9 +161,8 @@ namespace Renvevik.App.Core.ViewModels
 
         private void PopulateFromExistingTask(MyTask task, bool band)
         {
-            // Matches on ID only, so a project known only by ClientID is not found and Project
-            // becomes null.
-            Project = Projects.Find(p => p.ID == task.ProjectID);
+            // A task made before its project was synced names the project by its ClientID.
+            Project = Projects.Find(p => p.ID == task.ProjectID || p.ClientID == task.ProjectID);
             Name = task.Name;
             Description = task.Description;
             // The time part is dropped so the date shown and the date saved agree.
