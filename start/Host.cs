@@ -40,14 +40,9 @@ namespace Renvevik.Start
             Instrumentation.ActivityFinished = Finished;
             FragmentTransaction.FragmentStarted = fragment =>
             {
-                if (_Started.Contains(fragment.Activity) && FragmentScreen(fragment) is Screen screen)
+                if (_Started.Contains(fragment.Activity) && FragmentScreen(fragment) != null)
                 {
-                    ShowScreen(screen);
-                    // Its own page in front (a pager's current tab, e.g. TasksView's PENDING) is shown after it.
-                    if (fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null) is Fragment child)
-                    {
-                        ShowScreen(FragmentScreen(child));
-                    }
+                    ShowFragment(fragment);
                 }
             };
             var app = new Renvevik.App.Droid.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
@@ -139,7 +134,17 @@ namespace Renvevik.Start
             var fragment = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null);
             if (fragment != null)
             {
-                ShowScreen(FragmentScreen(fragment));
+                ShowFragment(fragment);
+            }
+        }
+
+        /// <summary>Shows a fragment, then its own page in front (a pager's current tab, e.g. TasksView's PENDING) after it.</summary>
+        private void ShowFragment(Fragment fragment)
+        {
+            ShowScreen(FragmentScreen(fragment));
+            if (fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null) is Fragment child)
+            {
+                ShowScreen(FragmentScreen(child));
             }
         }
 

@@ -22,8 +22,8 @@ namespace Renvevik.Start
     /// properties) and reads a line at a time: `Name = value` sets a property of the shown view
     /// model (`Name = Items[2]` picks an item of a list it shows), `Command [argument]` taps a
     /// command, `Items` lists a list's items, `open XViewModel` opens a tab or menu view model
-    /// through the app's navigation, `back` closes the shown view model, `toast` taps the last
-    /// toast's action (e.g. Undo), an empty line shows it again, `quit` ends. Dialogs, popups and pickers ask their answer here.
+    /// through the app's navigation, `back` closes the shown view model, an empty line shows it
+    /// again, `quit` ends. Dialogs, popups and pickers ask their answer here.
     /// </summary>
     public static class Program
     {
@@ -90,13 +90,6 @@ namespace Renvevik.Start
                     Console.WriteLine("  (not closed)");
                 }
             }
-            else if (line == "toast")
-            {
-                var action = AbstractUserDialogs.LastToast?.Action ?? throw new InvalidOperationException("the last toast has no action");
-                Console.WriteLine("  (tapped " + action.Text + ")");
-                action.Action();
-                return;
-            }
             else if (line.StartsWith("open "))
             {
                 var name = line.Substring(5).Trim();
@@ -120,7 +113,7 @@ namespace Renvevik.Start
                 else
                 {
                     var index = 0;
-                    ((value is string ? null : value as IEnumerable)?.Cast<object>() ?? new[] { value }).ToList().ForEach(item => Console.WriteLine($"  [{index++}] {Text(JsonConvert.SerializeObject(item))}"));
+                    ((value is string ? null : value as IEnumerable)?.Cast<object>() ?? new[] { value }).ToList().ForEach(item => Console.WriteLine($"  [{index++}] {Text(Json(item))}"));
                     return;
                 }
             }
@@ -140,6 +133,19 @@ namespace Renvevik.Start
                 Console.WriteLine($"  {property.Name} = {Text(Get(property, viewModel))}");
             }
             Console.WriteLine("  commands: " + string.Join(", ", properties.Where(p => typeof(ICommand).IsAssignableFrom(p.PropertyType)).Select(p => p.Name)));
+        }
+
+        /// <summary>An item as JSON, or its text when it holds views or loops (e.g. a filter's action).</summary>
+        private static string Json(object item)
+        {
+            try
+            {
+                return JsonConvert.SerializeObject(item);
+            }
+            catch (JsonException)
+            {
+                return item.ToString();
+            }
         }
 
         private static object Get(System.Reflection.PropertyInfo property, object owner)
@@ -244,8 +250,7 @@ namespace Renvevik.Start
             }
             lock (AbstractUserDialogs.Toasts)
             {
-                var last = AbstractUserDialogs.LastToast;
-                AbstractUserDialogs.Toasts.Skip(_Toasts).ToList().ForEach(t => Console.WriteLine("[toast] " + t + (last?.Action != null && t == last.Message ? $" (`toast` taps {last.Action.Text})" : "")));
+                AbstractUserDialogs.Toasts.Skip(_Toasts).ToList().ForEach(t => Console.WriteLine("[toast] " + t));
                 _Toasts = AbstractUserDialogs.Toasts.Count;
             }
             lock (Android.Widget.Toast.Shown)

@@ -105,18 +105,21 @@ namespace Renvevik.Tests
             await _Tasks.AddTask(dropped, 1, drop);
             await AppFixture.Synced();
             projects = await _App.Open<ProjectsViewModel>();
-            var toasts = Toasts();
-            await Answering(popup =>
+            async Task Delete(string project, bool keepTasks)
             {
-                popup.FindByName<CheckBox>("KeepTasksCheckBox").IsChecked = true;
-                popup.FindByName<Button>("OKButton").SendClicked();
-            }, () => AppFixture.Tap(projects.ShowDeleteProjectCommand, projects.DisplayProjects.Single(p => p.Name == keep)));
-            await Answering(popup => popup.FindByName<Button>("OKButton").SendClicked(),
-                () => AppFixture.Tap(projects.ShowDeleteProjectCommand, projects.DisplayProjects.Single(p => p.Name == drop)));
-            await Until(() => Toasted("Project has been deleted", toasts));
-            Assert.DoesNotContain(projects.DisplayProjects, p => p.Name == keep || p.Name == drop);
-            await Until(() => !UserProfile.Instance.User.CurrentArtist.Projects.Any(p => p.Name == keep || p.Name == drop) && MvvmCross.Mvx.IoCProvider.Resolve<Renvevik.App.Core.Services.ISyncService>().HaveItemsToSync);
-            await AppFixture.Synced();
+                var toasts = Toasts();
+                await Answering(popup =>
+                {
+                    popup.FindByName<CheckBox>("KeepTasksCheckBox").IsChecked = keepTasks;
+                    popup.FindByName<Button>("OKButton").SendClicked();
+                }, () => AppFixture.Tap(projects.ShowDeleteProjectCommand, projects.DisplayProjects.Single(p => p.Name == project)));
+                Assert.True(Toasted("Project has been deleted", toasts));
+                Assert.DoesNotContain(projects.DisplayProjects, p => p.Name == project);
+                await Until(() => !UserProfile.Instance.User.CurrentArtist.Projects.Any(p => p.Name == project) && MvvmCross.Mvx.IoCProvider.Resolve<Renvevik.App.Core.Services.ISyncService>().HaveItemsToSync);
+                await AppFixture.Synced();
+            }
+            await Delete(keep, true);
+            await Delete(drop, false);
             Assert.Null(OnServer("Projects", keep));
             Assert.Null(OnServer("Projects", drop));
             Assert.Equal(Newtonsoft.Json.Linq.JTokenType.Null, OnServer("Tasks", kept)["ProjectID"].Type);

@@ -31,8 +31,6 @@ namespace Renvevik.Tests
         internal static JObject OnServer(string list, string name) =>
             ApiServer.Store.GetArtistTree(UserProfile.Instance.User.CurrentArtist.ID)[list].OfType<JObject>().FirstOrDefault(o => (string)o["Name"] == name);
 
-        internal static Task Cached(string name) => Until(() => UserProfile.Instance.User.CurrentArtist.Tasks.Any(t => t.Name == name));
-
         /// <summary>How many toasts were shown so far: snackbars (Acr) and plain Android toasts.</summary>
         internal static (int, int) Toasts() => (AbstractUserDialogs.Toasts.Count, Android.Widget.Toast.Shown.Count);
 

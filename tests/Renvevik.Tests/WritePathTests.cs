@@ -29,8 +29,6 @@ namespace Renvevik.Tests
             _Tasks = new TasksJobsTests(app);
         }
 
-        private static Task Cached(string name) => TasksJobsTests.Cached(name);
-
         private static Renvevik.App.Core.Models.Task Local(string name) => UserProfile.Instance.User.CurrentArtist.Tasks.SingleOrDefault(t => t.Name == name);
 
         [Fact]
