@@ -207,7 +207,7 @@ namespace Renvevik.Tests
             var undo = AbstractUserDialogs.LastToast;
             Assert.Equal(("Task has been deleted", "Undo"), (undo.Message, undo.Action.Text));
             var toasts = Toasts();
-            await Task.Delay(500);
+            await Task.Delay(1000);
             undo.Action.Action();
             await Until(() => Toasted("Phew...the task has been resurrected!", toasts));
             Assert.Contains(tab.Tasks, t => t.Name == kept);
