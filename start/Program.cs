@@ -161,7 +161,7 @@ namespace Renvevik.Start
                 else
                 {
                     var index = 0;
-                    ((value is string ? null : value as IEnumerable)?.Cast<object>() ?? new[] { value }).ToList().ForEach(item => Console.WriteLine($"  [{index++}] {Text(JsonConvert.SerializeObject(item))}"));
+                    ((value is string ? null : value as IEnumerable)?.Cast<object>() ?? new[] { value }).ToList().ForEach(item => Console.WriteLine($"  [{index++}] {Text(Json(item))}"));
                     return;
                 }
             }
@@ -200,6 +200,19 @@ namespace Renvevik.Start
                 Console.WriteLine($"  {property.Name} = {Text(Get(property, viewModel))}");
             }
             Console.WriteLine("  commands: " + string.Join(", ", properties.Where(p => typeof(ICommand).IsAssignableFrom(p.PropertyType)).Select(p => p.Name)));
+        }
+
+        /// <summary>An item as JSON, or its text when it holds views or loops (e.g. a filter's action).</summary>
+        private static string Json(object item)
+        {
+            try
+            {
+                return JsonConvert.SerializeObject(item);
+            }
+            catch (JsonException)
+            {
+                return item.ToString();
+            }
         }
 
         private static object Get(System.Reflection.PropertyInfo property, object owner)
