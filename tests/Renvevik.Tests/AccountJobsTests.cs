@@ -16,6 +16,7 @@ using Renvevik.App.Core.Services;
 using Renvevik.App.Core.ViewModels;
 using Xamarin.Essentials;
 using Xunit;
+using static Renvevik.Tests.AppFixture;
 
 namespace Renvevik.Tests
 {
@@ -654,13 +655,5 @@ namespace Renvevik.Tests
             }, text);
         }
 
-        private static async Task Until(Func<bool> condition, string what)
-        {
-            for (var i = 0; i < 100 && !condition(); i++)
-            {
-                await Task.Delay(100);
-            }
-            Assert.True(condition(), "not seen: " + what);
-        }
     }
 }

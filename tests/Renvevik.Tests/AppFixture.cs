@@ -147,6 +147,30 @@ namespace Renvevik.Tests
             Next<HomeViewModel>();
         }
 
+        /// <summary>Waits (up to 15 s) until the condition holds; a list the app changes meanwhile counts as not yet.</summary>
+        public static async Task Until(Func<bool> condition, string what = null)
+        {
+            bool Holds()
+            {
+                try
+                {
+                    return condition();
+                }
+                catch (InvalidOperationException)
+                {
+                    return false;
+                }
+            }
+            for (var i = 0; i < 150 && !Holds(); i++)
+            {
+                await Task.Delay(100);
+            }
+            Assert.True(Holds(), "not seen: " + what);
+        }
+
+        /// <summary>A name no other test uses.</summary>
+        public static string Unique(string prefix) => prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
+
         /// <summary>Taps a command; completes when its work is done.</summary>
         public static Task Tap(ICommand command, object argument = null)
         {

@@ -14,6 +14,7 @@ using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.ViewModels;
 using Xunit;
+using static Renvevik.Tests.AppFixture;
 
 namespace Renvevik.Tests
 {
@@ -168,15 +169,6 @@ namespace Renvevik.Tests
             {
                 AbstractUserDialogs.Answer = null;
             }
-        }
-
-        private static async Task Until(Func<bool> condition)
-        {
-            for (var i = 0; i < 150 && !condition(); i++)
-            {
-                await Task.Delay(100);
-            }
-            Assert.True(condition());
         }
 
         [Fact]

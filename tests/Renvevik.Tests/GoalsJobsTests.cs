@@ -10,6 +10,7 @@ using Renvevik.App.Core.ViewModels;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xunit;
+using static Renvevik.Tests.AppFixture;
 
 namespace Renvevik.Tests
 {
@@ -176,11 +177,11 @@ namespace Renvevik.Tests
             await Task.Delay(500);
             undo.Action.Action();
             tab.Goals.Single(g => g.ClientID == gone.ClientID).DeleteCommand.Execute(null);
-            await ScheduleJobsTests.Until(() => StoredGoals().All(g => (string)g["ID"] != gone.ID));
+            await Until(() => StoredGoals().All(g => (string)g["ID"] != gone.ID));
             await AppFixture.Synced();
 
             Assert.Contains(StoredGoals(), g => (string)g["ID"] == kept.ID);
-            await ScheduleJobsTests.Until(() => tab.Goals.Any(g => g.ClientID == kept.ClientID));
+            await Until(() => tab.Goals.Any(g => g.ClientID == kept.ClientID));
             Assert.Contains("Phew...the goal has been resurrected!", AbstractUserDialogs.Toasts);
         }
 

@@ -7,6 +7,7 @@ using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xunit;
+using static Renvevik.Tests.AppFixture;
 using static Renvevik.Tests.TasksJobsTests;
 
 namespace Renvevik.Tests

@@ -15,6 +15,7 @@ using Renvevik.App.Core.ViewModels;
 using MvvmCross;
 using MvvmCross.Platforms.Android;
 using Xunit;
+using static Renvevik.Tests.AppFixture;
 
 namespace Renvevik.Tests
 {
@@ -84,16 +85,6 @@ namespace Renvevik.Tests
             return UserProfile.Instance.User.CurrentArtist.Events.Single(e => e.Name == name);
         }
 
-        /// <summary>Waits until the condition holds (the app's 3-second undo and fire-and-forget commands).</summary>
-        internal static async Task Until(Func<bool> condition, int seconds = 10)
-        {
-            for (var i = 0; i < seconds * 10 && !condition(); i++)
-            {
-                await Task.Delay(100);
-            }
-            Assert.True(condition());
-        }
-
         /// <summary>Taps a tab of the pager the shown view holds (as its TabSelected handler does: the pager's current item).</summary>
         internal static void SelectTab<TView>(int position)
         {
@@ -122,8 +113,6 @@ namespace Renvevik.Tests
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(await answer.Content.ReadAsStringAsync())["access_token"]);
             return client;
         }
-
-        private static string Unique(string prefix) => prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
 
         [Fact]
         public async Task J27_AddEvent()

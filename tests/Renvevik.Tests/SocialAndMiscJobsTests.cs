@@ -26,6 +26,7 @@ using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
 using Xunit;
+using static Renvevik.Tests.AppFixture;
 
 namespace Renvevik.Tests
 {
@@ -44,15 +45,6 @@ namespace Renvevik.Tests
 
         private static JToken StoredSocial(string platform) =>
             ApiServer.Store.GetUserTree(AppFixture.Email)["Artists"].First(a => (string)a["ID"] == ArtistID)["Social"][platform];
-
-        private static async Task Until(Func<bool> done)
-        {
-            for (var i = 0; i < 100 && !done(); i++)
-            {
-                await Task.Delay(100);
-            }
-            Assert.True(done());
-        }
 
         /// <summary>Answers each popup the app shows with the next answer (a typed name, a page, a confirmation) until the action ends.</summary>
         private static async Task WithPopups(Func<Task> action, params object[] answers)

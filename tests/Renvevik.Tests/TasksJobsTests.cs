@@ -12,6 +12,7 @@ using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Services;
 using Renvevik.App.Core.ViewModels;
 using Xunit;
+using static Renvevik.Tests.AppFixture;
 
 namespace Renvevik.Tests
 {
@@ -26,8 +27,6 @@ namespace Renvevik.Tests
             _App = app;
         }
 
-        internal static string Unique(string name) => name + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
-
         internal static JObject OnServer(string list, string name) =>
             ApiServer.Store.GetArtistTree(UserProfile.Instance.User.CurrentArtist.ID)[list].OfType<JObject>().FirstOrDefault(o => (string)o["Name"] == name);
 
@@ -41,15 +40,6 @@ namespace Renvevik.Tests
             {
                 return AbstractUserDialogs.Toasts.Skip(since.Acr).Concat(Android.Widget.Toast.Shown.Skip(since.Android)).Contains(text);
             }
-        }
-
-        internal static async Task Until(Func<bool> condition)
-        {
-            for (var i = 0; i < 100 && !condition(); i++)
-            {
-                await Task.Delay(100);
-            }
-            Assert.True(condition());
         }
 
         /// <summary>Adds a task as the dashboard's add button does (date as the picker would set it).</summary>

@@ -7,6 +7,7 @@ using Renvevik.Api;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.ViewModels;
 using Xunit;
+using static Renvevik.Tests.AppFixture;
 
 namespace Renvevik.Tests
 {
@@ -20,8 +21,6 @@ namespace Renvevik.Tests
         {
             _App = app;
         }
-
-        private static string Unique(string name) => name + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
 
         /// <summary>The resource named so in stubs/Api's copy of the current artist, or null.</summary>
         private static JObject Stored(string name) =>
@@ -138,27 +137,6 @@ namespace Renvevik.Tests
             var stored = Stored(name);
             Assert.Equal(fileType, (string)stored["FileType"]);
             Assert.Contains(UserProfile.Instance.User.CurrentArtist.Resources, r => r.ID == (string)stored["ID"]);
-        }
-
-        /// <summary>Waits (up to 10 s) until the condition holds; a list the app changes meanwhile counts as not yet.</summary>
-        private static async Task Until(Func<bool> condition)
-        {
-            bool Holds()
-            {
-                try
-                {
-                    return condition();
-                }
-                catch (InvalidOperationException)
-                {
-                    return false;
-                }
-            }
-            for (var i = 0; i < 100 && !Holds(); i++)
-            {
-                await Task.Delay(100);
-            }
-            Assert.True(Holds());
         }
 
         private async Task<VaultItemViewModel> Item(string name) => (await _App.Open<VaultViewModel>()).Items.First(i => i.Name == name);

@@ -9,6 +9,7 @@ using Renvevik.App.Core.Repositories;
 using Renvevik.App.Core.Services;
 using Renvevik.App.Core.ViewModels;
 using Xunit;
+using static Renvevik.Tests.AppFixture;
 using static Renvevik.Tests.TasksJobsTests;
 
 namespace Renvevik.Tests
