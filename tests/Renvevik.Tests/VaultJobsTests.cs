@@ -242,14 +242,13 @@ namespace Renvevik.Tests
                 await AppFixture.Tap(vault.DeleteCommand, await Item(name));
                 Assert.DoesNotContain(vault.Items, i => i.Name == name);
                 Assert.NotNull(Stored(name));
-                await Until(() => !UserProfile.Instance.User.CurrentArtist.Resources.Any(r => r.Name == name));
-                await AppFixture.Synced();
+                await Until(() => Stored(name) == null);
             }
             finally
             {
                 Acr.UserDialogs.AbstractUserDialogs.Answer = null;
             }
-            Assert.Null(Stored(name));
+            Assert.DoesNotContain(UserProfile.Instance.User.CurrentArtist.Resources, r => r.Name == name);
             Assert.Empty(StoredItem("Tasks", taskID)["ResourceIDs"]);
         }
 
