@@ -86,9 +86,9 @@ namespace Renvevik.Tests
                 await AppFixture.Tap(intro.SignupCommand);
                 var signup = _App.Next<SignupViewModel>();
                 (signup.Email, signup.Password, signup.FirstName, signup.LastName) = (email, "weak", "Ann", "Lee");
-                var mark = Mark();
+                var mark = Toasts();
                 await AppFixture.Tap(signup.SignupCommand);
-                await Toasted(mark, "The password is too weak! Try including both uppercase and lowercase letters or numbers, and it needs to be at least 8 character long");
+                await Toasted("The password is too weak! Try including both uppercase and lowercase letters or numbers, and it needs to be at least 8 character long", mark);
                 Assert.Null(ApiServer.Store.GetUserTree(email));
 
                 signup.Password = "Strong123!";
@@ -113,9 +113,9 @@ namespace Renvevik.Tests
                 await AppFixture.Tap(intro.LoginCommand);
                 var login = _App.Next<LoginViewModel>();
                 (login.Email, login.Password) = (AppFixture.Email, "Wrong123!");
-                var mark = Mark();
+                var mark = Toasts();
                 await AppFixture.Tap(login.LoginCommand);
-                await Toasted(mark, "The email or password entered is incorrect");
+                await Toasted("The email or password entered is incorrect", mark);
                 Assert.False(Mvx.IoCProvider.Resolve<IAccountService>().HaveBearerToken);
 
                 login.Password = AppFixture.Password;
@@ -139,9 +139,9 @@ namespace Renvevik.Tests
                 var email = NewEmail("j04");
                 await AppFixture.Tap(intro.SignupCommand);
                 var signup = _App.Next<SignupViewModel>();
-                var mark = Mark();
+                var mark = Toasts();
                 await AppFixture.Tap(signup.FacebookSignupCommand);
-                await Toasted(mark, "Authentication Failed");
+                await Toasted("Authentication Failed", mark);
                 Assert.False(Mvx.IoCProvider.Resolve<IAccountService>().HaveBearerToken);
 
                 WebAuthenticator.AuthenticateHook = (url, callback) => Start.Program.Browse(url, email);
@@ -177,12 +177,12 @@ namespace Renvevik.Tests
 
                 var code = ApiServer.Store.GetResetCode(email);
                 (forgot.Code, forgot.NewPassword) = (((int.Parse(code) + 1) % 1000000).ToString("D6"), "Renewed456!");
-                var mark = Mark();
+                var mark = Toasts();
                 await AppFixture.Tap(forgot.ResetPasswordCommand);
-                await Toasted(mark, "The email or code entered is not valid");
+                await Toasted("The email or code entered is not valid", mark);
                 forgot.Code = code;
                 await AppFixture.Tap(forgot.ResetPasswordCommand);
-                await Toasted(mark, "Your password has been reset!");
+                await Toasted("Your password has been reset!", mark);
                 _App.Next<LoginViewModel>();
 
                 login.Password = "Renewed456!";
@@ -266,9 +266,9 @@ namespace Renvevik.Tests
             {
                 var profile = await AddProfile();
                 await AppFixture.Tap(profile.SetBandCommand);
-                var mark = Mark();
+                var mark = Toasts();
                 await AppFixture.Tap(profile.SubmitCommand);
-                await Toasted(mark, "Looks like you forgot to enter the name and the default currency");
+                await Toasted("Looks like you forgot to enter the name and the default currency", mark);
                 var artists = ApiServer.Store.GetUserTree(AppFixture.Email)["Artists"].Count();
 
                 var name = "Band 13 " + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -304,9 +304,9 @@ namespace Renvevik.Tests
                 var profile = _App.Next<ProfileSetupViewModel>();
                 Assert.Equal((band.ID, band.DisplayName), (profile.ArtistID, profile.Name));
                 profile.Name = "";
-                var mark = Mark();
+                var mark = Toasts();
                 await AppFixture.Tap(profile.SubmitCommand);
-                await Toasted(mark, "Looks like you forgot to enter the name");
+                await Toasted("Looks like you forgot to enter the name", mark);
                 Assert.Equal(band.DisplayName, (string)ApiServer.Store.GetArtistTree(band.ID)["DisplayName"]);
 
                 var name = band.DisplayName + " Live";
@@ -347,9 +347,9 @@ namespace Renvevik.Tests
                 await AppFixture.Tap(profile.AlreadyUsingCommand);
                 var dialog = _App.Next<DialogInvitationCodeViewModel>();
                 AbstractUserDialogs.Answer = config => config is PromptConfig ? "QQQ111" : null;
-                var mark = Mark();
+                var mark = Toasts();
                 await AppFixture.Tap(dialog.PasteCodeCommand);
-                await Toasted(mark, "Sorry, your invitation code is not valid or may have expired");
+                await Toasted("Sorry, your invitation code is not valid or may have expired", mark);
                 Assert.Empty(UserProfile.Instance.User.Artists);
 
                 await AppFixture.Tap(profile.AlreadyUsingCommand);
@@ -422,12 +422,12 @@ namespace Renvevik.Tests
                 var artist = UserProfile.Instance.User.CurrentArtist;
                 await Until(() => payment.PriceMonthly == "$4.99" && payment.PriceYearly == "$49.99", "prices");
 
-                var mark = Mark();
+                var mark = Toasts();
                 await AppFixture.Tap(payment.PayMonthlyCommand);
-                await Toasted(mark, "Unable to complete purchase");
+                await Toasted("Unable to complete purchase", mark);
                 BillingClient.PurchaseAnswer = sku => new Android.BillingClient.Api.Purchase { Skus = { sku.Sku }, OrderId = "GPA." + Guid.NewGuid(), PurchaseToken = Guid.NewGuid().ToString() };
                 await AppFixture.Tap(payment.PayMonthlyCommand);
-                await Toasted(mark, "Sorry, we couldn't verify your receipt");
+                await Toasted("Sorry, we couldn't verify your receipt", mark);
                 Assert.False(artist.HasActiveSubscription);
                 Assert.False((bool)ApiServer.Store.GetArtistTree(artist.ID)["HasActiveSubscription"]);
 
@@ -456,9 +456,9 @@ namespace Renvevik.Tests
                 await AppFixture.Tap(intro.SignupCommand);
                 var signup = _App.Next<SignupViewModel>();
                 (signup.Email, signup.Password, signup.FirstName, signup.LastName) = (AppFixture.Email, "Other123!", "Eve", "Two");
-                var mark = Mark();
+                var mark = Toasts();
                 await AppFixture.Tap(signup.SignupCommand);
-                await Toasted(mark, "There is already an account linked to this email, did you mean to log in?");
+                await Toasted("There is already an account linked to this email, did you mean to log in?", mark);
                 Assert.Equal("Ray", (string)ApiServer.Store.GetUserTree(AppFixture.Email)["LastName"]);
             }
             finally
@@ -479,9 +479,9 @@ namespace Renvevik.Tests
                 await AppFixture.Tap(profile.AlreadyUsingCommand);
                 var dialog = _App.Next<DialogInvitationCodeViewModel>();
                 AbstractUserDialogs.Answer = config => config is PromptConfig ? code : null;
-                var mark = Mark();
+                var mark = Toasts();
                 await AppFixture.Tap(dialog.PasteCodeCommand);
-                await Toasted(mark, "It looks like you already have access to this profile!");
+                await Toasted("It looks like you already have access to this profile!", mark);
                 Assert.Single(UserProfile.Instance.User.Artists, a => a.ID == band.ID);
             }
             finally
@@ -627,33 +627,5 @@ namespace Renvevik.Tests
         private static string NewEmail(string job) => $"{job}-{Guid.NewGuid():N}@example.com";
 
         private static async Task<Account> StoredToken() => (await SecureStorageAccountStore.FindAccountsForServiceAsync(Constants.TokenKey)).Single();
-
-        /// <summary>How many toasts (Android's and snackbars) were shown so far.</summary>
-        private static (int, int) Mark()
-        {
-            lock (Android.Widget.Toast.Shown)
-            {
-                lock (AbstractUserDialogs.Toasts)
-                {
-                    return (Android.Widget.Toast.Shown.Count, AbstractUserDialogs.Toasts.Count);
-                }
-            }
-        }
-
-        /// <summary>Waits for the toast among those shown since the mark.</summary>
-        private static Task Toasted((int Android, int Snackbar) mark, string text)
-        {
-            return Until(() =>
-            {
-                lock (Android.Widget.Toast.Shown)
-                {
-                    lock (AbstractUserDialogs.Toasts)
-                    {
-                        return Android.Widget.Toast.Shown.Skip(mark.Android).Concat(AbstractUserDialogs.Toasts.Skip(mark.Snackbar)).Contains(text);
-                    }
-                }
-            }, text);
-        }
-
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Acr.UserDialogs;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
@@ -166,6 +167,29 @@ namespace Renvevik.Tests
                 await Task.Delay(100);
             }
             Assert.True(Holds(), "not seen: " + what);
+        }
+
+        /// <summary>How many toasts were shown so far: snackbars (Acr) and plain Android toasts.</summary>
+        public static (int Acr, int Android) Toasts()
+        {
+            lock (AbstractUserDialogs.Toasts)
+            lock (Android.Widget.Toast.Shown)
+            {
+                return (AbstractUserDialogs.Toasts.Count, Android.Widget.Toast.Shown.Count);
+            }
+        }
+
+        /// <summary>Waits for the toast among those shown since the mark (among all, with none).</summary>
+        public static Task Toasted(string text, (int Acr, int Android) since = default)
+        {
+            return Until(() =>
+            {
+                lock (AbstractUserDialogs.Toasts)
+                lock (Android.Widget.Toast.Shown)
+                {
+                    return AbstractUserDialogs.Toasts.Skip(since.Acr).Concat(Android.Widget.Toast.Shown.Skip(since.Android)).Contains(text);
+                }
+            }, text);
         }
 
         /// <summary>A name no other test uses.</summary>

@@ -114,7 +114,7 @@ namespace Renvevik.Tests
                     popup.FindByName<CheckBox>("KeepTasksCheckBox").IsChecked = keepTasks;
                     popup.FindByName<Button>("OKButton").SendClicked();
                 }, () => AppFixture.Tap(projects.ShowDeleteProjectCommand, projects.DisplayProjects.Single(p => p.Name == project)));
-                Assert.True(Toasted("Project has been deleted", toasts));
+                await Toasted("Project has been deleted", toasts);
                 Assert.DoesNotContain(projects.DisplayProjects, p => p.Name == project);
                 await Until(() => !UserProfile.Instance.User.CurrentArtist.Projects.Any(p => p.Name == project) && MvvmCross.Mvx.IoCProvider.Resolve<Renvevik.App.Core.Services.ISyncService>().HaveItemsToSync);
                 await AppFixture.Synced();

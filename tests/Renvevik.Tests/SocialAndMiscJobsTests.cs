@@ -239,7 +239,6 @@ namespace Renvevik.Tests
         }
 
         /// <summary>Waits for the app's error toast (ReportError shows the plain Android toast).</summary>
-        private static Task Toasted(string message) => Until(() => Android.Widget.Toast.Shown.ToList().Contains(message));
 
         [Fact]
         public async Task ConnectingAnEmptyOrUnknownNameOrAnAccountWithoutPagesSendsNothing()

@@ -30,18 +30,6 @@ namespace Renvevik.Tests
         internal static JObject OnServer(string list, string name) =>
             ApiServer.Store.GetArtistTree(UserProfile.Instance.User.CurrentArtist.ID)[list].OfType<JObject>().FirstOrDefault(o => (string)o["Name"] == name);
 
-        /// <summary>How many toasts were shown so far: snackbars (Acr) and plain Android toasts.</summary>
-        internal static (int, int) Toasts() => (AbstractUserDialogs.Toasts.Count, Android.Widget.Toast.Shown.Count);
-
-        internal static bool Toasted(string text, (int Acr, int Android) since)
-        {
-            lock (AbstractUserDialogs.Toasts)
-            lock (Android.Widget.Toast.Shown)
-            {
-                return AbstractUserDialogs.Toasts.Skip(since.Acr).Concat(Android.Widget.Toast.Shown.Skip(since.Android)).Contains(text);
-            }
-        }
-
         /// <summary>Adds a task as the dashboard's add button does (date as the picker would set it).</summary>
         internal async Task AddTask(string name, int dueInDays, string project = null)
         {
@@ -122,7 +110,7 @@ namespace Renvevik.Tests
             }
             var toasts = Toasts();
             await AppFixture.Tap(add.MainActionCommand);
-            Assert.True(Toasted("Looks like you forgot to enter the name", toasts));
+            await Toasted("Looks like you forgot to enter the name", toasts);
             Assert.False(Mvx.IoCProvider.Resolve<ISyncService>().HaveItemsToSync);
             (add.Name, add.Description, add.HighPriority, add.Recurring, add.Recurrence) = (name, "two days", true, true, TaskRecurrence.Weekly);
             await AppFixture.Tap(add.MainActionCommand);
@@ -199,7 +187,7 @@ namespace Renvevik.Tests
             var toasts = Toasts();
             await Task.Delay(1000);
             undo.Action.Action();
-            await Until(() => Toasted("Phew...the task has been resurrected!", toasts));
+            await Toasted("Phew...the task has been resurrected!", toasts);
             Assert.Contains(tab.Tasks, t => t.Name == kept);
 
             await AppFixture.Tap(tab.Tasks.Single(t => t.Name == gone).DeleteCommand, tab.Tasks.Single(t => t.Name == gone));

@@ -374,15 +374,6 @@ namespace Renvevik.Tests
         }
 
         /// <summary>Whether the app has shown this message (as a snackbar or as a plain toast).</summary>
-        private static bool Toasted(string message)
-        {
-            lock (Android.Widget.Toast.Shown)
-            lock (Acr.UserDialogs.AbstractUserDialogs.Toasts)
-            {
-                return Android.Widget.Toast.Shown.Concat(Acr.UserDialogs.AbstractUserDialogs.Toasts).Contains(message);
-            }
-        }
-
         private static int StoredCount() => ApiServer.Store.GetArtistTree(UserProfile.Instance.User.CurrentArtist.ID)["Resources"].Count();
 
         [Fact]
@@ -394,17 +385,17 @@ namespace Renvevik.Tests
             var note = _App.Next<AddVaultItemNoteViewModel>();
             await AppFixture.Tap(note.ProceedCommand);
             Assert.False(note.CompleteNoteVisible);
-            Assert.True(Toasted("Looks like you forgot to enter the text"));
+            await Toasted("Looks like you forgot to enter the text");
             note.Text = "Chorus";
             await AppFixture.Tap(note.ProceedCommand);
             await AppFixture.Tap(note.CompleteCommand);
-            Assert.True(Toasted("Looks like you forgot to enter the title"));
+            await Toasted("Looks like you forgot to enter the title");
             await AppFixture.Tap(note.CloseCommand);
             await AppFixture.Tap(_App.Next<VaultViewModel>().AttachFileCommand);
             var file = _App.Next<AddVaultItemFileViewModel>();
             await AppFixture.Tap(file.BrowseFileCommand);
             await AppFixture.Tap(file.ProceedCommand);
-            Assert.True(Toasted("Looks like you forgot to select a file"));
+            await Toasted("Looks like you forgot to select a file");
             await AppFixture.Tap(file.CloseCommand);
             _App.Next<VaultViewModel>();
             await AppFixture.Synced();
@@ -427,7 +418,7 @@ namespace Renvevik.Tests
             await Task.Delay(1000); // a user reads the toast before tapping Undo
             undo.Action.Action();
             await Until(() => vault.Items.Any(i => i.Name == name));
-            Assert.True(Toasted("Phew...the attachment has been resurrected!"));
+            await Toasted("Phew...the attachment has been resurrected!");
             await AppFixture.Synced();
             Assert.NotNull(Stored(name));
         }
@@ -438,7 +429,7 @@ namespace Renvevik.Tests
             await _App.Subscribed();
             var taskID = await AddTaskOrEvent(true, Unique("Print"));
             await AppFixture.Tap((await _App.Open<VaultViewModel>()).LinkToTaskCommand, ("gone", taskID));
-            Assert.True(Toasted("Sorry, the data you entered wasn't valid"));
+            await Toasted("Sorry, the data you entered wasn't valid");
             Assert.Empty(StoredItem("Tasks", taskID)["ResourceIDs"]);
         }
     }
