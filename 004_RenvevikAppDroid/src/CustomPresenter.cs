@@ -105,6 +105,8 @@ namespace Renvevik.App.Droid
                 // ClearTop with NewTask drops the existing back stack, so back cannot return to
                 // screens from before logout.
                 intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
+                // Nor may the next user's pages reuse this user's view models.
+                _cachedFormsViewModels.Clear();
                 CurrentActivity.StartActivity(intent);
                 return true;
             }

@@ -204,8 +204,10 @@ namespace Renvevik.Tests
             stored.Properties["expires_at"] = DateTime.UtcNow.AddDays(1).ToString("R");
             await SecureStorageAccountStore.SaveAsync(stored, Constants.TokenKey);
 
-            // What the app start does when a token is stored.
-            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<CheckAccountViewModel, string>(null);
+            // A relaunch: the app start runs again, as a tapped push runs it.
+            var start = Mvx.IoCProvider.Resolve<MvvmCross.ViewModels.IMvxAppStart>();
+            start.ResetStart();
+            await start.StartAsync();
             _App.Next<CheckAccountViewModel>();
             _App.Next<HomeViewModel>();
             var renewed = await StoredToken();
@@ -227,6 +229,12 @@ namespace Renvevik.Tests
                 Assert.Empty(await SecureStorageAccountStore.FindAccountsForServiceAsync(Constants.TokenKey));
                 Assert.DoesNotContain("User", await BlobCache.UserAccount.GetAllKeys());
                 Assert.Null(Settings.UserSettings.DefaultArtistID);
+
+                // The next user to sign up sees a dashboard of their own.
+                await _App.SignUp(NewEmail("j07"), "Ned");
+                var dashboard = await _App.Open<DashboardViewModel>();
+                Assert.Contains("Ned", dashboard.Greeting);
+                Assert.Equal((0, true), (dashboard.PendingTasks, dashboard.NoTasks));
             }
             finally
             {

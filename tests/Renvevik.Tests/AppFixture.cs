@@ -135,11 +135,11 @@ namespace Renvevik.Tests
         }
 
         /// <summary>Signs up a new user on the intro screen as a user would (sign up, profile, past payment), ending on Home.</summary>
-        public async Task SignUp(string email)
+        public async Task SignUp(string email, string firstName = "Eve")
         {
             await Tap(((IntroViewModel)Host.Current.ViewModel).SignupCommand);
             var signup = Next<SignupViewModel>();
-            (signup.Email, signup.Password, signup.FirstName, signup.LastName) = (email, Password, "Eve", "Ray");
+            (signup.Email, signup.Password, signup.FirstName, signup.LastName) = (email, Password, firstName, "Ray");
             await Tap(signup.SignupCommand);
             var profile = Next<ProfileSetupViewModel>();
             profile.DefaultCurrency = profile.Currencies.First();

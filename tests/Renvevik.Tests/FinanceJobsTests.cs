@@ -125,6 +125,18 @@ namespace Renvevik.Tests
         public async Task J40_EditsAnExpenseReplacingThenRemovingItsReceipt()
         {
             await _App.Subscribed();
+            // An edit made before the item's create has synced, beside another unsynced item, changes that item alone.
+            var (door, merch) = (Unique("Door money"), Unique("Merch table"));
+            await AddItem(false, door, 70m);
+            await AddItem(false, merch, 210m);
+            await AppFixture.Tap((await Item(merch)).EditCommand);
+            var early = _App.Next<AddFinanceItemViewModel>();
+            early.Amount = 222m;
+            await AppFixture.Tap(early.MainActionCommand);
+            await Back(_App.Next<FinanceItemViewModel>());
+            await AppFixture.Synced();
+            Assert.Equal((70m, 222m), ((decimal)Stored("Income", door)["Amount"], (decimal)Stored("Income", merch)["Amount"]));
+
             var title = "Strings " + Guid.NewGuid().ToString("N");
             await AddItem(true, title, 40m, receipt: true);
             await AppFixture.Synced();
@@ -191,7 +203,9 @@ namespace Renvevik.Tests
             AbstractUserDialogs.LastToast.Action.Action();
             await Until(() => overview.Items.Any(i => i.Title == fee));
 
+            // Tapped a second apart, as a user would.
             await AppFixture.Tap(overview.DeleteCommand, overview.Items.Single(i => i.Title == cab));
+            await Task.Delay(1000);
             await AppFixture.Tap(overview.DeleteCommand, balance);
             // The deletes are queued once the 3 seconds pass, and synced by the app's own queue.
             await Until(() => Stored("Expenses", cab) == null && !ApiServer.Store.GetArtistTree(ArtistID)["Finances"]["Balances"].Any(b => (string)b["ClientID"] == balance.ClientID));

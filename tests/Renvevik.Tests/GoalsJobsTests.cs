@@ -174,7 +174,7 @@ namespace Renvevik.Tests
             Assert.DoesNotContain(tab.Goals, g => g.ClientID == kept.ClientID);
             var undo = AbstractUserDialogs.LastToast;
             Assert.Equal("Goal has been deleted", undo.Message);
-            await Task.Delay(500);
+            await Task.Delay(1000); // the second delete a second after the first, as a user taps
             undo.Action.Action();
             tab.Goals.Single(g => g.ClientID == gone.ClientID).DeleteCommand.Execute(null);
             await Until(() => StoredGoals().All(g => (string)g["ID"] != gone.ID));

@@ -194,7 +194,7 @@ namespace Renvevik.Tests
             Assert.DoesNotContain(tab.Events, e => e.Name == kept);
             var undo = AbstractUserDialogs.LastToast;
             Assert.Equal("Event has been deleted", undo.Message);
-            await Task.Delay(500);
+            await Task.Delay(1000); // the second delete a second after the first, as a user taps
             undo.Action.Action();
             tab.DeleteCommand.Execute(Row(tab, gone));
             await Until(() => Stored(gone) == null);
@@ -280,7 +280,7 @@ namespace Renvevik.Tests
             page.DeleteNoteCommand.Execute(page.Notes.Single(n => n.Note.Text == "First note"));
             var undo = AbstractUserDialogs.LastToast;
             Assert.Equal("Note has been deleted", undo.Message);
-            await Task.Delay(500);
+            await Task.Delay(1000); // the second delete a second after the first, as a user taps
             undo.Action.Action();
             page.DeleteNoteCommand.Execute(page.Notes.Single(n => n.Note.Text == "Second note"));
             await Until(() => Stored(name)["Notes"].Count() == 1);

@@ -672,9 +672,7 @@ namespace Renvevik.App.Core.ViewModels
                     // If its an income item
                     if (ItemType == FinanceItemType.Income)
                     {
-                        // Edits are matched on the server ID only, unlike Prepare, which also
-                        // matches on ClientID.
-                        var incomeItem = user.CurrentArtist.Finances.Income.FirstOrDefault(i => i.ID == ID);
+                        var incomeItem = user.CurrentArtist.Finances.Income.FirstOrDefault(i => i.Equals(ID, ClientID));
                         incomeItem.Amount = Amount;
                         incomeItem.Date = Utility.ConvertDateTimeToOffset(Date);
                         incomeItem.Title = Title;
@@ -693,7 +691,7 @@ namespace Renvevik.App.Core.ViewModels
                     }
                     else // Its an expense
                     {
-                        var expense = user.CurrentArtist.Finances.Expenses.FirstOrDefault(e => e.ID == ID);
+                        var expense = user.CurrentArtist.Finances.Expenses.FirstOrDefault(e => e.Equals(ID, ClientID));
                         expense.Amount = Amount;
                         expense.Date = Utility.ConvertDateTimeToOffset(Date);
                         expense.Title = Title;
