@@ -57,6 +57,7 @@ namespace Renvevik.Start
             {
                 lock (_TabLayouts)
                 {
+                    _TabLayouts.Remove(tabs);
                     _TabLayouts.Add(tabs);
                 }
             };
@@ -148,16 +149,53 @@ namespace Renvevik.Start
         /// <summary>Shows what the activity has in front: its view model, or its last fragment's (an open dialog, a tab).</summary>
         private void ShowFront(Activity activity)
         {
+            Front(activity).ForEach(ShowScreen);
+        }
+
+        /// <summary>What the activity shows, from back to front: its view model, its last fragment's, then that fragment's own child fragments' (e.g. a tab's pages).</summary>
+        private static List<Screen> Front(Activity activity)
+        {
+            var screens = new List<Screen>();
             if (activity is MvxActivity mvx && !(activity is MvxSplashScreenActivity))
             {
-                ShowScreen(new Screen(activity.GetType().Name, mvx.ViewModel));
+                screens.Add(new Screen(activity.GetType().Name, mvx.ViewModel));
             }
             var fragment = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null);
-            // A fragment's own child fragments (e.g. a tab's pages) are in front of it.
             while (fragment != null)
             {
-                ShowScreen(FragmentScreen(fragment));
+                screens.Add(FragmentScreen(fragment));
                 fragment = fragment.ChildFragmentManager.Fragments.LastOrDefault(f => FragmentScreen(f) != null);
+            }
+            return screens;
+        }
+
+        /// <summary>The view models of the activity in front, from front to back (each has its buttons on screen).</summary>
+        public IEnumerable<IMvxViewModel> InFront()
+        {
+            Activity top;
+            lock (_Stack)
+            {
+                top = _Stack.LastOrDefault();
+            }
+            return top == null ? Enumerable.Empty<IMvxViewModel>() : Front(top).Select(s => s.ViewModel).Reverse();
+        }
+
+        /// <summary>Android's Back: an open dialog is cancelled; else the activity in front handles it (OnBackPressed).</summary>
+        public void Back()
+        {
+            Activity top;
+            lock (_Stack)
+            {
+                top = _Stack.LastOrDefault() ?? throw new InvalidOperationException("no activity");
+            }
+            var dialog = (top as FragmentActivity)?.SupportFragmentManager.Fragments.OfType<DialogFragment>().LastOrDefault();
+            if (dialog != null)
+            {
+                dialog.Dismiss();
+            }
+            else
+            {
+                top.OnBackPressed();
             }
         }
 

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
@@ -21,11 +22,13 @@ namespace Renvevik.Start
     /// Shows on the console what the host shows (each view, its view model and the view model's
     /// properties) and reads a line at a time: `Name = value` sets a property of the shown view
     /// model (`Name = Items[2]` picks an item of a list it shows), `Command [argument]` taps a
-    /// command (`Items[2].Command` one of an item, `MenuViewModel.Command` one of the activity's
-    /// view model), `Items` lists a list's items, `open XViewModel` opens a tab or menu view model
-    /// through the app's navigation, `tab TITLE` taps a tab of the pages shown (e.g. `tab
+    /// command (`Items[2].Command` one of an item; one the shown view model lacks is looked for in
+    /// the views behind it, its activity's too, e.g. ScheduleView's `ShowAddEventCommand` or
+    /// `MenuViewModel.Command`; `GoalsViewModel.AddCommand` names the view), `Items` lists a
+    /// list's items, `open XViewModel` opens a tab or menu view model through the app's navigation, `tab TITLE` taps a tab of the pages shown (e.g. `tab
     /// BUDGET`), `drawer` opens HomeView's drawer (its menu), `back` closes
-    /// the drawer or the shown view model, an empty line shows it again, `quit` ends.
+    /// the drawer or presses Android's Back, an empty line shows it again, `quit` ends.
+    /// Lines are handled one after another, as a phone's UI thread handles taps.
     /// `push {json}` hands a push message's data to the app as Firebase does, `tap` taps the last
     /// notification posted, `notifications` lists the reminders scheduled. Dialogs, popups and
     /// pickers ask their answer here.
@@ -57,10 +60,14 @@ namespace Renvevik.Start
                 Ask($"[web sign-in] {url}: sign in at the provider as (e-mail; empty cancels)") is string email ? Browse(url, email) : null;
             _Host.Shown += Print;
 
-            Run(() => _Host.Start());
+            var handled = Run(() => _Host.Start());
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
+                // As a phone's UI thread: a line is handled after the one before it has been, or
+                // has asked its question or shown its next screen (its work may go on meanwhile).
+                var shown = _Host.Current;
+                SpinWait.SpinUntil(() => handled.IsCompleted || !_Questions.IsEmpty || _Host.Current != shown);
                 if (_Questions.TryDequeue(out var question))
                 {
                     question.SetResult(line.Trim());
@@ -68,14 +75,14 @@ namespace Renvevik.Start
                 else
                 {
                     var command = line.Trim();
-                    Run(() => Do(command));
+                    handled = Run(() => Do(command));
                 }
             }
         }
 
-        private static void Run(Func<Task> action)
+        private static Task Run(Func<Task> action)
         {
-            Task.Run(async () =>
+            return Task.Run(async () =>
             {
                 try
                 {
@@ -102,10 +109,7 @@ namespace Renvevik.Start
             }
             if (line == "back")
             {
-                if (!await navigation.Close(viewModel))
-                {
-                    Console.WriteLine("  (not closed)");
-                }
+                _Host.Back();
             }
             else if (line.StartsWith("push "))
             {
@@ -171,14 +175,14 @@ namespace Renvevik.Start
             }
         }
 
-        /// <summary>A property along a path from the view model (`Items[2].ConnectCommand`), else from its activity's (`MenuViewModel.FAQCommand`: HomeView's drawer).</summary>
+        /// <summary>A property along a path from the view model (`Items[2].ConnectCommand`), else from another shown with it, front to back (a screen's own buttons, `GoalsViewModel.AddCommand`; `MenuViewModel.FAQCommand`: HomeView's drawer).</summary>
         private static object Member(object owner, string path)
         {
-            var top = Mvx.IoCProvider.Resolve<MvvmCross.Platforms.Android.IMvxAndroidCurrentTopActivity>().Activity as MvvmCross.Platforms.Android.Views.MvxActivity;
-            foreach (var start in new[] { owner, top?.ViewModel })
+            foreach (var start in new[] { owner }.Concat(_Host.InFront()))
             {
                 owner = start;
-                foreach (var part in path.Split('.'))
+                // `GoalsViewModel.AddCommand`: the path may begin with the shown view model's type.
+                foreach (var part in path.Split('.').SkipWhile((part, i) => i == 0 && part == start?.GetType().Name && path.Contains('.')))
                 {
                     owner = Regex.IsMatch(part, @"^\w+\[\d+\]$") ? Parse(part, typeof(object), owner) : owner?.GetType().GetProperty(part)?.GetValue(owner);
                 }

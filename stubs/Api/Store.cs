@@ -865,10 +865,6 @@ namespace Renvevik.Api
         internal static JObject AddNote(ArtistRec artist, string eventID, JObject note, UserRec user)
         {
             var notes = (JArray)Get(artist, "Events", eventID)["Notes"];
-            if (string.IsNullOrWhiteSpace((string)note["Text"]))
-            {
-                throw new ApiError(400, message: "A note needs text.");
-            }
             note["ID"] = NewID();
             note["Version"] = 1;
             note["SyncedToServer"] = true;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reactive.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Akavache;
@@ -35,21 +34,6 @@ namespace Renvevik.Tests
         {
             _App = app;
         }
-
-#pragma warning disable CA2255
-        /// <summary>
-        /// The Play Store's catalog, listed before the app first asks for prices (it keeps them):
-        /// the app's four subscriptions. Listing them buys nothing; only PurchaseAnswer would.
-        /// </summary>
-        [ModuleInitializer]
-        internal static void StoreCatalog()
-        {
-            foreach (var (sku, price) in new[] { ("renvevik_individual_monthly", 4.99m), ("renvevik_individual_annual", 49.99m), ("renvevik_band_monthly", 8.99m), ("renvevik_band_annual", 89.99m) })
-            {
-                BillingClient.Products.Add(new SkuDetails { Sku = sku, Price = "$" + price, PriceAmountMicros = (long)(price * 1000000), PriceCurrencyCode = "USD" });
-            }
-        }
-#pragma warning restore CA2255
 
         [Fact]
         public async Task J01_PricingPlansBeforeSigningUp()

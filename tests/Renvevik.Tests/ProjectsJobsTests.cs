@@ -148,6 +148,9 @@ namespace Renvevik.Tests
             var tab = _App.Next<TasksTabViewModel>();
             Assert.Equal("Project: " + gig, tab.HeaderText);
             Assert.Equal(new[] { today, later }, tab.Tasks.Select(t => t.Name));
+            // Android's Back leaves the project's tasks for the Projects tab.
+            _App.Host.Back();
+            _App.Next<ProjectsViewModel>();
         }
     }
 }

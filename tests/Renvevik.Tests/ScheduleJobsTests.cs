@@ -239,7 +239,8 @@ namespace Renvevik.Tests
             var page = await Open(name);
             try
             {
-                foreach (var text in new[] { "Load in at 6", "Soundcheck at 7" })
+                // An empty note is a note too; the one after it reaches the server as well.
+                foreach (var text in new[] { "", "Load in at 6" })
                 {
                     AbstractUserDialogs.Answer = config => config is PromptConfig ? text : null;
                     await AppFixture.Tap(page.AddNoteCommand);
@@ -254,7 +255,7 @@ namespace Renvevik.Tests
             }
             await AppFixture.Synced();
 
-            Assert.Equal(new[] { "Load in at 6", "Soundcheck at 7" }, Stored(name)["Notes"].Select(n => (string)n["Text"]));
+            Assert.Equal(new[] { "", "Load in at 6" }, Stored(name)["Notes"].Select(n => (string)n["Text"]));
             Assert.Equal(2, page.Notes.Count);
             Assert.All(UserProfile.Instance.User.CurrentArtist.Events.Single(e => e.Name == name).Notes, n => Assert.NotNull(n.ID));
         }

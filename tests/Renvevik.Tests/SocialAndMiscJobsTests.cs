@@ -147,7 +147,8 @@ namespace Renvevik.Tests
 
             insights.Posts[0].Items[0].ViewPostCommand.Execute(null);
             Assert.Contains("https://www.youtube.com/v/v1", ((Plugin.Share.ShareStandIn)Plugin.Share.CrossShare.Current).OpenedUrls);
-            await _App.Open<SocialViewModel>();
+            _App.Host.Back();
+            _App.Next<SocialViewModel>();
         }
 
         [Fact]

@@ -59,6 +59,7 @@ namespace AndroidX.ViewPager.Widget
         public void NotifyDataSetChanged()
         {
             Pager?.Populate();
+            Pager?.DataSetChanged?.Invoke();
         }
     }
 
@@ -77,6 +78,9 @@ namespace AndroidX.ViewPager.Widget
         }
 
         public event EventHandler<PageSelectedEventArgs> PageSelected;
+
+        /// <summary>The adapter's pages changed (a linked tab layout makes its tabs again).</summary>
+        internal Action DataSetChanged;
 
         public PagerAdapter Adapter
         {

@@ -1,4 +1,4 @@
-// Stands in for Xamarin.Google.Android.Material (Android is not on this machine): the tab layout the head's pagers use; it holds a tab per pager page, and a tapped tab (Select) shows its page.
+// Stands in for Xamarin.Google.Android.Material (Android is not on this machine): the tab layout the head's pagers use; it holds a tab per pager page, a tapped tab (Select) shows its page, and a page turned to (or the pages changed) selects its tab.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -31,9 +31,26 @@ namespace Google.Android.Material.Tabs
         public int TabMode { get; set; }
         public ColorStateList TabTextColors { get; set; }
 
-        /// <summary>A tab per page of the pager, titled as the page; the pager's page is selected.</summary>
+        /// <summary>A tab per page of the pager, titled as the page; the pager's page is selected, and a page the pager turns to selects its tab.</summary>
         public void SetupWithViewPager(AndroidX.ViewPager.Widget.ViewPager viewPager)
         {
+            if (_Pager != viewPager)
+            {
+                viewPager.PageSelected += (sender, e) =>
+                {
+                    if (SelectedTabPosition != e.Position)
+                    {
+                        GetTabAt(e.Position)?.Select();
+                    }
+                };
+                // Changed pages: the tabs are made again and the pager's page's tab selected anew.
+                viewPager.DataSetChanged = () =>
+                {
+                    SetupWithViewPager(viewPager);
+                    SelectedTabPosition = -1;
+                    GetTabAt(viewPager.CurrentItem)?.Select();
+                };
+            }
             _Pager = viewPager;
             _Tabs.Clear();
             for (var i = 0; i < (viewPager.Adapter?.Count ?? 0); i++)

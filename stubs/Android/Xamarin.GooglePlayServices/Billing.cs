@@ -107,8 +107,9 @@ namespace Android.BillingClient.Api
     {
         private Action<BillingResult, IList<Purchase>> _Listener;
 
-        /// <summary>The store's products; empty unless a test adds some.</summary>
-        public static IList<SkuDetails> Products { get; } = new List<SkuDetails>();
+        /// <summary>The store's products: the app's four subscriptions. Listing them buys nothing.</summary>
+        public static IList<SkuDetails> Products { get; } = new[] { ("renvevik_individual_monthly", 4.99m), ("renvevik_individual_annual", 49.99m), ("renvevik_band_monthly", 8.99m), ("renvevik_band_annual", 89.99m) }
+            .Select(p => new SkuDetails { Sku = p.Item1, Price = "$" + p.Item2, PriceAmountMicros = (long)(p.Item2 * 1000000), PriceCurrencyCode = "USD" }).ToList();
 
         /// <summary>How a billing flow ends: the purchase made for the product, or null (cancelled). Only a test sets it.</summary>
         public static Func<SkuDetails, Purchase> PurchaseAnswer { get; set; }
