@@ -25,9 +25,10 @@ namespace Renvevik.Start
     /// command (`Items[2].Command` one of an item; one the shown view model lacks is looked for in
     /// the views behind it, its activity's too, e.g. ScheduleView's `ShowAddEventCommand` or
     /// `MenuViewModel.Command`; `GoalsViewModel.AddCommand` names the view), `Items` lists a
-    /// list's items, `open XViewModel` opens a tab or menu view model through the app's navigation, `tab TITLE` taps a tab of the pages shown (e.g. `tab
-    /// BUDGET`), `drawer` opens HomeView's drawer (its menu), `back` closes
-    /// the drawer or presses Android's Back, an empty line shows it again, `quit` ends.
+    /// list's items, `open XViewModel` opens a tab or menu view model through the app's navigation,
+    /// `tab TITLE` taps a tab of the pages shown (e.g. `tab BUDGET`), `drawer` opens HomeView's
+    /// drawer (its menu), `back` closes the drawer or presses Android's Back, an empty line shows
+    /// it again, `quit` ends.
     /// Lines are handled one after another, as a phone's UI thread handles taps.
     /// `push {json}` hands a push message's data to the app as Firebase does, `tap` taps the last
     /// notification posted, `notifications` lists the reminders scheduled. Dialogs, popups and
