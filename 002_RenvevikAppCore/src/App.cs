@@ -52,6 +52,7 @@ namespace Renvevik.App.Core
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }
@@ -114,6 +115,7 @@ namespace Renvevik.App.Core
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
