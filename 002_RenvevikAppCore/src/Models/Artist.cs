@@ -68,8 +68,8 @@ namespace Renvevik.App.Core.Models
         }
 
         /// <summary>
-        /// This overload does not call the parameterless constructor and never sets Projects, so
-        /// Projects stays null when an artist is built this way.
+        /// This overload does not call the parameterless constructor, so it starts every
+        /// collection itself.
         /// </summary>
         public Artist(string displayName, string defaultCurrencyID, ArtistType artistType)
         {
@@ -86,6 +86,7 @@ namespace Renvevik.App.Core.Models
             Contacts = new List<Contact>();
             Members = new List<Member>();
             Resources = new List<Resource>();
+            Projects = new List<Project>();
             HasActiveSubscription = false;
         }
 
