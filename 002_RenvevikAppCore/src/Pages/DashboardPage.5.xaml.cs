@@ -142,7 +142,7 @@ namespace Renvevik.App.Core.Pages
             return new StackLayout
             {
                 Orientation = StackOrientation.Horizontal,
-                HeightRequest = 100,
+                HeightRequest = new OnIdiom<double> { Phone = 100, Tablet = 200 },
                 Spacing = 0,
                 Children = {
                     _grid,
