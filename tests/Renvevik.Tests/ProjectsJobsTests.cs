@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Acr.UserDialogs;
+using MvvmCross.ViewModels;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.ViewModels;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.UI.Views;
+using Renvevik.App.Droid;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 using static Renvevik.Tests.AppFixture;
 using static Renvevik.Tests.TasksJobsTests;
@@ -44,6 +48,19 @@ namespace Renvevik.Tests
             popup.FindByName<Entry>("ProjectNameEntry").Text = name;
             popup.FindByName<Button>("OkButton").SendClicked();
         };
+
+        /// <summary>Taps a button on the project's card, on the page the host builds for the view model: the card's button, or the icon with that StyleId.</summary>
+        private static Task TapCard(ProjectsViewModel projects, string project, string icon = null)
+        {
+            IEnumerable<Element> Within(Element element) => new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Within));
+            var (fragment, _) = MvvmCross.Mvx.IoCProvider.Resolve<IFormsViewPresenter>().GetFormsFragment(new MvxViewModelInstanceRequest(projects));
+            var card = projects.DisplayProjects.Single(p => p.Name == project);
+            var onCard = Within(((PageFragment)fragment).Page).Where(e => e.BindingContext == card).ToList();
+            var (command, argument) = icon == null
+                ? onCard.OfType<Button>().Select(b => (b.Command, b.CommandParameter)).Single()
+                : onCard.OfType<ImageButton>().Where(b => b.StyleId == icon).Select(b => (b.Command, b.CommandParameter)).Single();
+            return AppFixture.Tap(command, argument);
+        }
 
         private static Task Cached(string project) => Until(() => UserProfile.Instance.User.CurrentArtist.Projects.Any(p => p.Name == project));
 
@@ -85,7 +102,7 @@ namespace Renvevik.Tests
             {
                 shown = popup.FindByName<Entry>("ProjectNameEntry").Text;
                 Named(renamed)(popup);
-            }, () => AppFixture.Tap(projects.ShowEditProjectCommand, projects.DisplayProjects.Single(p => p.Name == name)));
+            }, () => TapCard(projects, name, "EditButton"));
             Assert.Equal(name, shown);
             await Cached(renamed);
             await AppFixture.Synced();
@@ -113,7 +130,7 @@ namespace Renvevik.Tests
                 {
                     popup.FindByName<CheckBox>("KeepTasksCheckBox").IsChecked = keepTasks;
                     popup.FindByName<Button>("OKButton").SendClicked();
-                }, () => AppFixture.Tap(projects.ShowDeleteProjectCommand, projects.DisplayProjects.Single(p => p.Name == project)));
+                }, () => TapCard(projects, project, "DeleteButton"));
                 await Toasted("Project has been deleted", toasts);
                 Assert.DoesNotContain(projects.DisplayProjects, p => p.Name == project);
                 await Until(() => !UserProfile.Instance.User.CurrentArtist.Projects.Any(p => p.Name == project) && MvvmCross.Mvx.IoCProvider.Resolve<Renvevik.App.Core.Services.ISyncService>().HaveItemsToSync);
@@ -144,7 +161,7 @@ namespace Renvevik.Tests
             Assert.Equal("0/2 tasks completed", projects.DisplayProjects.Single(p => p.Name == gig).CompletedText);
             Assert.Contains(projects.DisplayTasks, t => t.Name == today);
             Assert.DoesNotContain(projects.DisplayTasks, t => t.Name == later);
-            await AppFixture.Tap(projects.ViewProjectCommand, projects.DisplayProjects.Single(p => p.Name == gig));
+            await TapCard(projects, gig);
             var tab = _App.Next<TasksTabViewModel>();
             Assert.Equal("Project: " + gig, tab.HeaderText);
             Assert.Equal(new[] { today, later }, tab.Tasks.Select(t => t.Name));

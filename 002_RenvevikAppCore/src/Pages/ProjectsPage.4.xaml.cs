@@ -94,7 +94,7 @@ namespace Renvevik.App.Core.Pages {
 			// The card's BindingContext is the project item, so commands are looked up on the
 			// nearest ancestor whose BindingContext is a ProjectsViewModel; without that ancestor
 			// the binding stays unset and the button does nothing.
-			viewProjectButton.SetBinding(Button.CommandProperty, new Binding("ViewProjectCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(ProjectsViewModel))));
+			viewProjectButton.SetBinding(Button.CommandProperty, new Binding("ViewProjectCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ProjectsViewModel))));
 			// Path "." passes the whole project item to the command, not a property of it.
 			viewProjectButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
 			grid.Children.Add(viewProjectButton);
@@ -121,7 +121,7 @@ namespace Renvevik.App.Core.Pages {
 				HorizontalOptions = LayoutOptions.Center,
 				Margin = new Thickness(0),
 			};
-			editButton.SetBinding(ImageButton.CommandProperty, new Binding("ShowEditProjectCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(ProjectsViewModel))));
+			editButton.SetBinding(ImageButton.CommandProperty, new Binding("ShowEditProjectCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ProjectsViewModel))));
 			editButton.SetBinding(ImageButton.CommandParameterProperty, new Binding("."));
 			buttonStack.Children.Add(editButton);
 
@@ -135,7 +135,7 @@ namespace Renvevik.App.Core.Pages {
 				HorizontalOptions = LayoutOptions.Center,
 				Margin = new Thickness(0),
 			};
-			deleteButton.SetBinding(ImageButton.CommandProperty, new Binding("ShowDeleteProjectCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(ProjectsViewModel))));
+			deleteButton.SetBinding(ImageButton.CommandProperty, new Binding("ShowDeleteProjectCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ProjectsViewModel))));
 			deleteButton.SetBinding(ImageButton.CommandParameterProperty, new Binding("."));
 			buttonStack.Children.Add(deleteButton);
 			grid.Children.Add(buttonStack);
