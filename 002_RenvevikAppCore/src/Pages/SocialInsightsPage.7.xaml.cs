@@ -28,7 +28,11 @@ namespace Renvevik.App.Core.Pages {
 				var postsSection = new StackLayout {
 					Children = { reachLabel, postsLayout }
 				};
-				postsSection.SetBinding (VisualElement.IsVisibleProperty, nameof (SocialPostGroup.NoPosts));
+				postsSection.Triggers.Add (new DataTrigger (typeof (StackLayout)) {
+					Binding = new Binding (nameof (SocialPostGroup.NoPosts)),
+					Value = true,
+					Setters = { new Setter { Property = VisualElement.IsVisibleProperty, Value = false } }
+				});
 
 				var noPostsLabel = new Label ();
 				noPostsLabel.SetBinding (Label.TextProperty, nameof (SocialPostGroup.NoPostsMessage));
