@@ -66,7 +66,7 @@ namespace Renvevik.App.Core.Pages
             _todayPostsDisposable?.Dispose();
 
             
-            if (ViewModel?.OrganizationStats?.Last() != null)
+            if (ViewModel?.OrganizationStats?.LastOrDefault() != null)
             {
                 todayPostsGrid.BindingContext = ViewModel.OrganizationStats.Last().LastPost;
 
@@ -81,8 +81,8 @@ namespace Renvevik.App.Core.Pages
                             // IsVisible is set and tested in one step. The grid hides when the
                             // newest stats entry has no LastPost; otherwise its context is set
                             // back to that post so an inherited context doesn't replace it.
-                            if (todayPostsGrid.IsVisible = ViewModel?.OrganizationStats?.Last()?.LastPost != null)
-                                todayPostsGrid.BindingContext = ViewModel?.OrganizationStats?.Last()?.LastPost;
+                            if (todayPostsGrid.IsVisible = ViewModel?.OrganizationStats?.LastOrDefault()?.LastPost != null)
+                                todayPostsGrid.BindingContext = ViewModel?.OrganizationStats?.LastOrDefault()?.LastPost;
                             break;
                     }
                 });
