@@ -49,8 +49,8 @@ namespace Renvevik.App.Core.Repositories
             }
             catch (SimpleHttpResponseException httpException)
             {
-                // Only a 401 raises the expired-session alert and rethrows the original exception;
-                // any other HTTP status returns null.
+                // Only a 401 raises the expired-session alert; every HTTP status rethrows the
+                // original exception.
                 if (httpException.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     // Show login
@@ -67,7 +67,7 @@ namespace Renvevik.App.Core.Repositories
                     throw;
                 }
                 else
-                    return null;
+                    throw;
             }
             catch (Exception ex)
             {
