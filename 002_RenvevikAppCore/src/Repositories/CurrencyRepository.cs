@@ -43,7 +43,7 @@ namespace Renvevik.App.Core.Repositories
                 {
                     result = subscribedCurrencies;
                     this._Currencies = subscribedCurrencies;
-                });
+                }, ex => { });
 
                 // Returns only the first emitted list.
                 result = await cachedCurrencies.FirstOrDefaultAsync();
