@@ -61,7 +61,7 @@ namespace Renvevik.App.Core.Repositories
 					{
 						result = subscribedPricingPlans;
 						_CacheManager.MemoryCache.InsertObject(cacheKey, subscribedPricingPlans);
-					});
+					}, error => { });
 					// Only the first emission is awaited, so the caller may get stale cached plans
 					// while the refresh continues.
 					result = await pricingPlansObservable.FirstOrDefaultAsync();
