@@ -287,7 +287,14 @@ namespace Renvevik.App.Core.Repositories
                 {
                     // Reads only the cache. This result is stored in _User, and later
                     // ClientOrServer calls reuse it.
-                    _User = await _CacheManager.Cache.GetObject<User>(CacheKey);
+                    try
+                    {
+                        _User = await _CacheManager.Cache.GetObject<User>(CacheKey);
+                    }
+                    catch (KeyNotFoundException)
+                    {
+                        _User = null;
+                    }
                     return _User;
                 }
 
