@@ -201,14 +201,14 @@ namespace Renvevik.Tests
             return JObject.Parse(await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync());
         }
 
-        private static void Push(string message, string updateAction, JObject task) =>
+        private static void Push(string message, string updateAction, JObject item, string type = "Task") =>
             new CustomFirebaseNotificationService().OnMessageReceived(new Firebase.Messaging.RemoteMessage
             {
                 Data = new Dictionary<string, string>
                 {
                     ["message"] = message,
                     ["silent"] = "false",
-                    ["param"] = new JObject { ["UpdateAction"] = updateAction, ["Type"] = "Task", ["UserID"] = UserProfile.Instance.User.ID, ["ArtistID"] = ArtistID, ["ReferenceID"] = null, ["Data"] = task }.ToString(),
+                    ["param"] = new JObject { ["UpdateAction"] = updateAction, ["Type"] = type, ["UserID"] = UserProfile.Instance.User.ID, ["ArtistID"] = ArtistID, ["ReferenceID"] = null, ["Data"] = item }.ToString(),
                 },
             });
 
@@ -237,6 +237,15 @@ namespace Renvevik.Tests
                 {
                 }
             }
+
+            // A band-mate renames the band: the newer copy is kept and the change is told.
+            var artist = UserProfile.Instance.User.CurrentArtist;
+            var renamed = Unique("Renamed band");
+            var pushed = await OtherDevice.Send("PUT", "", new JObject { ["DisplayName"] = renamed, ["DefaultCurrencyID"] = artist.DefaultCurrencyID, ["ArtistType"] = artist.ArtistType.ToString() });
+            posted = NotificationManagerCompat.Posted.Count;
+            Push("Ann renamed the band", "Update", pushed, "Artist");
+            await Until(() => NotificationManagerCompat.Posted.Count > posted);
+            Assert.Equal((renamed, (int)pushed["Version"]), (artist.DisplayName, artist.Version));
         }
 
         /// <summary>Waits for the app's error toast (ReportError shows the plain Android toast).</summary>

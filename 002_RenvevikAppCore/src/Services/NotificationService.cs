@@ -391,9 +391,19 @@ namespace Renvevik.App.Core.Services
 					else if (notification.Type == typeof(Artist))
 					{
 						Artist updatedArtist = GetObject<Artist>(notification.Data);
-						artist.DisplayName = updatedArtist.DisplayName;
-						artist.DefaultCurrencyID = updatedArtist.DefaultCurrencyID;
-						updated = await ActionItem(UserProfile.Instance.User.Artists, (arg) => arg.ID == artist.ID, artist, notification.UpdateAction);
+						if (notification.UpdateAction == UpdateAction.Update && artist.Version < updatedArtist.Version)
+						{
+							artist.DisplayName = updatedArtist.DisplayName;
+							artist.DefaultCurrencyID = updatedArtist.DefaultCurrencyID;
+							artist.Version = updatedArtist.Version;
+							updated = true;
+							IUserRepository userRepository = Mvx.IoCProvider.Resolve<IUserRepository>();
+							await userRepository.SaveUserCache(UserProfile.Instance.User);
+						}
+						else
+						{
+							updated = await ActionItem(UserProfile.Instance.User.Artists, (arg) => arg.ID == artist.ID, artist, notification.UpdateAction);
+						}
 					}
 					else if (notification.Type == typeof(Resource))
 					{
