@@ -269,6 +269,7 @@ namespace Renvevik.App.Core.Services
                 var account = new Account(email, authResult.Properties);
                 // Add throws if the provider's properties already hold user_id.
                 account.Properties.Add("user_id", string.Empty);
+                account.Properties["access_token"] = accessToken;
 
                 var result = await _AccountService.SaveAccessToken(account, false);
 
