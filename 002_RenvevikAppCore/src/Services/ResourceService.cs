@@ -40,8 +40,13 @@ namespace Renvevik.App.Core.Services
 
             File file = await _ResourceRepository.GetFile(artistID, resourceID);
 
-            // Add throws if two fetches of the same ID overlap, since both miss the cache and then
-            // try to add it.
+            // Two fetches of the same ID can overlap, since both miss the cache; the later one
+            // returns its file without adding it.
+            if (_CachedFiles.ContainsKey(resourceID))
+            {
+                return file;
+            }
+
             _CachedFiles.Add(resourceID, file);
             _CachedFileKeys.Enqueue(resourceID);
 
