@@ -83,8 +83,8 @@ namespace Renvevik.App.Core.ViewModels
         public string DurationText => _PlayedTime.ToString(@"mm\:ss") + "/" + TimeSpan.FromSeconds(DurationSecs).ToString(@"mm\:ss");
 
         /// <summary>
-        /// This tests the local path, not Data, so an item loaded only from the server reports no
-        /// file.
+        /// This tests the local path, not Data, so an item loaded from the server reports a file
+        /// only once its bytes have been cached locally.
         /// </summary>
         public bool HaveFile => !string.IsNullOrWhiteSpace(_FilePath);
 
@@ -218,8 +218,12 @@ namespace Renvevik.App.Core.ViewModels
                 {
                     File file = await resourceService.GetFile(UserProfile.Instance.User.CurrentArtist.ID, ID);
                     Data = file.Data;
-                    // The fetched bytes go into Data, but the callback is still given _FilePath,
-                    // which may be null here.
+                    // The fetched bytes go into Data and are cached to a local file, whose path
+                    // is given to the callback.
+                    string cachePath = System.IO.Path.Combine(FileSystem.CacheDirectory, "Audio.wav");
+                    System.IO.File.WriteAllBytes(cachePath, Data);
+                    _FilePath = cachePath;
+                    RaisePropertyChanged(nameof(HaveFile));
                     GetMetaDataAction?.Invoke(_FilePath);
                 }
                 catch (OfflineException)
