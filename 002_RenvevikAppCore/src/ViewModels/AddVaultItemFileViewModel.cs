@@ -124,9 +124,9 @@ namespace Renvevik.App.Core.ViewModels
         public ICommand ViewFileCommand =>
            new MvxCommand(() =>
            {
-               // The PDF screen gets only the resource ID, so this needs _Resource to be set; the
-               // local Data is not passed on.
-               NavigationService.Navigate<DisplayPDFViewModel, DisplayPDFViewModelNavigation>(new DisplayPDFViewModelNavigation { ID = _Resource.ID });
+               // The PDF screen gets only the resource ID, taken from _Resource when set and from
+               // ID otherwise; the local Data is not passed on.
+               NavigationService.Navigate<DisplayPDFViewModel, DisplayPDFViewModelNavigation>(new DisplayPDFViewModelNavigation { ID = _Resource?.ID ?? ID });
 
            });
 
