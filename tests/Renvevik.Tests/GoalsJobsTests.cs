@@ -158,8 +158,11 @@ namespace Renvevik.Tests
             await AppFixture.Synced();
             Assert.Equal(250, (int)StoredGoals().Single(g => (string)g["ID"] == goal.ID)["Current"]);
             Assert.Contains("Congratulations on meeting your goal!", AbstractUserDialogs.Toasts);
-            Assert.DoesNotContain((await Goals()).Goals, g => g.ClientID == goal.ClientID);
+            var active = (await Goals()).Goals;
+            Assert.DoesNotContain(active, g => g.ClientID == goal.ClientID);
             Assert.Contains((await Goals(GoalStatus.Completed)).Goals, g => g.ClientID == goal.ClientID);
+            // The dashboard counts the active goals alone as outstanding.
+            Assert.Equal(active.Count.ToString(), (await _App.Open<DashboardViewModel>()).OutstandingGoals);
         }
 
         [Fact]

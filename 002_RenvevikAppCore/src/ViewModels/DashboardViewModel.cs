@@ -317,16 +317,16 @@ namespace Renvevik.App.Core.ViewModels
 
             int take = 3;
             // Goals are wrapped before filtering because Status and TargetDate are read from
-            // GoalViewModel. OutstandingGoals and GoalsMore, however, are computed from allgoals,
-            // not from the active subset.
-            DisplayGoals = allgoals.Select(g => new GoalViewModel(g, null)).Where(g => g.Status == based7.GoalStatus.Active).OrderBy(g => g.TargetDate).Take(take).ToList();
+            // GoalViewModel. OutstandingGoals and GoalsMore are computed from the active subset.
+            var activegoals = allgoals.Select(g => new GoalViewModel(g, null)).Where(g => g.Status == based7.GoalStatus.Active).ToList();
+            DisplayGoals = activegoals.OrderBy(g => g.TargetDate).Take(take).ToList();
 
             NoGoals = (DisplayGoals.Count == 0);
-            OutstandingGoals = allgoals.Count.ToString();
+            OutstandingGoals = activegoals.Count.ToString();
 
-            if (allgoals.Count > take)
+            if (activegoals.Count > take)
             {
-                GoalsMore = string.Format("{0} MORE", allgoals.Count - take);
+                GoalsMore = string.Format("{0} MORE", activegoals.Count - take);
                 HasMoreGoals = true;
             }
             else
