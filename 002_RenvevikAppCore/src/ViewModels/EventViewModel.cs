@@ -474,19 +474,27 @@ namespace Renvevik.App.Core.ViewModels
             // would keep the body from running at all.
             var undoCancel = new Task(async () =>
             {
-                await Task.Delay(3000);
-                if (!cancellationToken.IsCancellationRequested)
-				{
-                    IEventService eventService = Mvx.IoCProvider.Resolve<IEventService>();
-                    await eventService.DeleteNote(
-                        UserProfile.Instance.User.CurrentArtist.ID,
-                        ID ?? ClientID,
-                        eventNote.Note.ID ?? eventNote.Note.ClientID);
-                    LoadNotes(eventObj);
-                }
-                else
+                try
                 {
-                    Toast("Phew...the note has been resurrected!");
+                    await Task.Delay(3000);
+                    if (!cancellationToken.IsCancellationRequested)
+                    {
+                        IEventService eventService = Mvx.IoCProvider.Resolve<IEventService>();
+                        await eventService.DeleteNote(
+                            UserProfile.Instance.User.CurrentArtist.ID,
+                            ID ?? ClientID,
+                            eventNote.Note.ID ?? eventNote.Note.ClientID);
+                        LoadNotes(eventObj);
+                    }
+                    else
+                    {
+                        Toast("Phew...the note has been resurrected!");
+                    }
+                }
+                catch (Exception ex)
+                {
+                    LogException(ex);
+                    ReportError("Sorry, something went wrong!");
                 }
             }, cancellationToken);
             // The note leaves the visible list at once, before the delayed delete starts. Both the
@@ -689,7 +697,9 @@ namespace Renvevik.App.Core.ViewModels
                 var members = UserProfile.Instance.User.CurrentArtist.Members;
                 IEnumerable<string> going = this.Attendances
                     .Where(a => a.Status == EventAttendanceStatus.Attending)
-                    .Select(a => members.FirstOrDefault(m => m.ID == a.UserID).ToString());
+                    .Select(a => members.FirstOrDefault(m => m.ID == a.UserID))
+                    .Where(m => m != null)
+                    .Select(m => m.ToString());
                 // "-" is shown when no one is attending. Names follow the order of the attendance
                 // list.
                 return going.Count() > 0 ? string.Join(", ", going) : "-";
@@ -703,7 +713,9 @@ namespace Renvevik.App.Core.ViewModels
                 var members = UserProfile.Instance.User.CurrentArtist.Members;
                 IEnumerable<string> notGoing = this.Attendances
                     .Where(a => a.Status == EventAttendanceStatus.NotAttending)
-                    .Select(a => members.FirstOrDefault(m => m.ID == a.UserID).ToString());
+                    .Select(a => members.FirstOrDefault(m => m.ID == a.UserID))
+                    .Where(m => m != null)
+                    .Select(m => m.ToString());
                 return notGoing.Count() > 0 ? string.Join(", ", notGoing) : "-";
             }
         }
