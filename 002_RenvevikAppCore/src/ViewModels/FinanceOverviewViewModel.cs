@@ -407,7 +407,7 @@ namespace Renvevik.App.Core.ViewModels
 			// cancelled branch repopulates instead of deleting. Because the token is also passed
 			// to the Task constructor, an Undo before Start would stop the body from running at
 			// all, so Start follows the list update.
-			var deleteItemTask = new Task(async () =>
+			var deleteItemTask = new Task<Task>(async () =>
 			{
 				await Task.Delay(3000);
 				// The item leaves the pending list before either branch, so a repopulate after
