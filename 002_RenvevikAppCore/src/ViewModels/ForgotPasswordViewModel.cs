@@ -142,16 +142,16 @@ namespace Renvevik.App.Core.ViewModels
                 catch (SimpleHttpResponseException ex)
                 {
                     // A BadRequest status means the email or code was rejected; any other status
-                    // is rethrown out of the command.
+                    // gets the general error message.
                     if (ex.StatusCode == HttpStatusCode.BadRequest)
                     {
                         ReportError("The email or code entered is not valid");
                     }
                     else
                     {
-                        // This rethrow is not caught by the general Exception handler below,
+                        // The general Exception handler below does not run for this block,
                         // because only one catch block of a try runs.
-                        throw;
+                        ReportError("Sorry, something went wrong! Please try again.");
                     }
                 }
                 catch (Exception)
