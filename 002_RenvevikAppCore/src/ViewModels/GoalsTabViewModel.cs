@@ -188,8 +188,14 @@ namespace Renvevik.App.Core.ViewModels
             async () =>
             {
                 IsBusy = true;
-                await ReloadDataAsync();
-                IsBusy = false;
+                try
+                {
+                    await ReloadDataAsync();
+                }
+                finally
+                {
+                    IsBusy = false;
+                }
             }
         );
 
@@ -233,7 +239,7 @@ namespace Renvevik.App.Core.ViewModels
             var cancellationToken = tokenSource.Token;
             // The token given to the Task constructor only stops the task if it is cancelled
             // before Start. After that, the token is checked by hand after the delay.
-            var task = new Task(async () =>
+            var task = new Task<Task>(async () =>
             {
                 await Task.Delay(3000);
                 // The goal leaves the pending set whether or not the delete went ahead, so an
