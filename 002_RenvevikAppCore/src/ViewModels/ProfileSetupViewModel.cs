@@ -373,15 +373,15 @@ namespace Renvevik.App.Core.ViewModels
                 catch (SimpleHttpResponseException ex)
                 {
                     // A 409 response means the user already belongs to this profile. Other
-                    // statuses are rethrown from inside the catch; the following catch (Exception)
-                    // belongs to the same try and does not handle them.
+                    // statuses get the generic message here, since the following catch (Exception)
+                    // belongs to the same try and would not handle a rethrow.
                     if (ex.StatusCode == HttpStatusCode.Conflict)
                     {
                         ReportError("It looks like you already have access to this profile!");
                     }
                     else
                     {
-                        throw;
+                        ReportError("Sorry, something went wrong, please try again");
                     }
                 }
                 catch (Exception)
