@@ -400,8 +400,15 @@ namespace Renvevik.App.Core.ViewModels
                 _DeletingTasks.Remove(taskViewModel);
                 if (!cancellationToken.IsCancellationRequested)
                 {
-                    await _TaskService.DeleteTask(UserProfile.Instance.User.CurrentArtist.ID, taskViewModel.ID ?? taskViewModel.ClientID);
-                    _TaskService.PublishTaskUpdate();
+                    try
+                    {
+                        await _TaskService.DeleteTask(UserProfile.Instance.User.CurrentArtist.ID, taskViewModel.ID ?? taskViewModel.ClientID);
+                        _TaskService.PublishTaskUpdate();
+                    }
+                    catch (Exception)
+                    {
+                        PopulateTasks(UserProfile.Instance.User);
+                    }
                 }
                 else
                 {
@@ -611,11 +618,18 @@ namespace Renvevik.App.Core.ViewModels
                 {
                     // Falls back to ClientID when the project has no server ID yet; DeleteTask
                     // above does the same for tasks.
-                    await _ProjectService.DeleteProject(
-                            UserProfile.Instance.User.CurrentArtist.ID,
-                            projectViewModel.ID ?? projectViewModel.ClientID,
-                            deleteTasks);
-                    _ProjectService.PublishProjectUpdate();
+                    try
+                    {
+                        await _ProjectService.DeleteProject(
+                                UserProfile.Instance.User.CurrentArtist.ID,
+                                projectViewModel.ID ?? projectViewModel.ClientID,
+                                deleteTasks);
+                        _ProjectService.PublishProjectUpdate();
+                    }
+                    catch (Exception)
+                    {
+                        PopulateProjects(UserProfile.Instance.User);
+                    }
                 }
                 else
                 {
