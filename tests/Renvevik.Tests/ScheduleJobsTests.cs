@@ -297,6 +297,8 @@ namespace Renvevik.Tests
             var (later, sooner) = (Unique("Later"), Unique("Sooner"));
             await AddEvent(later, EventType.Gig, 40);
             await AddEvent(sooner, EventType.Rehearsal, 2);
+            var monthEnd = Unique("Month end");
+            await AddEvent(monthEnd, EventType.Gig, DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month) - DateTime.Today.Day);
 
             var tab = await Schedule();
             Assert.Equal(EventDateStatus.Upcoming, tab.DateStatus);
@@ -310,6 +312,9 @@ namespace Renvevik.Tests
             await AppFixture.Tap(tab.TypeUpdateCommand, tab.Types[0]);
             await AppFixture.Tap(tab.FilterCommand, tab.Filters.Single(f => f.Text == "This week only"));
             Assert.DoesNotContain(tab.Events, e => e.Name == later);
+            // An evening gig on the month's last day is in this month.
+            await AppFixture.Tap(tab.FilterCommand, tab.Filters.Single(f => f.Text == "This month only"));
+            Assert.Contains(tab.Events, e => e.Name == monthEnd);
             await AppFixture.Tap(tab.FilterCommand, tab.Filters[0]);
             Assert.Contains(tab.Events, e => e.Name == later);
 

@@ -241,10 +241,10 @@ namespace Renvevik.App.Core.ViewModels
                     Action = (events) =>
                     {
                         var now = DateTime.Today;
-                        // This is the last calendar day of the current month at midnight. In a
-                        // 30-day month it is day 30, so with the <= test an event starting later
-                        // that day does not match.
-                        var endOfMonth = new DateTime(now.Year, now.Month, DateTime.DaysInMonth(now.Year, now.Month));
+                        // This is the last moment of the last calendar day of the current month. In a
+                        // 30-day month it falls on day 30, so with the <= test an event starting later
+                        // that day still matches.
+                        var endOfMonth = new DateTime(now.Year, now.Month, DateTime.DaysInMonth(now.Year, now.Month)).AddDays(1).AddTicks(-1);
                         return events.Where(e => e.DateStatus == DateStatus && (e.StartDate <= endOfMonth || (e.EndDate.HasValue && e.EndDate.Value <= endOfMonth)));
                     }
                 });
@@ -459,8 +459,14 @@ namespace Renvevik.App.Core.ViewModels
                 return new MvxAsyncCommand(async () =>
                 {
                     IsBusy = true;
-                    await ReloadDataAsync();
-                    IsBusy = false;
+                    try
+                    {
+                        await ReloadDataAsync();
+                    }
+                    finally
+                    {
+                        IsBusy = false;
+                    }
                 });
             }
         }
@@ -475,8 +481,8 @@ namespace Renvevik.App.Core.ViewModels
         private async Task ReloadDataAsync()
         {
             var user = UserProfile.Instance.User;
-            // ConfigureAwait(false) means the update of Events below may run off the UI thread.
-            var events = await _EventService.GetEvents(user.CurrentArtist.ID).ConfigureAwait(false);
+            // The await resumes on the calling context, so the update of Events below stays on the UI thread.
+            var events = await _EventService.GetEvents(user.CurrentArtist.ID);
             user.CurrentArtist.Events = events;
             PopulateEvents();
         }
@@ -542,7 +548,7 @@ namespace Renvevik.App.Core.ViewModels
             // Delete is deferred by 3000 ms so the Undo toast can cancel it. The token is checked
             // only after the delay, never before the task starts, so cancelling simply switches
             // the branch taken once the delay ends.
-            var task = new Task(async () =>
+            Func<Task> task = async () =>
             {
                 await Task.Delay(3000);
                 // The view model leaves the pending-delete list whichever branch runs. In the undo
@@ -559,14 +565,14 @@ namespace Renvevik.App.Core.ViewModels
                     PopulateEvents();
                     Toast("Phew...the event has been resurrected!");
                 }
-            }, cancellationToken);
+            };
             // The event is recorded as pending before it is removed from the list, so any
             // repopulate during the 3 second window still hides it.
             _DeletingEvents.Add(eventViewModel);
             // Only the row is removed, and a month header with no events left stays until the next
             // repopulate.
             Events.Remove(eventViewModel);
-            task.Start();
+            task();
             Toast("Event has been deleted", new ToastAction()
             {
                 Text = "Undo",
