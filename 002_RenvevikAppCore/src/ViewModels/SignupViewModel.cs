@@ -34,7 +34,7 @@ namespace Renvevik.App.Core.ViewModels
         {
             base.Prepare();
 
-            _agreeText = "By signing up, you are confirming that you have read and agree to the <a href=\"https://www.vendor.example/Terms\">Terms of use</a> and <a href=\"https://www.vendor.example\">Privacy Policy < big >is</ big > < font color =\"red\">a</font> <br /><b>test</b> <u>string</u>";
+            _agreeText = "By signing up, you are confirming that you have read and agree to the <a href=\"https://www.vendor.example/Terms\">Terms of use</a> and <a href=\"https://www.vendor.example\">Privacy Policy</a>";
         }
 
         public string Email
