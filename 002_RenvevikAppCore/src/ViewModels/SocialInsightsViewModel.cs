@@ -89,6 +89,7 @@ namespace Renvevik.App.Core.ViewModels
 
                 // SelectedPeriod is set after Insights and _SocialProfile because its setter reads
                 // both to build the chart items.
+                _SelectedPeriod = null;
                 SelectedPeriod = Periods[0];
                 Posts = GetPosts();
             }
