@@ -237,11 +237,12 @@ namespace Renvevik.App.Core.ViewModels
                 int aCount = artist.Members.Count;
                 int tCount = task.UserIDs.Count;
 
-                // With several but not all members assigned, AssignedTo is left as it was.
+                // With several but not all members assigned, their names are listed together.
                 if (tCount == 1)
                 {
                     AssignedTo = artist.Members.FirstOrDefault(m => m.ID == task.UserIDs.First())?.ToString();
                 }
+                else AssignedTo = string.Join(", ", artist.Members.Where(m => task.UserIDs.Contains(m.ID)).Select(m => m.ToString()));
             }
 
             _Loading = false;
@@ -253,7 +254,7 @@ namespace Renvevik.App.Core.ViewModels
             var task = user.CurrentArtist.Tasks.FirstOrDefault(t => t.Equals(ID, ClientID));
 
             // Only resources linked to this task that the current user may access are listed.
-            var res = user.CurrentArtist.Resources.Where(r => task.ResourceIDs.Contains(r.ID) && _ResourceService.CanAccessResource(r, user.ID));
+            var res = user.CurrentArtist.Resources.Where(r => task != null && task.ResourceIDs.Contains(r.ID) && _ResourceService.CanAccessResource(r, user.ID));
 
             LinkedItems = new ObservableCollection<VaultItemViewModel>(res
                 .Select(r => Utility.GetVaultItemViewModel(r, DeleteItemCommand)));
