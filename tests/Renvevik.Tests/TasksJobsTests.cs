@@ -216,6 +216,18 @@ namespace Renvevik.Tests
             var task = _App.Next<TaskViewModel>();
             Assert.Equal((soon, "IN 2 DAYS", "Me"), (task.Name, task.DueDateText, task.AssignedTo));
             await AppFixture.Tap(task.CloseCommand);
+
+            // An overdue task (made on another device) done today counts as completed in the last 7 days.
+            var overdue = Unique("Return hired PA");
+            await OtherDevice.Send("POST", "/Tasks", new JObject { ["Name"] = overdue, ["DueDate"] = DateTimeOffset.Now.Date.AddDays(-10), ["UserIDs"] = new JArray() });
+            await AppFixture.Tap((await _App.Open<DashboardViewModel>()).ReloadCommand);
+            tab = await PendingTab();
+            await AppFixture.Tap(tab.Tasks.Single(t => t.Name == overdue).ToggleStatusCommand);
+            await Until(() => UserProfile.Instance.User.CurrentArtist.Tasks.Single(t => t.Name == overdue).Status == TaskStatus.Completed);
+            _App.Host.SelectTab("COMPLETED");
+            var completed = (TasksTabViewModel)_App.Shown.Last(s => s.ViewModel is TasksTabViewModel { Status: TaskStatus.Completed }).ViewModel;
+            await AppFixture.Tap(completed.FilterCommand, completed.Filters.Single(f => f.Text == "Tasks completed in the last 7 days"));
+            Assert.Contains(completed.Tasks, t => t.Name == overdue);
         }
     }
 

@@ -109,11 +109,11 @@ namespace Renvevik.App.Core.ViewModels
             }
             else
             {
-                // These completed-task windows test DueDate rather than CompletedDate.
+                // These completed-task windows test CompletedDate.
                 Filters.Add(new FilterViewModel<Task>()
-                    { Text = "Tasks completed in the last 7 days", Action = tasks => tasks.Where(t => t.Status == Status && t.DueDate >= DateTime.Today.AddDays(-7)) });
+                    { Text = "Tasks completed in the last 7 days", Action = tasks => tasks.Where(t => t.Status == Status && t.CompletedDate >= DateTime.Today.AddDays(-7)) });
                 Filters.Add(new FilterViewModel<Task>()
-                    { Text = "Tasks completed in the last 30 days", Action = tasks => tasks.Where(t => t.Status == Status && t.DueDate >= DateTime.Today.AddDays(-30)) });
+                    { Text = "Tasks completed in the last 30 days", Action = tasks => tasks.Where(t => t.Status == Status && t.CompletedDate >= DateTime.Today.AddDays(-30)) });
             }
 
             // Entity Specific Filters
@@ -173,6 +173,10 @@ namespace Renvevik.App.Core.ViewModels
             // Looked up by ID and ClientID; FirstOrDefault returns null if the task was removed
             // meanwhile.
             var task = UserProfile.Instance.User.CurrentArtist.Tasks.FirstOrDefault(t => t.Equals(taskViewModel.ID, taskViewModel.ClientID));
+            if (task == null)
+            {
+                return;
+            }
 
             if(taskViewModel.Status == TaskStatus.Pending)
             {
