@@ -144,12 +144,17 @@ namespace Renvevik.App.Core.ViewModels
             {
                 return new MvxCommand(() =>
                 {
+                    if (_AudioPlayer == null)
+                    {
+                        return;
+                    }
+
                     if (!Playing)
                     {
                         if (!_MediaLoaded)
                         {
                             // _AudioPlayer is created only after a download succeeds. Before that,
-                            // this call throws a null reference exception.
+                            // the command does nothing.
                             _AudioPlayer.Play(_FilePath);
                             _MediaLoaded = true;
 
