@@ -232,8 +232,16 @@ namespace Renvevik.App.Core.ViewModels
                 else if (Type == enmType.Image)
                 {
                     // This relies on GetData returning bytes. The base class returns null, and
-                    // Convert.ToBase64String throws on null when the command runs.
-                    return new MvxCommand(() => NavigationService.Navigate<AddVaultItemPhotoViewModel, AddVaultItemPhotoViewModelNavigation>(new AddVaultItemPhotoViewModelNavigation(ID, ClientID, Convert.ToBase64String(GetData()))));
+                    // while there are no bytes the command does nothing.
+                    return new MvxCommand(() =>
+                    {
+                        var data = GetData();
+                        if (data == null)
+                        {
+                            return;
+                        }
+                        NavigationService.Navigate<AddVaultItemPhotoViewModel, AddVaultItemPhotoViewModelNavigation>(new AddVaultItemPhotoViewModelNavigation(ID, ClientID, Convert.ToBase64String(data)));
+                    });
                 }
                 else return new MvxCommand(() => NavigationService.Navigate<AddVaultItemViewModel, AddVaultItemViewModelNavigation>(new AddVaultItemViewModelNavigation(ID, ClientID)));
             }
