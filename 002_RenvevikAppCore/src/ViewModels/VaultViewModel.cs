@@ -496,6 +496,7 @@ namespace Renvevik.App.Core.ViewModels
                 // Items waiting out the undo delay are left out, matched by server ID or client
                 // ID, so a reload does not show them again.
                 var resources = UserProfile.Instance.User.CurrentArtist.Resources.Where(resource =>
+                    _ResourceService.CanAccessResource(resource, user.ID) &&
                     _DeletingItems.All(vaultItemViewModel => !resource.Equals(vaultItemViewModel.ID, vaultItemViewModel.ClientID)));
                 // Tag filter uses OR: a resource matches if it has at least one selected tag.
                 if (TagsSelected)
@@ -685,6 +686,8 @@ namespace Renvevik.App.Core.ViewModels
                     }
                     else
                     {
+                      try
+                      {
                         // Links are removed one by one before the resource itself, each followed
                         // by an update message so task and event views refresh.
                         if (linked)
@@ -722,6 +725,13 @@ namespace Renvevik.App.Core.ViewModels
                         // Publishing triggers ResourcesUpdatedMessage handlers, including
                         // OnResourceUpdatedMessage here, which reloads the list.
                         _ResourceService.PublishResourceUpdate();
+                      }
+                      catch (Exception x)
+                      {
+                        LogException(x);
+                        LoadItems();
+                        ReportError($"Sorry, something went wrong!");
+                      }
                     }
                     
                 }, cancellationToken);
