@@ -49,7 +49,10 @@ namespace Renvevik.App.Core.Views
         {
             // _Link is set only when a non-blank link was passed; otherwise the label is hidden,
             // so this handler is not reached.
-            await Launcher.OpenAsync(new Uri(_Link));
+            if (Uri.TryCreate(_Link, UriKind.Absolute, out Uri uri))
+            {
+                await Launcher.OpenAsync(uri);
+            }
         }
     }
 }
