@@ -51,7 +51,7 @@ namespace Renvevik.App.Core.Tests.Mocks.Repositories
 
         public Task<List<ExternalLogin>> GetExternalLoginProviders(string returnUrl)
         {
-            return new Task<List<ExternalLogin>>(() => 
+            return Task.Run(() => 
             {
                 var externalProviders = new List<ExternalLogin>();
                 
