@@ -32,7 +32,8 @@ using Android.App; using Android.Content; using Android.OS; using Android.Views;
                 {
                     EventTypeViewModel eventType = viewModel.Types[i];
                     RecyclerView.ViewHolder viewHolder = recyclerViewTypes.FindViewHolderForAdapterPosition(i);
-                    SetEventTypeBackground(eventType, viewHolder);
+                    if (viewHolder != null)
+                        SetEventTypeBackground(eventType, viewHolder);
                 }
             };
 
