@@ -6,7 +6,7 @@ using MvvmCross.Platforms.Android.Binding.Views;
 namespace Renvevik.App.Droid
 {
     /// <summary>
-    /// Binding context whose inflation paths all route through the public BindingInflate overloads.
+    /// Binding context whose inflation paths all route through the base CommonInflate.
     /// </summary>
     public class CustomBindingContext : MvxAndroidBindingContext
     {
@@ -26,12 +26,11 @@ namespace Renvevik.App.Droid
         }
 
         /// <summary>
-        /// Calls base.BindingInflate rather than base.CommonInflate, so overriding BindingInflate
-        /// here also changes what CommonInflate produces.
+        /// Calls base.CommonInflate, since the base BindingInflate itself calls CommonInflate.
         /// </summary>
         protected override View CommonInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot)
         {
-            return base.BindingInflate(resourceId, viewGroup, attachToRoot);
+            return base.CommonInflate(resourceId, viewGroup, attachToRoot);
         }
 
     }
