@@ -98,7 +98,7 @@ namespace Renvevik.App.Droid
 
             // Only forwarded once the app has registered for push, so a token arriving earlier is
             // just stored.
-            if (_NotificationService.RegisteredForPushNotifications == true)
+            if (_NotificationService?.RegisteredForPushNotifications == true)
             {
                 _NotificationService?.OnRegisteredForPushNotifications(p0);
             }
@@ -127,9 +127,9 @@ namespace Renvevik.App.Droid
                         // Only the exact lowercase string "true" makes the notification silent.
                         var silent = (messageData[PUSH_SILENT_PARAMETER]) == "true";
 
-                        // If the service is null, the ?. yields a null Task and awaiting it throws
-                        // NullReferenceException.
-                        await _NotificationService?.ProcessNotification(PUSH_TITLE, new Renvevik.App.Core.Models.Notification(message, parameter, silent), true);
+                        // If the service is null, the notification is not processed.
+                        if (_NotificationService != null)
+                            await _NotificationService.ProcessNotification(PUSH_TITLE, new Renvevik.App.Core.Models.Notification(message, parameter, silent), true);
                     }
                 }
                 else
