@@ -102,9 +102,9 @@ namespace Renvevik.App.Droid
                 && request.PresentationValues["Action"] == "Logout")
             {
                 var intent = CreateIntentForRequest(request);
-                // ClearTop with NewTask drops the existing back stack, so back cannot return to
+                // ClearTask with NewTask drops the existing back stack, so back cannot return to
                 // screens from before logout.
-                intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
+                intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask | ActivityFlags.ClearTask);
                 // Nor may the next user's pages reuse this user's view models.
                 _cachedFormsViewModels.Clear();
                 CurrentActivity.StartActivity(intent);
