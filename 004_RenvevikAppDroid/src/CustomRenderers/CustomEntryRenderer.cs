@@ -63,11 +63,12 @@ namespace Renvevik.App.Droid.CustomRenderers
                     formsEditText.SetCompoundDrawables(null, null, icon, null);
                     formsEditText.Hint = "Tap to select";
 
-                    // Touch fires for both down and up events, so one tap can run PickerCommand
-                    // more than once.
+                    // Touch fires for both down and up events, so PickerCommand runs only on the
+                    // up event.
                     formsEditText.Touch += (sender, e) =>
                     {
-                        Entry.PickerCommand?.Execute(null);
+                        if (e.Event?.Action == MotionEventActions.Up)
+                            Entry.PickerCommand?.Execute(null);
                     };
                 }
             }
@@ -109,8 +110,8 @@ namespace Renvevik.App.Droid.CustomRenderers
                 var m_Items = Entry.ItemsSource.Cast<object>().ToList();
                 var m_ItemNames = Entry.ItemDisplayNames.ToList();
 
-                // With an empty source the wheel keeps its default range, and pressing OK reads
-                // m_Items[picker.Value] from an empty list.
+                // With an empty source the wheel keeps its default range, and pressing OK selects
+                // nothing.
                 if (m_Items.Any())
                 {
                     // Indexes run 0..Count-1; for 5 items MaxValue is 4. ItemDisplayNames must
@@ -140,7 +141,7 @@ namespace Renvevik.App.Droid.CustomRenderers
 
                 dialog.SetPositiveButton(global::Android.Resource.String.Ok, (s, a) =>
                 {
-                    if (this.Entry != null)
+                    if (this.Entry != null && m_Items.Any())
                         this.Entry.SelectedItem = m_Items[picker.Value];
 
                     _Dialog.Dismiss();
