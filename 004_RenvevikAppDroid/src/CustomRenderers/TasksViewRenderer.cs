@@ -32,9 +32,12 @@ namespace Renvevik.App.Droid.CustomRenderers
         {
             base.OnElementChanged(e);
 
+            if (e.NewElement == null)
+                return;
+
             AppCompatActivity targetActivity = CrossCurrentActivity.Current.Activity as AppCompatActivity;
 
-            // A new fragment is built on every element change, and it assumes Element is not null.
+            // A new fragment is built whenever a new element is attached.
             _fragment = new TasksTableFragment(targetActivity, Element.Items, Element.ClickCommand, Element.RefreshTasksCommand, Element.CloneTaskCommand, Element.EditTaskCommand);
 
             LayoutInflater layoutInflater = LayoutInflater.From(targetActivity);
