@@ -15,6 +15,7 @@ namespace Renvevik.App.Droid
 	internal class FontResolver
 	{
 		static readonly Dictionary<string, Typeface> Typefaces = new Dictionary<string, Typeface>();
+		static readonly Dictionary<string, TypefaceStyle> Styles = new Dictionary<string, TypefaceStyle>();
 
 		internal static Typeface Initialize(string tag, Context context, IAttributeSet attrs, ref TypefaceStyle style)
 		{
@@ -41,6 +42,9 @@ namespace Renvevik.App.Droid
 				if (Typefaces.ContainsKey(typefaceValue))
 				{
 					newTypeface = Typefaces[typefaceValue];
+					TypefaceStyle cachedStyle;
+					if (Styles.TryGetValue (typefaceValue, out cachedStyle))
+						style = cachedStyle;
                 }
 
                 // If not cached, create typeface object
@@ -52,7 +56,13 @@ namespace Renvevik.App.Droid
 					{
 						if (newTypeface == null)
                         {
-							newTypeface = CreateTypeface (context, typefaceValue, ref style);
+							var newStyle = (TypefaceStyle)(-1);
+							newTypeface = CreateTypeface (context, typefaceValue, ref newStyle);
+							if (newStyle != (TypefaceStyle)(-1))
+							{
+								Styles[typefaceValue] = newStyle;
+								style = newStyle;
+							}
 							Typefaces.Add (typefaceValue, newTypeface);
 						}
 					}
