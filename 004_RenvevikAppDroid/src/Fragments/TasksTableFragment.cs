@@ -214,8 +214,8 @@ namespace Renvevik.App.Droid.Fragments
             double animDuration = 75d;
             int textLength = textView.Text.Length;
 
-            // An empty title makes this infinite, and Timer rejects an infinite interval.
-            double interval = animDuration / textLength;
+            // An empty title is treated as one character, since Timer rejects an infinite interval.
+            double interval = animDuration / Math.Max(textLength, 1);
 
             System.Timers.Timer aTimer = new System.Timers.Timer(interval);
 
@@ -265,7 +265,7 @@ namespace Renvevik.App.Droid.Fragments
             double animDuration = 75d;
             int textLength = textView.Text.Length;
 
-            double interval = animDuration / textLength;
+            double interval = animDuration / Math.Max(textLength, 1);
 
             System.Timers.Timer aTimer = new System.Timers.Timer(interval);
 
