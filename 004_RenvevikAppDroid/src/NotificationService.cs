@@ -298,13 +298,14 @@ namespace Renvevik.App.Droid
 			intent.PutExtra("data", dataSerialised);
 			intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.ClearTask | ActivityFlags.NewTask);
 	
-			var pendingIntent = PendingIntent.GetActivity(_Context, 0, intent, PendingIntentFlags.OneShot);
+			var notificationId = GetNextNotificationID();
+
+			var pendingIntent = PendingIntent.GetActivity(_Context, notificationId, intent, PendingIntentFlags.OneShot);
 
 			var notification = GetNotification(title, message, privateVisibility, pendingIntent);
 
 			// Posting with an id that is still shown replaces that notification rather than adding
 			// one.
-			var notificationId = GetNextNotificationID();
 
 			notificationManager.Notify(notificationId, notification);
 
