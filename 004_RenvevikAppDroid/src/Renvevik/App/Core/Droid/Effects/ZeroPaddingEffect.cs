@@ -27,6 +27,8 @@ namespace Renvevik.App.Core.Droid.Effects
         {
             // Captured before zeroing so OnDetached can restore them; the minimum height and width
             // are not saved and stay at zero after detach.
+            if (Control == null)
+                return;
             _PaddingLeftOriginal     = Control.PaddingLeft;
             _PaddingTopOriginal      = Control.PaddingTop;
             _PaddingRightOriginal    = Control.PaddingRight;
