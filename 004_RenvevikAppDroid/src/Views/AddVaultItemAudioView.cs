@@ -29,10 +29,12 @@ namespace Renvevik.App.Droid.Views
           float x = e.Event.RawX;
           float y = e.Event.RawY;
 
-          // These bounds are parent-relative while the touch is raw screen position.
-          int outsideViewLeftBorder = completeNoteLayout.Left;
+          // These bounds are screen positions, like the raw touch position.
+          int[] completeNoteLocation = new int[2];
+          completeNoteLayout.GetLocationOnScreen(completeNoteLocation);
+          int outsideViewLeftBorder = completeNoteLocation[0];
           int outsideViewRightBorder = outsideViewLeftBorder + completeNoteLayout.Width + completeNoteLayout.PaddingLeft + completeNoteLayout.PaddingRight;
-          int outsideViewTopBorder = completeNoteLayout.Top;
+          int outsideViewTopBorder = completeNoteLocation[1];
           int outsideViewBottomBorder = outsideViewTopBorder + completeNoteLayout.Height + completeNoteLayout.PaddingTop + completeNoteLayout.PaddingBottom;
 
           bool isClickInsideView = x > outsideViewLeftBorder && x < outsideViewRightBorder && y > outsideViewTopBorder && y < outsideViewBottomBorder;
@@ -53,11 +55,13 @@ namespace Renvevik.App.Droid.Views
         {
           MediaMetadataRetriever metaRetriever = new MediaMetadataRetriever();
           await metaRetriever.SetDataSourceAsync(filePath);
-          // int.Parse throws if the duration metadata is missing.
-          var durationMilliSecs = int.Parse(metaRetriever.ExtractMetadata(MetadataKey.Duration));
-
-          // Integer division truncates. For example 2999 ms gives 2 seconds.
-          viewModel.DurationSecs = durationMilliSecs / 1000;
+          // The duration is only set when the metadata holds a readable value.
+          int durationMilliSecs;
+          if (int.TryParse(metaRetriever.ExtractMetadata(MetadataKey.Duration), out durationMilliSecs))
+          {
+            // Integer division truncates. For example 2999 ms gives 2 seconds.
+            viewModel.DurationSecs = durationMilliSecs / 1000;
+          }
           viewModel.Data = System.IO.File.ReadAllBytes(filePath);
         }
       };
