@@ -42,10 +42,12 @@ namespace Renvevik.App.Droid.Views
           float x = e.Event.RawX;
           float y = e.Event.RawY;
 
-          // Parent-relative panel bounds are tested against raw screen coordinates.
-          int outsideViewLeftBorder = completeNoteLayout.Left;
+          // On-screen panel bounds are tested against raw screen coordinates.
+          int[] panelLocation = new int[2];
+          completeNoteLayout.GetLocationOnScreen(panelLocation);
+          int outsideViewLeftBorder = panelLocation[0];
           int outsideViewRightBorder = outsideViewLeftBorder + completeNoteLayout.Width + completeNoteLayout.PaddingLeft + completeNoteLayout.PaddingRight;
-          int outsideViewTopBorder = completeNoteLayout.Top;
+          int outsideViewTopBorder = panelLocation[1];
           int outsideViewBottomBorder = outsideViewTopBorder + completeNoteLayout.Height + completeNoteLayout.PaddingTop + completeNoteLayout.PaddingBottom;
 
           bool isClickInsideView = x > outsideViewLeftBorder && x < outsideViewRightBorder && y > outsideViewTopBorder && y < outsideViewBottomBorder;
