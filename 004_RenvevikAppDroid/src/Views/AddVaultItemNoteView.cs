@@ -33,13 +33,14 @@ namespace Renvevik.App.Droid.Views
             float x = e.Event.RawX;
             float y = e.Event.RawY;
 
-            // Raw screen coordinates are compared with the panel's parent-relative bounds. This
-            // only lines up when the panel's parent sits at the screen origin.
-            int outsideViewLeftBorder = completeNoteLayout.Left;
+            // Raw screen coordinates are compared with the panel's on-screen bounds.
+            int[] panelLocation = new int[2];
+            completeNoteLayout.GetLocationOnScreen(panelLocation);
+            int outsideViewLeftBorder = panelLocation[0];
             // Padding is added on top of Width, which widens the hit area past the view's drawn
             // edge.
             int outsideViewRightBorder = outsideViewLeftBorder + completeNoteLayout.Width + completeNoteLayout.PaddingLeft + completeNoteLayout.PaddingRight;
-            int outsideViewTopBorder = completeNoteLayout.Top;
+            int outsideViewTopBorder = panelLocation[1];
             int outsideViewBottomBorder = outsideViewTopBorder + completeNoteLayout.Height + completeNoteLayout.PaddingTop + completeNoteLayout.PaddingBottom;
 
             bool isClickInsideView = x > outsideViewLeftBorder && x < outsideViewRightBorder && y > outsideViewTopBorder && y < outsideViewBottomBorder;
