@@ -28,10 +28,12 @@ namespace Renvevik.App.Droid.Views
           float x = e.Event.RawX;
           float y = e.Event.RawY;
 
-          // Bounds are parent-relative and padding is added beyond Width and Height.
-          int outsideViewLeftBorder = completeNoteLayout.Left;
+          // Bounds are in screen coordinates and padding is added beyond Width and Height.
+          int[] location = new int[2];
+          completeNoteLayout.GetLocationOnScreen(location);
+          int outsideViewLeftBorder = location[0];
           int outsideViewRightBorder = outsideViewLeftBorder + completeNoteLayout.Width + completeNoteLayout.PaddingLeft + completeNoteLayout.PaddingRight;
-          int outsideViewTopBorder = completeNoteLayout.Top;
+          int outsideViewTopBorder = location[1];
           int outsideViewBottomBorder = outsideViewTopBorder + completeNoteLayout.Height + completeNoteLayout.PaddingTop + completeNoteLayout.PaddingBottom;
 
           bool isClickInsideView = x > outsideViewLeftBorder && x < outsideViewRightBorder && y > outsideViewTopBorder && y < outsideViewBottomBorder;
