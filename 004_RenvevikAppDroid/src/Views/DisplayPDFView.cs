@@ -44,9 +44,9 @@ namespace Renvevik.App.Droid.Views
         var localPath = SaveFileToDisk(viewModel.Bytes, viewModel.Filename);
         var webView = FindViewById<WebView>(Resource.Id.webView);
         webView.Settings.JavaScriptEnabled = true;
-        // The asset-hosted viewer has to read a file outside the assets folder, which needs these
-        // file-access settings.
-        webView.Settings.AllowUniversalAccessFromFileURLs = true;
+        // The asset-hosted viewer has to read a file outside the assets folder, which needs file
+        // access from file URLs. Universal access is not needed and stays off.
+        webView.Settings.AllowUniversalAccessFromFileURLs = false;
         webView.Settings.AllowFileAccess = true;
         webView.Settings.AllowFileAccessFromFileURLs = true;
         // The path is URL-encoded so that slashes and other characters survive as a single query
