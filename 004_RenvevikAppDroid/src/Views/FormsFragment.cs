@@ -11,6 +11,10 @@ namespace Renvevik.App.Droid.Views
         private Fragment _OriginalFragment;
         private IMvxViewModel _ViewModel;
 
+        public FormsFragment()
+        {
+        }
+
         public FormsFragment(Fragment fragment, IMvxViewModel viewModel)
         {
             _OriginalFragment = fragment;
@@ -28,6 +32,8 @@ namespace Renvevik.App.Droid.Views
             HasOptionsMenu = true;
             ((HomeView)Activity).SetFragmentLoaded();
             // The wrapped fragment builds the view; this fragment only hosts it.
+            if (_OriginalFragment == null)
+                return base.OnCreateView(inflater, container, savedInstanceState);
             return _OriginalFragment.OnCreateView(inflater, container, savedInstanceState);
         }
 
