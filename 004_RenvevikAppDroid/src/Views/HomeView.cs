@@ -239,6 +239,7 @@ namespace Renvevik.App.Droid.Views
                 {
                     var message = ex.InnerException.Message;
                 }
+                throw;
             }
         }
 
