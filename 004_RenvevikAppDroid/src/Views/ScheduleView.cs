@@ -144,7 +144,7 @@ namespace Renvevik.App.Droid.Views
 
         /// <summary>
         /// Returns null when the current tab's fragment is not attached yet. The caller in
-        /// OnOptionsItemSelected does not check for null.
+        /// OnOptionsItemSelected ignores the tap when this is null.
         /// </summary>
         private ScheduleTabViewModel GetViewPagerViewModel()
         {
@@ -160,6 +160,10 @@ namespace Renvevik.App.Droid.Views
             if (item.ItemId == Resource.Id.action_filter)
             {
                 var viewModel = GetViewPagerViewModel();
+                if (viewModel == null)
+                {
+                    return base.OnOptionsItemSelected(item);
+                }
                 viewModel.FilterVisible = !viewModel.FilterVisible;
 
                 // With the default filter, the grey tint shows whether the filter panel is open.
