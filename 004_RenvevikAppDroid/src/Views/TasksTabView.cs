@@ -224,15 +224,14 @@ namespace Renvevik.App.Droid.Views
 
             timer.Elapsed += (sender, e) =>
             {
-                if (animatedLength < totalSpan)
+                int length = System.Threading.Interlocked.Increment(ref animatedLength);
+                if (length <= totalSpan)
                 {
-                    animatedLength++;
-
                     // System.Timers.Timer raises Elapsed off the UI thread, so span and text
                     // updates are posted to it.
                     Activity.RunOnUiThread(() =>
                     {
-                        span.SetSpan(strikethroughSpan, 0, animatedLength, SpanTypes.ExclusiveExclusive);
+                        span.SetSpan(strikethroughSpan, 0, length, SpanTypes.ExclusiveExclusive);
                         textView.TextFormatted = span;
                     });
                 }
