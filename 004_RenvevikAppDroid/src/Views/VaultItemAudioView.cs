@@ -24,7 +24,8 @@ namespace Renvevik.App.Droid.Views
         var filePath = SaveFileToDisk(data, viewModel.Filename);
         MediaMetadataRetriever metaRetriever = new MediaMetadataRetriever();
         await metaRetriever.SetDataSourceAsync(filePath);
-        var durationMilliSecs = int.Parse(metaRetriever.ExtractMetadata(MetadataKey.Duration));
+        int durationMilliSecs;
+        int.TryParse(metaRetriever.ExtractMetadata(MetadataKey.Duration), out durationMilliSecs);
 
         viewModel.FilePath = filePath;
         // Truncated to whole seconds.
