@@ -105,7 +105,10 @@ namespace Renvevik.App.Droid.Views
                 {
                     var vaultTypeViewModel = viewModel.Types[i];
                     var viewHolder = recyclerViewTypes.FindViewHolderForAdapterPosition(i);
-                    SetVaultTypeBackground(vaultTypeViewModel, viewHolder);
+                    if (viewHolder != null)
+                    {
+                        SetVaultTypeBackground(vaultTypeViewModel, viewHolder);
+                    }
                 }
             };
 
