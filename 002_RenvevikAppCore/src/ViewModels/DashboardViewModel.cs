@@ -11,12 +11,12 @@ using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using Newtonsoft.Json;
 using Plugin.StoreReview;
-using based1 = Renvevik.App.Core.Common.Utility;
-using based2 = Renvevik.App.Core.Models.UserProfile;
-using based3 = Plugin.StoreReview.CrossStoreReview;
-using based4 = Renvevik.App.Core.Common.Settings.UserSettings;
-using based7 = Renvevik.App.Core.Common.Enums;
-using based8 = Renvevik.App.Core.NavigationModels;
+using Utility = Renvevik.App.Core.Common.Utility;
+using UserProfile = Renvevik.App.Core.Models.UserProfile;
+using CrossStoreReview = Plugin.StoreReview.CrossStoreReview;
+using UserSettings = Renvevik.App.Core.Common.Settings.UserSettings;
+using Enums = Renvevik.App.Core.Common.Enums;
+using NavigationModels = Renvevik.App.Core.NavigationModels;
 
 namespace Renvevik.App.Core.ViewModels
 {
@@ -64,27 +64,27 @@ namespace Renvevik.App.Core.ViewModels
         }
         private void OnTasksUpdatedMessage(Models.TasksUpdatedMessage obj)
         {
-            PopulateTasks(based2.Instance.User);
+            PopulateTasks(UserProfile.Instance.User);
         }
         private void OnEventsUpdatedMessage(Models.EventsUpdatedMessage obj)
         {
-            PopulateEvents(based2.Instance.User);
+            PopulateEvents(UserProfile.Instance.User);
         }
         private void OnGoalsUpdatedMessage(Models.GoalsUpdatedMessage obj)
         {
-            PopulateGoals(based2.Instance.User);
+            PopulateGoals(UserProfile.Instance.User);
         }
         private void OnIncomeItemUpdatedMessage(Models.IncomeItemUpdatedMessage obj)
         {
-            PopulateCurrentBalance(based2.Instance.User);
+            PopulateCurrentBalance(UserProfile.Instance.User);
         }
         private void OnExpenseItemUpdatedMessage(Models.ExpenseItemUpdatedMessage obj)
         {
-            PopulateCurrentBalance(based2.Instance.User);
+            PopulateCurrentBalance(UserProfile.Instance.User);
         }
         private void OnBalanceItemUpdatedMessage(Models.BalanceItemUpdatedMessage obj)
         {
-            PopulateCurrentBalance(based2.Instance.User);
+            PopulateCurrentBalance(UserProfile.Instance.User);
         }
         /// <summary>
         /// The handler is async void because the messenger delivers to an Action. Any exception
@@ -106,7 +106,7 @@ namespace Renvevik.App.Core.ViewModels
         /// </summary>
         private async Task PopulateFieldsPostReload()
         {
-            var user = based2.Instance.User;
+            var user = UserProfile.Instance.User;
 
             LoadUserDetails(user);
 
@@ -148,12 +148,12 @@ namespace Renvevik.App.Core.ViewModels
             // not populated before PopulateFields runs below.
             _EventsDisplayCount = 3;
 
-            Greeting = _AppMessageService.GetGreeting(based2.Instance.User.FirstName);
+            Greeting = _AppMessageService.GetGreeting(UserProfile.Instance.User.FirstName);
             WelcomeMessage = await _AppMessageService.GetWelcomeMessage();
 
             await PopulateFields();
 
-            var isActiveUser = based1.IsActiveUser;
+            var isActiveUser = Utility.IsActiveUser;
 
             var notificationService = Mvx.IoCProvider.Resolve<Services.INotificationService>();
             // Registration happens only when not already registered, and only for an active user
@@ -165,17 +165,17 @@ namespace Renvevik.App.Core.ViewModels
 
             // The launch count rises every time this view model initializes. A review is requested
             // only once the count passes 10 and the user is active.
-            based4.LaunchCount++;
+            UserSettings.LaunchCount++;
 
-            if (based4.LaunchCount > 10 & isActiveUser)
+            if (UserSettings.LaunchCount > 10 & isActiveUser)
             {
-                await based3.Current.RequestReview(false);
+                await CrossStoreReview.Current.RequestReview(false);
             }
         }
 
         private async Task PopulateFields()
         {
-            var user = based2.Instance.User;
+            var user = UserProfile.Instance.User;
 
             LoadQuote();
 
@@ -254,7 +254,7 @@ namespace Renvevik.App.Core.ViewModels
         {
             // Only pending tasks with Mine set count, both toward the preview and toward
             // PendingTasks.
-            var alltasks = user.CurrentArtist.Tasks.Where(t => t.Status == based7.TaskStatus.Pending && t.Mine).ToList();
+            var alltasks = user.CurrentArtist.Tasks.Where(t => t.Status == Enums.TaskStatus.Pending && t.Mine).ToList();
 
             int take = 3;
             // The earliest due dates come first, and at most three tasks are shown.
@@ -264,7 +264,7 @@ namespace Renvevik.App.Core.ViewModels
             // The empty-state message is fetched only once and then kept across later refreshes.
             if (NoTasks && string.IsNullOrWhiteSpace(NoTasksMessage))
             {
-                NoTasksMessage = _AppMessageService.GetAppMessage(based7.AppMessageType.NoPendingTasks);
+                NoTasksMessage = _AppMessageService.GetAppMessage(Enums.AppMessageType.NoPendingTasks);
             }
 
             PendingTasks = alltasks.Count;
@@ -286,7 +286,7 @@ namespace Renvevik.App.Core.ViewModels
         {
             // An event qualifies if it starts today or later, is not cancelled, and the current
             // user has no NotAttending attendance on it.
-            var allevents = user.CurrentArtist.Events.Where(e => (e.StartDate) >= DateTime.Today && e.Status != based7.EventStatus.Cancelled && e.Attendances.FirstOrDefault(ea => ea.UserID == user.ID && ea.Status == based7.EventAttendanceStatus.NotAttending) == null).ToList();
+            var allevents = user.CurrentArtist.Events.Where(e => (e.StartDate) >= DateTime.Today && e.Status != Enums.EventStatus.Cancelled && e.Attendances.FirstOrDefault(ea => ea.UserID == user.ID && ea.Status == Enums.EventAttendanceStatus.NotAttending) == null).ToList();
 
             // The preview size follows EventsDisplayCount, whose setter re-runs this method.
             int take = EventsDisplayCount;
@@ -295,7 +295,7 @@ namespace Renvevik.App.Core.ViewModels
             NoEvents = (DisplayEvents.Count == 0);
             if (NoEvents && string.IsNullOrWhiteSpace(NoEventsMessage))
             {
-                NoEventsMessage = _AppMessageService.GetAppMessage(based7.AppMessageType.NoUpcomingEvents);
+                NoEventsMessage = _AppMessageService.GetAppMessage(Enums.AppMessageType.NoUpcomingEvents);
             }
 
             UpcomingEvents = allevents.Count;
@@ -318,7 +318,7 @@ namespace Renvevik.App.Core.ViewModels
             int take = 3;
             // Goals are wrapped before filtering because Status and TargetDate are read from
             // GoalViewModel. OutstandingGoals and GoalsMore are computed from the active subset.
-            var activegoals = allgoals.Select(g => new GoalViewModel(g, null)).Where(g => g.Status == based7.GoalStatus.Active).ToList();
+            var activegoals = allgoals.Select(g => new GoalViewModel(g, null)).Where(g => g.Status == Enums.GoalStatus.Active).ToList();
             DisplayGoals = activegoals.OrderBy(g => g.TargetDate).Take(take).ToList();
 
             NoGoals = (DisplayGoals.Count == 0);
@@ -463,7 +463,7 @@ namespace Renvevik.App.Core.ViewModels
                 _EventsDisplayCount = value;
                 // Changing the count rebuilds the event preview straight away. It does not raise
                 // its own change notification.
-                PopulateEvents(based2.Instance.User);
+                PopulateEvents(UserProfile.Instance.User);
             }
         }
 
@@ -512,7 +512,7 @@ namespace Renvevik.App.Core.ViewModels
 
         private async Task ReloadDataAsync()
         {
-            var user = based2.Instance.User;
+            var user = UserProfile.Instance.User;
             var reloaded = false;
             var unauthorized = false;
             var cancelled = false;
@@ -626,7 +626,7 @@ namespace Renvevik.App.Core.ViewModels
             get
             {
                 // The profile screen receives the current artist's ID as its parameter.
-                return new MvxCommand(() => NavigationService.Navigate<ProfileSetupViewModel, string>(based2.Instance.User.CurrentArtist.ID));
+                return new MvxCommand(() => NavigationService.Navigate<ProfileSetupViewModel, string>(UserProfile.Instance.User.CurrentArtist.ID));
             }
         }
 
@@ -718,7 +718,7 @@ namespace Renvevik.App.Core.ViewModels
                 {
                     // Both the server ID and the client ID are passed, so the task screen can find
                     // items that exist only locally.
-                    NavigationService.Navigate<TaskViewModel, based8.TaskViewModelNavigation>(new based8.TaskViewModelNavigation(task.ID, task.ClientID));
+                    NavigationService.Navigate<TaskViewModel, NavigationModels.TaskViewModelNavigation>(new NavigationModels.TaskViewModelNavigation(task.ID, task.ClientID));
                 });
             }
         }
@@ -730,7 +730,7 @@ namespace Renvevik.App.Core.ViewModels
                 return new MvxCommand<EventViewModel>((EventViewModel eventObj) =>
                 {
                     // As with tasks, both IDs are passed so the event can be located.
-                    NavigationService.Navigate<EventViewModel, based8.EventViewModelNavigation>(new based8.EventViewModelNavigation(eventObj.ID, eventObj.ClientID));
+                    NavigationService.Navigate<EventViewModel, NavigationModels.EventViewModelNavigation>(new NavigationModels.EventViewModelNavigation(eventObj.ID, eventObj.ClientID));
                 });
             }
         }
