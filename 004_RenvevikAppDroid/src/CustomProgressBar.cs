@@ -8,7 +8,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Ex = Java.Lang.Exception;
 
 namespace Renvevik.App.Droid 
 {

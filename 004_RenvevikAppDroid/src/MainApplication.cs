@@ -17,7 +17,6 @@ using MvvmCross.IoC;
 using MvvmCross.Platforms.Android.Views;
 using System;
 
-using XObjects = Java.Util.LinkedHashMap;
 
 using BranchXamarinSDK;
 
