@@ -9,7 +9,7 @@ using Xunit;
 namespace Renvevik.Tests
 {
     /// <summary>
-    /// Checks 004's Android resources (Resources/ and AndroidManifest.xml) against the resource
+    /// Checks Renvevik.App.Droid's Android resources (Resources/ and AndroidManifest.xml) against the resource
     /// names its code uses.
     /// </summary>
     public class DroidResourcesTests
@@ -21,13 +21,13 @@ namespace Renvevik.Tests
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                var droid = Path.Combine(dir.FullName, "004_RenvevikAppDroid");
+                var droid = Path.Combine(dir.FullName, "Renvevik.App.Droid");
                 if (Directory.Exists(droid))
                 {
                     return droid;
                 }
             }
-            throw new DirectoryNotFoundException("No folder above the test output holds 004_RenvevikAppDroid.");
+            throw new DirectoryNotFoundException("No folder above the test output holds Renvevik.App.Droid.");
         }
 
         private static IEnumerable<string> XmlIn(string folder)

@@ -1,4 +1,4 @@
-// Stands in for the Mixpanel Android SDK (Android is not on this machine): the bound Java enum Framedata.Opcode that 001's framing interfaces and drafts take and return.
+// Stands in for the Mixpanel Android SDK (Android is not on this machine): the bound Java enum Framedata.Opcode that MixpanelDroid's framing interfaces and drafts take and return.
 using System;
 using Android.Runtime;
 

@@ -1,4 +1,4 @@
-// Stands in for the Mixpanel Android SDK's MixpanelAPI (not in 001's partial binding; Android is not on this machine): it keeps the distinct id and sends nothing.
+// Stands in for the Mixpanel Android SDK's MixpanelAPI (not in MixpanelDroid's partial binding; Android is not on this machine): it keeps the distinct id and sends nothing.
 using System;
 using Android.Content;
 using Org.Json;

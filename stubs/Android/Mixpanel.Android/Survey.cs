@@ -1,4 +1,4 @@
-// Stands in for the Mixpanel Android SDK (Android is not on this machine): the bound Java class Survey that 001's ISurveyCallbacks receives.
+// Stands in for the Mixpanel Android SDK (Android is not on this machine): the bound Java class Survey that MixpanelDroid's ISurveyCallbacks receives.
 using System;
 using Android.Runtime;
 

@@ -26,7 +26,7 @@ namespace Android.Content
 
         public virtual Context ApplicationContext => Application.Context;
 
-        /// <summary>The package is named after the application class's namespace, as 004's manifest does.</summary>
+        /// <summary>The package is named after the application class's namespace, as Renvevik.App.Droid's manifest does.</summary>
         public virtual string PackageName => Application.Context?.GetType().Namespace?.ToLowerInvariant();
 
         public virtual PackageManager PackageManager { get; } = new PackageManager();
