@@ -10,10 +10,10 @@ namespace Renvevik.App.Core.Pages
 {
 	public partial class DashboardPage : ContentPage
 	{
-		private List<(EventViewModel, bool)> evets = null;
-		private Dictionary<int, List<EventViewModel>> evetsByDay = null;
-		private Dictionary<int, List<(EventViewModel, bool)>> evetsByMonth = null;
-		private Dictionary<int, List<EventViewModel>> evetsByYear = null;
+		private List<(EventViewModel, bool)> events = null;
+		private Dictionary<int, List<EventViewModel>> eventsByDay = null;
+		private Dictionary<int, List<(EventViewModel, bool)>> eventsByMonth = null;
+		private Dictionary<int, List<EventViewModel>> eventsByYear = null;
 
 		/// <summary>
 		/// Builds the row shown for one event. The factory runs once per cell, so every row gets

@@ -237,13 +237,13 @@ namespace Renvevik.App.Core.ViewModels
                         }
                         else
                         {
-                            ReportError($"Sorry, something went wrong!");
+                            ReportError("Sorry, something went wrong!");
                         }
                     }
                     catch (Exception x)
                     {
                         LogException(x);
-                        ReportError($"Sorry, something went wrong!");
+                        ReportError("Sorry, something went wrong!");
                     }
                 });
             }
@@ -292,13 +292,13 @@ namespace Renvevik.App.Core.ViewModels
                         }
                         else
                         {
-                            ReportError($"Sorry, something went wrong!");
+                            ReportError("Sorry, something went wrong!");
                         }
                     }
                     catch (Exception x)
                     {
                         LogException(x);
-                        ReportError($"Sorry, something went wrong!");
+                        ReportError("Sorry, something went wrong!");
                     }
                 });
             }
@@ -730,7 +730,7 @@ namespace Renvevik.App.Core.ViewModels
                       {
                         LogException(x);
                         LoadItems();
-                        ReportError($"Sorry, something went wrong!");
+                        ReportError("Sorry, something went wrong!");
                       }
                     }
                     
