@@ -57,7 +57,7 @@ namespace Renvevik.Tests
             var dashboard = await _App.Open<DashboardViewModel>();
             await Until(() => !dashboard.LoadingQuote);
             Assert.Contains(dashboard.DisplayTasks, t => t.Name == name);
-            Assert.Equal("Good", dashboard.Greeting.Split(' ')[0]);
+            Assert.Matches($"^(Good (morning|afternoon|evening)|Hey) {UserProfile.Instance.User.FirstName}$", dashboard.Greeting);
             Assert.Contains("£", dashboard.CurrencyBalance);
             await AppFixture.Tap(dashboard.AddCommand);
             var add = _App.Next<DashboardAddViewModel>();
