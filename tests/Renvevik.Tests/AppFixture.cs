@@ -195,6 +195,14 @@ namespace Renvevik.Tests
         /// <summary>A name no other test uses.</summary>
         public static string Unique(string prefix) => prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
 
+        /// <summary>Every element of the Forms page the host builds for a view model.</summary>
+        public static IEnumerable<Xamarin.Forms.Element> OnPage(IMvxViewModel viewModel)
+        {
+            IEnumerable<Xamarin.Forms.Element> Within(Xamarin.Forms.Element element) => new[] { element }.Concat(((Xamarin.Forms.IElementController)element).LogicalChildren.SelectMany(Within));
+            var (fragment, _) = Mvx.IoCProvider.Resolve<Renvevik.App.Droid.IFormsViewPresenter>().GetFormsFragment(new MvxViewModelInstanceRequest(viewModel));
+            return Within(((Xamarin.Forms.Platform.Android.PageFragment)fragment).Page);
+        }
+
         /// <summary>Taps a command; completes when its work is done.</summary>
         public static Task Tap(ICommand command, object argument = null)
         {

@@ -1,15 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Acr.UserDialogs;
-using MvvmCross.ViewModels;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.ViewModels;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.UI.Views;
-using Renvevik.App.Droid;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 using static Renvevik.Tests.AppFixture;
 using static Renvevik.Tests.TasksJobsTests;
@@ -52,10 +48,8 @@ namespace Renvevik.Tests
         /// <summary>Taps a button on the project's card, on the page the host builds for the view model: the card's button, or the icon with that StyleId.</summary>
         private static Task TapCard(ProjectsViewModel projects, string project, string icon = null)
         {
-            IEnumerable<Element> Within(Element element) => new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Within));
-            var (fragment, _) = MvvmCross.Mvx.IoCProvider.Resolve<IFormsViewPresenter>().GetFormsFragment(new MvxViewModelInstanceRequest(projects));
             var card = projects.DisplayProjects.Single(p => p.Name == project);
-            var onCard = Within(((PageFragment)fragment).Page).Where(e => e.BindingContext == card).ToList();
+            var onCard = OnPage(projects).Where(e => e.BindingContext == card).ToList();
             var (command, argument) = icon == null
                 ? onCard.OfType<Button>().Select(b => (b.Command, b.CommandParameter)).Single()
                 : onCard.OfType<ImageButton>().Where(b => b.StyleId == icon).Select(b => (b.Command, b.CommandParameter)).Single();

@@ -64,6 +64,21 @@ namespace Renvevik.Tests
             Assert.Equal(new[] { "New Task", "New Event", "New Goal", "New Income", "New Expense" }, add.Items.Select(i => i.Text));
             await AppFixture.Tap(add.ItemSelectedCommand, add.Items[0]);
             await AppFixture.Tap(_App.Next<AddTaskViewModel>().CloseCommand);
+
+            // The page the host builds shows a row for the task and for the next event, and tapping a row opens it.
+            await OtherDevice.Send("POST", "/Events", new JObject { ["Name"] = Unique("Club night"), ["StartDate"] = DateTimeOffset.Now.Date.AddDays(1), ["EndDate"] = DateTimeOffset.Now.Date.AddDays(1) });
+            await AppFixture.Tap(dashboard.ReloadCommand);
+            var rows = OnPage(dashboard).OfType<Xamarin.Forms.Grid>().Where(g => g.GestureRecognizers.Any()).ToList();
+            foreach (var (item, shown) in new (object, string)[] { (dashboard.DisplayTasks.Single(t => t.Name == name), name), (dashboard.DisplayEvents[0], dashboard.DisplayEvents[0].Name) })
+            {
+                var row = rows.Single(g => g.BindingContext == item);
+                Assert.Contains(row.Children, v => v is Xamarin.Forms.Label { Text: var text } && text == shown);
+                var tap = (Xamarin.Forms.TapGestureRecognizer)row.GestureRecognizers.Single();
+                await AppFixture.Tap(tap.Command, tap.CommandParameter);
+                var opened = item is TaskViewModel ? (BaseViewModel)_App.Next<TaskViewModel>() : _App.Next<EventViewModel>();
+                Assert.Equal(shown, (opened as TaskViewModel)?.Name ?? ((EventViewModel)opened).Name);
+                await AppFixture.Tap(opened.CloseCommand);
+            }
         }
 
         [Fact]

@@ -77,10 +77,10 @@ namespace Renvevik.App.Core.Pages
 			};
 
 			var tasksSection = BuildSection("Tasks", "AddTaskCommand", "TasksMore", "HasMoreTasks", "ViewTasksCommand",
-				"DisplayTasks", "NoTasks", "NoTasksMessage");
+				"DisplayTasks", "NoTasks", "NoTasksMessage", new DataTemplate(new TaskItemTemplate().LoadDataTemplate));
 
 			var eventsSection = BuildSection("Events", "AddEventCommand", "EventsMore", "HasMoreEvents", "ViewEventsCommand",
-				"DisplayEvents", "NoEvents", "NoEventsMessage");
+				"DisplayEvents", "NoEvents", "NoEventsMessage", new DataTemplate(LoadDataTemplate));
 
 			var menuGrid = new Grid
 			{
@@ -129,7 +129,7 @@ namespace Renvevik.App.Core.Pages
 		/// "+" header button and to the "Add" button shown only when the section is empty.
 		/// </summary>
 		private static View BuildSection(string title, string addCommand, string moreText, string hasMore,
-			string viewCommand, string items, string noItems, string noItemsMessage)
+			string viewCommand, string items, string noItems, string noItemsMessage, DataTemplate itemTemplate)
 		{
 			var titleLabel = new Label { Text = title, FontAttributes = FontAttributes.Bold, VerticalOptions = LayoutOptions.Center };
 
@@ -155,6 +155,7 @@ namespace Renvevik.App.Core.Pages
 			var itemsLayout = new StackLayout();
 			// BindableLayout renders every item in the source with no virtualization.
 			itemsLayout.SetBinding(BindableLayout.ItemsSourceProperty, items);
+			BindableLayout.SetItemTemplate(itemsLayout, itemTemplate);
 
 			var noItemsLabel = new Label();
 			noItemsLabel.SetBinding(Label.TextProperty, noItemsMessage);
