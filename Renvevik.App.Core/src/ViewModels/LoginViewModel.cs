@@ -153,8 +153,15 @@ namespace Renvevik.App.Core.ViewModels
         /// </summary>
         internal async void LoginComplete(bool newUser)
         {
-            // ClientOrServer, so a locally cached user may be used before asking the server.
-            User user = await _AccountService.GetUser(Common.Enums.DataFetchType.ClientOrServer).ConfigureAwait(false);
+            // ClientOrServer, so a locally cached user may be used before asking the server. A
+            // failed fetch counts as no user, as nothing may escape this async void.
+            User user = null;
+            try
+            {
+                user = await _AccountService.GetUser(Common.Enums.DataFetchType.ClientOrServer).ConfigureAwait(false);
+            }
+            catch (System.Exception)
+            { }
             if (user != null)
             {
                 if (newUser)

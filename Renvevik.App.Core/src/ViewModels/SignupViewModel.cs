@@ -200,8 +200,15 @@ namespace Renvevik.App.Core.ViewModels
         private async void SignupComplete(bool newUser)
         {
             // May be served from the client or the server; with no user, navigation is skipped and
-            // only a toast is shown.
-            var user = await _AccountService.GetUser(DataFetchType.ClientOrServer).ConfigureAwait(false);
+            // only a toast is shown. A failed fetch counts as no user, as nothing may escape this
+            // async void.
+            User user = null;
+            try
+            {
+                user = await _AccountService.GetUser(DataFetchType.ClientOrServer).ConfigureAwait(false);
+            }
+            catch (Exception)
+            { }
 
             if (user != null)
             {
