@@ -338,11 +338,11 @@ namespace Renvevik.App.Core.Services
         public async Task DeleteAccessToken()
         {
             var accounts = await SecureStorageAccountStore.FindAccountsForServiceAsync(Renvevik.App.Core.Common.Constants.TokenKey);
-            // The bearer token is cleared only when a stored entry exists; a token set without
-            // persisting stays in memory.
+            // The bearer token is cleared even when no stored entry exists, as a token set without
+            // persisting would otherwise stay in memory.
+            _UserRepository.ClearBearerToken();
             if (accounts.Count() > 0)
             {
-                _UserRepository.ClearBearerToken();
                 SecureStorageAccountStore.Delete(Renvevik.App.Core.Common.Constants.TokenKey);
             }
         }
