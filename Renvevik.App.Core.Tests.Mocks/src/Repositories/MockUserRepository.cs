@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Task = System.Threading.Tasks.Task;
+using System.Net;
+using Renvevik.App.Core.Common;
 using Renvevik.App.Core.Common.Enums;
 using Renvevik.App.Core.Models;
 using Renvevik.App.Core.Repositories;
@@ -90,9 +92,13 @@ namespace Renvevik.App.Core.Tests.Mocks.Repositories
         public Task<TokenResponse> Login(string email, string password)
         {
             // Matching lowercases both sides but trims only the argument, so a stored email with
-            // surrounding spaces will not match. An unknown or null email leaves user null, and
-            // reading user.ID below then throws.
-            var user = _Users.FirstOrDefault(u => u.Email.ToLower() == email.ToLower().Trim());
+            // surrounding spaces will not match. An unknown or null email fails as the server's
+            // wrong credentials do (400), and the current user is kept.
+            var user = _Users.FirstOrDefault(u => u.Email.ToLower() == email?.ToLower().Trim());
+            if (user == null)
+            {
+                throw new SimpleHttpResponseException(HttpStatusCode.BadRequest, "The user name or password is incorrect.");
+            }
 
             // Sign-in replaces the current user even before the token is built, so GetUser and
             // GetUserInfo report this account from here on.
