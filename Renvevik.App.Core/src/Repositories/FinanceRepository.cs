@@ -567,9 +567,9 @@ namespace Renvevik.App.Core.Repositories
             try
             {
                 var user = await _UserRepository.GetUser(DataFetchType.ClientOrServer);
-                // Matches only the server ID, so items still waiting for their create to sync
-                // cannot be found this way.
-                return GetExpenseList(user, artistID).FirstOrDefault(e => e.ID == expenseID);
+                // Matches the server ID or the client ID, so items still waiting for their create
+                // to sync are found too.
+                return GetExpenseList(user, artistID).FirstOrDefault(e => e.Equals(expenseID, expenseID));
             }
             catch (Exception)
             {
@@ -625,7 +625,7 @@ namespace Renvevik.App.Core.Repositories
             try
             {
                 var user = await _UserRepository.GetUser(DataFetchType.ClientOrServer);
-                return GetIncomeList(user, artistID).FirstOrDefault(i => i.ID == incomeID);
+                return GetIncomeList(user, artistID).FirstOrDefault(i => i.Equals(incomeID, incomeID));
             }
             catch (Exception)
             {
@@ -638,7 +638,7 @@ namespace Renvevik.App.Core.Repositories
             try
             {
                 var user = await _UserRepository.GetUser(DataFetchType.ClientOrServer);
-                return GetBalanceList(user, artistID).FirstOrDefault(b => b.ID == balanceID);
+                return GetBalanceList(user, artistID).FirstOrDefault(b => b.Equals(balanceID, balanceID));
             }
             catch (Exception)
             {
@@ -1096,7 +1096,7 @@ namespace Renvevik.App.Core.Repositories
             try
             {
                 var user = await _UserRepository.GetUser(DataFetchType.ClientOrServer);
-                return GetBudgetIncomeList(user, artistID).FirstOrDefault(b => b.ID == budgetIncomeID);
+                return GetBudgetIncomeList(user, artistID).FirstOrDefault(b => b.Equals(budgetIncomeID, budgetIncomeID));
             }
             catch (Exception)
             {
@@ -1109,7 +1109,7 @@ namespace Renvevik.App.Core.Repositories
             try
             {
                 var user = await _UserRepository.GetUser(DataFetchType.ClientOrServer);
-                return GetBudgetExpenseList(user, artistID).FirstOrDefault(b => b.ID == budgetExpenseID);
+                return GetBudgetExpenseList(user, artistID).FirstOrDefault(b => b.Equals(budgetExpenseID, budgetExpenseID));
             }
             catch (Exception)
             {
